@@ -1,0 +1,58 @@
+using System;
+using System.Windows;
+using System.Data;
+using System.Data.SQLite;
+
+namespace InvoiceUI.Common
+{
+    /// <summary>
+    /// SQLite
+    /// </summary>
+    public class SQLiteHelper
+    {
+        private static SQLiteHelper instance;
+        private SQLiteHelper() { }
+        static SQLiteHelper() { instance = new SQLiteHelper(); }
+
+        /// <summary>静态属性</summary>
+        public static SQLiteHelper Instance
+        {
+            get { return instance; }
+        }
+
+        /// <summary>
+        /// 查询
+        /// </summary>
+        /// <param name="query">SQL语句</param>
+        /// <param name="database">数据库文件路径</param>
+        /// <param name="password">数据库密码</param>
+        public DataTable Query(string query, string database, string password)
+        {
+            using (SQLiteConnection objConn = new SQLiteConnection("Data Source=" + database + "; Version=3; Password=" + password + ";Pooling=true;FailIfMissing=false"))
+            {
+                objConn.Open();
+                SQLiteCommand objCmd = new SQLiteCommand(query, objConn);
+                SQLiteDataReader objReader = objCmd.ExecuteReader();
+                DataTable contentTable = new DataTable();
+                contentTable.Load(objReader);
+                return contentTable;
+            }
+        }
+
+        /// <summary>
+        /// SQL操作
+        /// </summary>
+        /// <param name="query">SQL语句</param>
+        /// <param name="database">数据库文件路径</param>
+        /// <param name="password">数据库密码</param>
+        public void SqlOperation(string query, string database, string password)
+        {
+            using (SQLiteConnection objConn = new SQLiteConnection("Data Source=" + database + "; Version=3; Password=" + password + ";Pooling=true;FailIfMissing=false"))
+            {
+                objConn.Open();
+                SQLiteCommand objCmd = new SQLiteCommand(query, objConn);
+                objCmd.ExecuteNonQuery();
+            }
+        }
+    }
+}

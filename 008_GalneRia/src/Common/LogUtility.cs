@@ -1,0 +1,63 @@
+namespace GalneRia.Common
+{
+    using NLog;
+    using System;
+    using System.Runtime.CompilerServices;
+
+    public sealed class LogUtility
+    {
+        /// <summary>
+        /// GetCurrentClassLogger names the logger after LogUtility, not the caller; the overload
+        /// taking a name lets rules route by caller.
+        /// </summary>
+        public static void Info(string msg)
+        {
+            Logger currentClassLogger = LogManager.GetCurrentClassLogger();
+            currentClassLogger.Info(msg);
+        }
+
+        public static void Info(string msg, string name)
+        {
+            Logger logger = LogManager.GetLogger(name);
+            logger.Info(msg);
+        }
+
+        /// <summary>
+        /// Error throws an Exception carrying msg instead of writing a log entry, so the caller
+        /// stops here.
+        /// </summary>
+        public static void Error(string msg)
+        {
+            throw new Exception(msg);
+        }
+
+        public static void Error(string msg, string name)
+        {
+            throw new Exception(msg);
+        }
+
+        public static void Warn(string msg)
+        {
+            Logger currentClassLogger = LogManager.GetCurrentClassLogger();
+            currentClassLogger.Warn(msg);
+        }
+
+        public static void Warn(string msg, string name)
+        {
+            Logger logger = LogManager.GetLogger(name);
+            logger.Warn(msg);
+        }
+
+        public static void Debug(string msg)
+        {
+            Logger currentClassLogger = LogManager.GetCurrentClassLogger();
+            currentClassLogger.Debug(msg);
+        }
+
+        public static void Debug(string msg, string name)
+        {
+            Logger logger = LogManager.GetLogger(name);
+            logger.Debug(msg);
+        }
+    }
+}
