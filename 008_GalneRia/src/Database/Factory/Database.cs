@@ -4,7 +4,6 @@ using System;
 using System.Data.Common;
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using GalneRia.IO;
 
 namespace GalneRia.Database.Factory
 {
