@@ -22,18 +22,16 @@ namespace GalneRia.Common
             logger.Info(msg);
         }
 
-        /// <summary>
-        /// Error throws an Exception carrying msg instead of writing a log entry, so the caller
-        /// stops here.
-        /// </summary>
         public static void Error(string msg)
         {
-            throw new Exception(msg);
+            Logger currentClassLogger = LogManager.GetCurrentClassLogger();
+            currentClassLogger.Error(msg);
         }
 
         public static void Error(string msg, string name)
         {
-            throw new Exception(msg);
+            Logger logger = LogManager.GetLogger(name);
+            logger.Error(msg);
         }
 
         public static void Warn(string msg)

@@ -170,8 +170,9 @@ namespace GalneRia.Common
         }
 
         /// <summary>
-        /// Writes a repeated element, one &lt;name&gt;value&lt;/name&gt; per collection entry, in
-        /// collection order. Failure handling matches the single-value overload.
+        /// Writes one &lt;name&gt; element holding an &lt;item&gt;value&lt;/item&gt; per collection
+        /// entry, in collection order, the form GetItemCollection reads. Failure handling matches
+        /// the single-value overload.
         /// </summary>
         public static bool SetItem(string sectionGroup, string section, string name, Collection<string> value)
         {
@@ -228,7 +229,7 @@ namespace GalneRia.Common
 
                     for (int i = 0; i < value.Count; i++)
                     {
-                        setRawXml += "<" + name + ">" + value[i] + "</" + name + ">";
+                        setRawXml += "<item>" + value[i] + "</item>";
                     }
                     // Every occurrence of nameBody in the section text is swapped for the rebuilt
                     // elements. An empty collection swaps it for nothing.
@@ -246,8 +247,9 @@ namespace GalneRia.Common
                 // An empty collection inserts nothing but still saves.
                 for (int i = 0; i < value.Count; i++)
                 {
-                    addTag += "<" + name + ">" + value[i] + "</" + name + ">";
+                    addTag += "<item>" + value[i] + "</item>";
                 }
+                addTag = "<" + name + ">" + addTag + "</" + name + ">";
                 // Same insert position as the single-value overload: just before the closing
                 // section tag.
                 getRawXml = getRawXml.Insert(getRawXml.LastIndexOf(section, StringComparison.CurrentCulture) - 2, addTag);
@@ -416,7 +418,7 @@ namespace GalneRia.Common
                     nameBegin = nameBody.IndexOf('>', nameBegin + 1) + 1;
 
                     //查询结束位置
-                    nameEnd = nameBody.IndexOf('<', nameBegin + 1) - 1;
+                    nameEnd = nameBody.IndexOf('<', nameBegin);
 
                     //获取标签名的值
                     valueOfName.Add(nameBody.Substring(nameBegin, nameEnd - nameBegin));

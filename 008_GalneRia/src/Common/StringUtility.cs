@@ -544,9 +544,9 @@ namespace GalneRia.Common
             }
             else
             {
-                // The regex only captures the value, so the replacement places "name=value" after
-                // the existing "name=", giving "name=name=value"; every match is replaced.
-                return reg.Replace(strUrl, newValue);
+                // The regex only captures the value, so only the value is replaced; every match is
+                // replaced.
+                return reg.Replace(strUrl, value);
             }
 
         }

@@ -122,7 +122,7 @@ namespace GalneRia.Database
                             string strSysFile = string.Empty;
                             // In web mode the configuration file sits under the application base
                             // directory.
-                            strSysFile = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConstVar.ServerProperties_ConfigFile);
+                            strSysFile = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConstVar.ServerProperties_ConfigFile.TrimStart('\\'));
         
                             GalneRia.Common.ServerConfiguration.SetPath(strSysFile);
 
@@ -281,17 +281,16 @@ namespace GalneRia.Database
 
         /// <summary>
         /// The comparison uses the current culture, so the result can vary with the thread culture.
-        /// Any value other than "CS", including empty, gives APP_CS. A null argument throws.
+        /// Any value other than "CS", including empty, gives APP_RS. A null argument throws.
         /// </summary>
         protected AppOwnerType GetOwnerType(string strOwnerType)
         {
-            // The text "CS" maps to APP_RS, not APP_CS.
             if (strOwnerType.Equals("CS", StringComparison.CurrentCultureIgnoreCase))
             {
-                return AppOwnerType.APP_RS;
+                return AppOwnerType.APP_CS;
             }
             else
-                return AppOwnerType.APP_CS;
+                return AppOwnerType.APP_RS;
         }
 
         #endregion

@@ -454,7 +454,7 @@ namespace GalneRia.Database
         /// <returns>布尔值(成功或失败)</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]private bool ReplaceAt(int index, QueryParameter o)
         {
-            if ((index < 0) && (index >= this.Count))
+            if ((index < 0) || (index >= this.Count))
             {
                 return false;
             }

@@ -236,9 +236,9 @@ namespace GalneRia.Network
     /// </summary>
     private void SetRequest()
     {
-      request.Method = "GET";
+      request.Method = "POST";
 
-      // Only the content type depends on the mode.
+      // Every mode but Get posts its items, with the content type of the mode.
       switch (_PostMode)
       {
         case PostMode.MultiForm:

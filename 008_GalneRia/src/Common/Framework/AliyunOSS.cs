@@ -224,13 +224,13 @@ namespace GalneRia.Common.Framework
             }
             catch (OssException ex)
             {
-                m_strMsg = string.Format("Put object failed. Error code: {0}; Error info: {1}. \nRequestID:{2}\tHostID:{3}",
+                m_strMsg = string.Format("Get object failed. Error code: {0}; Error info: {1}. \nRequestID:{2}\tHostID:{3}",
                  ex.ErrorCode, ex.Message, ex.RequestId, ex.HostId);
                 throw new AlritecException(m_strMsg);
             }
             catch (Exception ex)
             {
-                m_strMsg = string.Format("Put object failed, {0}", ex.Message);
+                m_strMsg = string.Format("Get object failed, {0}", ex.Message);
                 throw new AlritecException(m_strMsg);
             }
         }
@@ -243,18 +243,18 @@ namespace GalneRia.Common.Framework
         {
             try
             {
-                System.IO.File.Delete(key.Replace(@"\", "/") ?? "");
+                this.m_ossClient.DeleteObject(this.m_bucket, key.Replace(@"\", "/"));
                 return 0;
             }
             catch (OssException ex)
             {
-                m_strMsg = string.Format("Put object failed. Error code: {0}; Error info: {1}. \nRequestID:{2}\tHostID:{3}",
+                m_strMsg = string.Format("Delete object failed. Error code: {0}; Error info: {1}. \nRequestID:{2}\tHostID:{3}",
                  ex.ErrorCode, ex.Message, ex.RequestId, ex.HostId);
                 throw new AlritecException(m_strMsg);
             }
             catch (Exception ex)
             {
-                m_strMsg = string.Format("Put object failed, {0}", ex.Message);
+                m_strMsg = string.Format("Delete object failed, {0}", ex.Message);
                 throw new AlritecException(m_strMsg);
             }
         }

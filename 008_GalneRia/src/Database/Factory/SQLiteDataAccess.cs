@@ -71,7 +71,7 @@ namespace GalneRia.Database.Factory
         public override DBProviderTypes DBProviderType
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return DBProviderTypes.SqlProvider; }
+            get { return DBProviderTypes.SqliteProvider; }
         }
 
         public override IDbConnection DBConnection
