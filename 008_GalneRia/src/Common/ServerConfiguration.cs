@@ -170,9 +170,8 @@ namespace GalneRia.Common
         }
 
         /// <summary>
-        /// Writes one &lt;name&gt; element holding an &lt;item&gt;value&lt;/item&gt; per collection
-        /// entry, in collection order, the form GetItemCollection reads. Failure handling matches
-        /// the single-value overload.
+        /// Writes a repeated element, one &lt;name&gt;value&lt;/name&gt; per collection entry, in
+        /// collection order. Failure handling matches the single-value overload.
         /// </summary>
         public static bool SetItem(string sectionGroup, string section, string name, Collection<string> value)
         {
@@ -229,7 +228,7 @@ namespace GalneRia.Common
 
                     for (int i = 0; i < value.Count; i++)
                     {
-                        setRawXml += "<item>" + value[i] + "</item>";
+                        setRawXml += "<" + name + ">" + value[i] + "</" + name + ">";
                     }
                     // Every occurrence of nameBody in the section text is swapped for the rebuilt
                     // elements. An empty collection swaps it for nothing.
@@ -247,9 +246,8 @@ namespace GalneRia.Common
                 // An empty collection inserts nothing but still saves.
                 for (int i = 0; i < value.Count; i++)
                 {
-                    addTag += "<item>" + value[i] + "</item>";
+                    addTag += "<" + name + ">" + value[i] + "</" + name + ">";
                 }
-                addTag = "<" + name + ">" + addTag + "</" + name + ">";
                 // Same insert position as the single-value overload: just before the closing
                 // section tag.
                 getRawXml = getRawXml.Insert(getRawXml.LastIndexOf(section, StringComparison.CurrentCulture) - 2, addTag);

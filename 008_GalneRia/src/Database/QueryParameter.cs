@@ -26,6 +26,7 @@ namespace GalneRia.Database
 		{
 			this.name = parameterName;
 			this.parameterValue = value;
+			this.direction = ParameterDirection.Input;
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]public QueryParameter(string parameterName, object value, DBDataType dataType)
@@ -454,7 +455,7 @@ namespace GalneRia.Database
         /// <returns>布尔值(成功或失败)</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]private bool ReplaceAt(int index, QueryParameter o)
         {
-            if ((index < 0) || (index >= this.Count))
+            if ((index < 0) && (index >= this.Count))
             {
                 return false;
             }

@@ -224,22 +224,24 @@ namespace GalneRia.Network
 
         private bool RemoteFileExists(string name)
         {
-            try
+            // The folder is listed by name (NLST); SIZE is refused by some servers in ASCII mode.
+            string path = RemotePath(name);
+            int slash = path.LastIndexOf('/');
+            string file = path.Substring(slash + 1);
+            using (FtpWebResponse response = (FtpWebResponse)CreateRequest(path.Substring(0, slash + 1), WebRequestMethods.Ftp.ListDirectory).GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
             {
-                using (CreateRequest(RemotePath(name), WebRequestMethods.Ftp.GetFileSize).GetResponse())
+                string line;
+                while ((line = reader.ReadLine()) != null)
                 {
+                    line = line.Trim();
+                    if (line == file || line.EndsWith("/" + file, StringComparison.Ordinal))
+                    {
+                        return true;
+                    }
                 }
-                return true;
             }
-            catch (WebException ex)
-            {
-                FtpWebResponse response = ex.Response as FtpWebResponse;
-                if (response != null && response.StatusCode == FtpStatusCode.ActionNotTakenFileUnavailable)
-                {
-                    return false;
-                }
-                throw;
-            }
+            return false;
         }
 
         private string RemotePath(string path)

@@ -110,8 +110,7 @@ namespace GalneRia.Database.Factory
         public override IDbTransaction BeginTransaction()
         {
             // The transaction is kept in a field because PrepareCommand attaches it to every later
-            // command. Nothing shown here clears it, so later commands keep carrying this
-            // transaction after it is committed or rolled back.
+            // command while it is still open.
             tran = conn.BeginTransaction();
             return tran;
         }
@@ -331,9 +330,9 @@ namespace GalneRia.Database.Factory
             // connection object this instance holds.
             cmd.Connection = (SQLiteConnection)DBConnection;
             cmd.CommandText = commandText;
-            // When no transaction has been started, tran is null and the command runs outside any
-            // transaction.
-            cmd.Transaction = tran;
+            // When no transaction has been started, or the last one has been committed or rolled
+            // back (its Connection is then null), the command runs outside any transaction.
+            cmd.Transaction = tran != null && tran.Connection != null ? tran : null;
             if (commandParameters != null && commandParameters.Count > 0)
             {
                 SQLiteParameter parameter = null;

@@ -1,0 +1,23 @@
+using System.IO;
+using GalneRia.Common;
+using Xunit;
+
+namespace GalneRiaTests
+{
+    [Collection("ServerConfiguration")]
+    public class ConfigurationTests
+    {
+        [Fact]
+        public void ReadsItemsAndCollectionsFromConfigFile()
+        {
+            string config = TestConfig.Write("<Address>http://127.0.0.1:8080/</Address><Hosts><Host>abc</Host><Host>de</Host></Hosts>");
+            ServerConfiguration.SetPath(config);
+
+            Assert.Equal("http://127.0.0.1:8080/", ServerConfiguration.GetItem("Address"));
+            Assert.Equal("", ServerConfiguration.GetItem("Missing"));
+            Assert.Equal(new[] { "abc", "de" }, ServerConfiguration.GetItemCollection("Hosts"));
+            Assert.Empty(ServerConfiguration.GetItemCollection("Missing"));
+            File.Delete(config);
+        }
+    }
+}
