@@ -17,7 +17,7 @@ namespace MyDesktop.BLL
         /// if unset). The result is the first lookup naming an existing file; otherwise it is
         /// whatever the last lookup returned, possibly empty.
         /// </summary>
-        public string GetAppPathFromRegistry(ButtonControl buttonInfo)
+        public string GetAppPathFromRegistry(ControlLibrary.ButtonControl buttonInfo)
         {
             string[] registryPath = buttonInfo.Address.Split('|');
             string appPath = "";
@@ -89,7 +89,7 @@ namespace MyDesktop.BLL
         /// <returns></returns>
         private List<PlugIn> ShowInvoiceCollectIcon(List<PlugIn> PlugInList)
         {
-            ButtonControl buttonInfo = new ButtonControl { Address = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run,发票采集|HKEY_LOCAL_MACHINE\\SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run,发票采集" };
+            ControlLibrary.ButtonControl buttonInfo = new ControlLibrary.ButtonControl { Address = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run,发票采集|HKEY_LOCAL_MACHINE\\SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run,发票采集" };
             string appPath = GetAppPathFromRegistry(buttonInfo);
             if (appPath.EndsWith(" ishide"))
             {
@@ -108,7 +108,7 @@ namespace MyDesktop.BLL
         /// <returns></returns>
         private List<PlugIn> ShowFastInvoiceIcon(List<PlugIn> PlugInList)
         {
-            ButtonControl buttonInfo = new ButtonControl { Address = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\极速开票.exe,|HKEY_LOCAL_MACHINE\\SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\App Paths\\极速开票.exe," };
+            ControlLibrary.ButtonControl buttonInfo = new ControlLibrary.ButtonControl { Address = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\极速开票.exe,|HKEY_LOCAL_MACHINE\\SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\App Paths\\极速开票.exe," };
             string appPath = GetAppPathFromRegistry(buttonInfo);
             if (File.Exists(appPath))
             {
