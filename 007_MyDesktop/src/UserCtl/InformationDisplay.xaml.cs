@@ -24,6 +24,18 @@ namespace MyDesktop.UserCtl
             this.display.Children.Add(web);
         }
 
+        /// <summary>
+        /// 005's detail view: builds its own browser on url and shows title; back hides grid3 and
+        /// grid2 and restores grid1.
+        /// </summary>
+        public InformationDisplay(string url, Grid grid2, Grid grid1, string title, Grid grid3, string uid, Window window, string userInfo)
+            : this(new WebBrowser(), grid1, grid3)
+        {
+            ((Grid)this.Content).Children.Add(new TextBlock { Text = title, HorizontalAlignment = HorizontalAlignment.Center });
+            ((WebBrowser)this.display.Children[0]).Navigate(url);
+            this.back.MouseLeftButtonDown += (s, e) => grid2.Visibility = Visibility.Collapsed;
+        }
+
         private void Image_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // Clears the host and the browser panel, then swaps visibility so the previous view
