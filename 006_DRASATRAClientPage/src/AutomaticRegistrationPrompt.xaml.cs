@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using DRASATRA.Client.Page.Module.SelfRegist;
-using DRASATRA.Client.Page.SystemWindow; 
 
 namespace DRASATRA.Client.Page
 {

@@ -69,7 +69,7 @@ namespace DRASATRA.Client.Page.BLL
                                                 picture = item.Picture,
                                                 type = int.Parse(item.Type.ToString()),
                                                 updateTime = item.UpdateTime,
-                                                picturePos = item.Position
+                                                position = item.Position
                                             });
                                         }
                                     }
@@ -86,7 +86,7 @@ namespace DRASATRA.Client.Page.BLL
                                             picture = item.Picture,
                                             type = int.Parse(item.Type.ToString()),
                                             updateTime = item.UpdateTime,
-                                            picturePos = item.Position
+                                            position = item.Position
                                         });
                                     }
                                 }
@@ -106,7 +106,7 @@ namespace DRASATRA.Client.Page.BLL
                                             picture = item.Picture,
                                             type = int.Parse(item.Type.ToString()),
                                             updateTime = item.UpdateTime,
-                                            picturePos = item.Position
+                                            position = item.Position
                                         });
                                     }
                                 }
@@ -127,7 +127,7 @@ namespace DRASATRA.Client.Page.BLL
                                         picture = item.Picture,
                                         type = int.Parse(item.Type.ToString()),
                                         updateTime = item.UpdateTime,
-                                        picturePos = item.Position
+                                        position = item.Position
                                     });
                                 }
                             }
@@ -144,7 +144,7 @@ namespace DRASATRA.Client.Page.BLL
                                 picture = item.Picture,
                                 type = int.Parse(item.Type.ToString()),
                                 updateTime = item.UpdateTime,
-                                picturePos = item.Position
+                                position = item.Position
                             });
                         }
                     }
@@ -159,6 +159,7 @@ namespace DRASATRA.Client.Page.BLL
             catch (Exception ex)
             {
                 LogHelper.ErrorLog(null, ex);
+                result = false;
             }
             return result;
         }
@@ -177,7 +178,7 @@ namespace DRASATRA.Client.Page.BLL
                 }
 
                 string imgName = "";
-                imgName = Guid.NewGuid().ToString();                
+                imgName = System.IO.Path.GetFileNameWithoutExtension(fileName);                
                 //通过ftp下载图片文件 或者通过Http下载
                 filePath = AppDomain.CurrentDomain.BaseDirectory + @"Resource\IMAGE\AD\" + imgName + "." + suffixName;
                 if (picturePath.IndexOf("ftp") > -1)

@@ -55,6 +55,7 @@ namespace DRASATRA.Client.Page.BLL
             catch (Exception ex)
             {
                 LogHelper.ErrorLog(null,ex);
+                result = false;
             }
             return result;
         }

@@ -8,6 +8,7 @@ using DRASATRA.Client.Page.Common;
 using IconPositionINI = TemplatePlugin.Model.IconPosition;
 namespace DRASATRA.Client.Page.BLL
 {
+    using Channel = DRASATRA.Client.Page.Model.Channel;
     /// <summary>
     /// 提供对频道业务功能。  
     /// </summary>
@@ -128,6 +129,7 @@ namespace DRASATRA.Client.Page.BLL
             catch (Exception ex)
             {
                 LogHelper.ErrorLog(null, ex);
+                result = false;
             }
             return result;
         }

@@ -119,9 +119,8 @@ namespace DRASATRA.Client.Page.Common
                 ftpStream.Close();
                 ftpRequest = null;
 
-                // This overwrites any error text the inner catch set during the write loop, so a
-                // write that fails partway still reports "1".
-                result = "1"; ;
+                // A write error the inner catch set is kept; only a clean write reports "1".
+                if (result == "0") result = "1";
             }
             catch (Exception ex)
             {
@@ -250,8 +249,7 @@ namespace DRASATRA.Client.Page.Common
         }
 
         /// <summary>
-        /// The size comes in the response's ContentLength, not the body, so the returned string may
-        /// be empty or null; callers must not parse it as the size.
+        /// Returns the size from the response's ContentLength, or the exception text on failure.
         /// </summary>
         public string GetFileSize(string fileName)
         {
@@ -283,7 +281,7 @@ namespace DRASATRA.Client.Page.Common
                 ftpStream.Close();
                 ftpResponse.Close();
                 ftpRequest = null;
-                result = fileInfo;
+                result = ftpResponse.ContentLength.ToString();
             }
             catch (Exception ex)
             {

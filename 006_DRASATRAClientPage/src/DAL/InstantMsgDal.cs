@@ -23,21 +23,19 @@ namespace DRASATRA.Client.Page.DAL
         public bool AddInstanrMsgInfoList(string userid, List<InstanrMsgInfo> InstanrMsgInfoList)
         {
             // The dictionary is keyed by the SQL text, so every statement needs a distinct string;
-            // the number appended after the "?" list makes each key unique.
+            // the number in the comment at the end of each statement makes each key unique.
             Dictionary<string, SQLiteParameter[]> listSql = new Dictionary<string, SQLiteParameter[]>();
             int i = 0;
             // The parameter names only need to differ from each other; binding follows array
             // order, because the placeholders are the positional "?".
             SQLiteParameter[] ps1 = { new SQLiteParameter(string.Format("@userid{0}", i + 1), userid) };
-            // The appended number sits after the statement text, so it stays part of the SQL that
-            // is executed.
-            string Deletesql = string.Format("Delete from  INSTANT_MSG where UserId=? {0}", i + 1);
+            string Deletesql = string.Format("Delete from  INSTANT_MSG where UserId=? /*{0}*/", i + 1);
             listSql.Add(Deletesql, ps1);
             i++;
             // A null list throws before any SQL runs, so the stored messages are left untouched.
             for (var j = 0; j < InstanrMsgInfoList.Count; j++)
             {
-                string sql = string.Format(@"INSERT INTO INSTANT_MSG ( id ,UserId ,msgType ,sender ,sendTime ,isRead ,content,size,richFileName ) VALUES (?,?,?,?,?,?,?,?,?){0}", i + 1);
+                string sql = string.Format(@"INSERT INTO INSTANT_MSG ( id ,UserId ,msgType ,sender ,sendTime ,isRead ,content,size,richFileName ) VALUES (?,?,?,?,?,?,?,?,?)/*{0}*/", i + 1);
                 // Parameter order must match the column list exactly, because the "?" placeholders
                 // bind by position.
                 SQLiteParameter[] ps = { new SQLiteParameter(string.Format("@id{0}", i + 1), InstanrMsgInfoList[j].id), 
