@@ -6,6 +6,7 @@ using System.Windows.Documents;
 using System.Xml;
 using Microsoft.Win32;
 using MyDesktop.Model;
+using TemplatePlugin.Model;
 using MyDesktop.BLL;
 
 

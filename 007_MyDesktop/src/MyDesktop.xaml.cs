@@ -15,11 +15,14 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using System.Windows.Navigation;
 using System.Windows.Shapes;
 using System.Xml;
 using MyDesktop.BLL;
 using MyDesktop.Common;
 using MyDesktop.Model;
+using TemplatePlugin.Model;
+using DRASATRA.Client.Page.Model;
 using ControlLibrary;
 using ButtonControl;
 using HomeControl;
@@ -372,7 +375,7 @@ namespace MyDesktop
 		/// <param name="buttonInfo"></param>
 		public void OpenPlugin(ControlLibrary.ButtonControl buttonInfo)
 		{
-			DataCollection.Instance.GetClientUserBehaviorData(GalneRia.Common.StringUtility.GetSpecifiedValue(_userInfo, "UserName"), OperationType.Click, BusinessType.Popular, buttonInfo.ObjId, buttonInfo.PluginName);
+			DataCollection.Instance.GetClientUserBehaviorData(GetSpecifiedValue(_userInfo, "UserName"), OperationType.Click, BusinessType.Popular, buttonInfo.ObjId, buttonInfo.PluginName);
 
 			_grid2.Children.Clear();
 			TextBlock textBlock = new TextBlock();
@@ -439,7 +442,7 @@ namespace MyDesktop
 							string strTransToOA = _taxCodeTemp + "," + _nameTemp + "," + _istaxCardTemp + ",0," + _userInfo;
 							if (PostDataToFinancialManagement.MicroTaxCommunicateWithFinancialManagement.CommunicateWithServeLet(apiAddress, strTransToOA, ref responseJson, ref errorResponseJson))
 							{
-								PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax returnJsonObjectByPostJson = Common.Json.ParseFormByJson<PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax>(responseJson);
+								PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax returnJsonObjectByPostJson = TemplatePlugin.Common.Json.ParseFormByJson<PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax>(responseJson);
 								if (returnJsonObjectByPostJson.CS.JGBZ.Equals("1") && !string.IsNullOrEmpty(returnJsonObjectByPostJson.CS.JGXX.ToString()))
 								{
 									paramTemp = returnJsonObjectByPostJson.CS.JGXX;
@@ -467,7 +470,7 @@ namespace MyDesktop
 
 							if (PostDataToFinancialManagement.MicroTaxCommunicateWithFinancialManagement.CommunicateWithServeLet(apiAddress, strTransToOA, ref responseJson, ref errorResponseJson))
 							{
-								PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax returnJsonObjectByPostJson = Common.Json.ParseFormByJson<PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax>(responseJson);
+								PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax returnJsonObjectByPostJson = TemplatePlugin.Common.Json.ParseFormByJson<PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax>(responseJson);
 								if (returnJsonObjectByPostJson.CS.JGBZ.Equals("1") && !string.IsNullOrEmpty(returnJsonObjectByPostJson.CS.JGXX.ToString()))
 								{
 									paramTemp = returnJsonObjectByPostJson.CS.JGXX;
@@ -479,7 +482,7 @@ namespace MyDesktop
 							string strTransToOA = _UserIdTemp + "," + _userInfo + "," + _CompanyShortNameTemp + "," + _taxCodeTemp + "," + _CountyCodeTemp + "," + _ServiceIdTemp + "," + _Email + "," + _PhoneNumber + "," + _RealName + "," + _UserType;
 							if (PostDataToFinancialManagement.MicroTaxCommunicateWithFinancialManagement.CommunicateWithServeLet(apiAddress, strTransToOA, ref responseJson, ref errorResponseJson))
 							{
-								PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax returnJsonObjectByPostJson = Common.Json.ParseFormByJson<PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax>(responseJson);
+								PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax returnJsonObjectByPostJson = TemplatePlugin.Common.Json.ParseFormByJson<PostDataToFinancialManagement.JsonToObject_FinancialManagementToMicroTax>(responseJson);
 								if (returnJsonObjectByPostJson.CS.JGBZ.Equals("1") && !string.IsNullOrEmpty(returnJsonObjectByPostJson.CS.JGXX.ToString()))
 								{
 									paramTemp = returnJsonObjectByPostJson.CS.JGXX;
@@ -518,8 +521,8 @@ namespace MyDesktop
 
 
 					//将用户信息一起传入，辅助展示，如用户不予配合，可融入模块中
-					string _name = GalneRia.Common.StringUtility.GetSpecifiedValue(_userInfo, "UserName");
-					string _version = GalneRia.Common.Extend.WPF.GlobalTax.GetSysVersion("") + ".1"; // 解决2018-11-1 OA 用户中心提示 客户端版本14位数字的问题
+					string _name = GetSpecifiedValue(_userInfo, "UserName");
+					string _version = DRASATRA.Toolkit.WsptSdkA.GetSysVersion("") + ".1"; // 解决2018-11-1 OA 用户中心提示 客户端版本14位数字的问题
 					string _Token = Linker.Linker.Instance.GetToken();
 					address = address.Replace("{token}", _Token);
 					address = address.Replace("{clientversion}", _version);
@@ -657,8 +660,8 @@ namespace MyDesktop
 			string strPath = GetDesktoplinkPath("金税宝");
 			if (!File.Exists(strPath))
 			{
-				GalneRia.Common.Extend.FileUtil.AisinoFileHelper fileHelper = new GalneRia.Common.Extend.FileUtil.AisinoFileHelper();
-				fileHelper.SearchFirstFullPath("C:\\AisinoJsb\\AisinoMgr\\PaisinoMgr.exe", 0, ref strPath);
+				GalneRia.Common.Extend.FileUtil.AlritecFileHelper fileHelper = new GalneRia.Common.Extend.FileUtil.AlritecFileHelper();
+				fileHelper.SearchFirstFullPath("C:\\AisinoJsb\\AisinoMgr\\PaisinoMgr.exe", 0, out strPath);
 			}
 			if (strPath == "")
 			{
@@ -702,8 +705,8 @@ namespace MyDesktop
 			string strPath = GetDesktoplinkPath("金税宝");
 			if (!File.Exists(strPath))
 			{
-				GalneRia.Common.Extend.FileUtil.AisinoFileHelper fileHelper = new GalneRia.Common.Extend.FileUtil.AisinoFileHelper();
-				fileHelper.SearchFirstFullPath("C:\\AisinoJsb\\AisinoMgr\\PaisinoMgr.exe", 0, ref strPath);
+				GalneRia.Common.Extend.FileUtil.AlritecFileHelper fileHelper = new GalneRia.Common.Extend.FileUtil.AlritecFileHelper();
+				fileHelper.SearchFirstFullPath("C:\\AisinoJsb\\AisinoMgr\\PaisinoMgr.exe", 0, out strPath);
 			}
 			if (strPath == "")
 			{
@@ -824,6 +827,21 @@ namespace MyDesktop
 			}
 		}
 
+		/// <summary>
+		/// 广告网页加载完成：页面的右键、鼠标移入移出交给本页处理（移入停住轮播，移出继续）
+		/// </summary>
+		private void web_LoadCompleted(object sender, NavigationEventArgs e)
+		{
+			object document = ((WebBrowser)sender).Document;
+			if (document == null)
+			{
+				return;
+			}
+			document.GetType().InvokeMember("oncontextmenu", BindingFlags.SetProperty, null, document, new object[] { new HtmlEventHandler(new mshtml.HTMLDocumentEvents_oncontextmenuEventHandler(ExtendFrameControl_oncontextmenu)) });
+			document.GetType().InvokeMember("onmousemove", BindingFlags.SetProperty, null, document, new object[] { new HtmlEventHandler(new mshtml.HTMLDocumentEvents_onmousemoveEventHandler(MainWindow_onmousemove)) });
+			document.GetType().InvokeMember("onmouseout", BindingFlags.SetProperty, null, document, new object[] { new HtmlEventHandler(new mshtml.HTMLDocumentEvents_onmouseoutEventHandler(MainWindow_onmouseout)) });
+		}
+
 		private List<PlugIn> GetPlugInList(TabItem tabItem)
 		{
 			PlugInData.Clear();
@@ -908,6 +926,7 @@ namespace MyDesktop
 			//分页模块
 			TotalCount = plugInList.Count;
 			Totalpage = (TotalCount + eachPage - 1) / eachPage;
+			if (curpage >= Totalpage) curpage = Math.Max(Totalpage - 1, 0);
 			//最后一页的插件个数
 			lastPageCount = int.Parse((plugInList.Count % eachPage).ToString());
 
@@ -1129,8 +1148,8 @@ namespace MyDesktop
 			AddControl addcntrol = new AddControl(window, desktopCategoryList, items.Header.ToString());
 
 			grid.Children.Add(addcntrol);
-			window.ShowDialog();
 			window.Closing += new CancelEventHandler(main_Closing);
+			window.ShowDialog();
 			curpage = Totalpage;
 			LoadXml(items);
 
@@ -1159,8 +1178,8 @@ namespace MyDesktop
 				TabItem items = (TabItem)tab.SelectedItem;
 				AddControl addcntrol = new AddControl(window, desktopCategoryList, items.Header.ToString(), btn.PluginName, _userId, btn.ObjId.ToString());
 				grid.Children.Add(addcntrol);
-				window.ShowDialog();
 				window.Closing += new CancelEventHandler(main_Closing);
+				window.ShowDialog();
 				btn.Address = addcntrol.txtboxaddress.Text;
 				LoadXml(items);
 			}
@@ -1267,8 +1286,8 @@ namespace MyDesktop
 					TabItem items = (TabItem)tab.SelectedItem;
 					AddControl addcntrol = new AddControl(window, desktopCategoryList, items.Header.ToString(), mid.MenuItemName, _userId, mid.ObjId.ToString());
 					grid.Children.Add(addcntrol);
-					window.ShowDialog();
 					window.Closing += new CancelEventHandler(main_Closing);
+					window.ShowDialog();
 					LoadXml(items);
 				}
 
@@ -1432,7 +1451,8 @@ namespace MyDesktop
 		void img_SizeChanged(object sender, SizeChangedEventArgs e)
 		{
 			Image img = (Image)sender;
-			string imgURL = img.Tag.ToString();
+			PageAdPlugin ad = (PageAdPlugin)img.Tag;
+			string imgURL = ad.url;
 			string[] strArr = imgURL.Split('/');
 			string imgName = strArr.Last();
 			string newImgName = "";
@@ -1447,7 +1467,7 @@ namespace MyDesktop
 					newImgName = imgName.Substring(0, LastRight);
 					string tempImgName = newImgName.Replace("316", "750");
 					imgURL = imgURL.Replace(newImgName, tempImgName);
-					img.Tag = imgURL;
+					ad.url = imgURL;
 					img.Source = new BitmapImage(new Uri(imgURL, UriKind.Absolute));
 				}
 			}
@@ -1459,7 +1479,7 @@ namespace MyDesktop
 					newImgName = imgName.Substring(0, LastRight);
 					string tempImgName = newImgName.Replace("750", "316");
 					imgURL = imgURL.Replace(newImgName, tempImgName);
-					img.Tag = imgURL;
+					ad.url = imgURL;
 					img.Source = new BitmapImage(new Uri(imgURL, UriKind.Absolute));
 				}
 			}
@@ -1495,7 +1515,7 @@ namespace MyDesktop
 		{
 			Image img = (Image)sender;
 			PageAdPlugin p = (PageAdPlugin)img.Tag;
-			DataCollection.Instance.GetClientUserBehaviorData(GalneRia.Common.StringUtility.GetSpecifiedValue(_userInfo, "UserName"), OperationType.Click, BusinessType.Activity, p.id, p.description);
+			DataCollection.Instance.GetClientUserBehaviorData(GetSpecifiedValue(_userInfo, "UserName"), OperationType.Click, BusinessType.Activity, p.id, p.description);
 			if (!string.IsNullOrEmpty(img.Uid))
 			{
 				int iData = int.Parse(img.Uid);//图片ID
@@ -1697,7 +1717,7 @@ namespace MyDesktop
 			}
 			CurPageNumber();
 			//延时播放切换
-			tmr.Interval = new TimeSpan(0, 0, pageAdPluginList[homePageAd.curPageIndex].keepTime);
+			tmr.Interval = new TimeSpan(0, 0, pageAdPluginList.Where(p => p.type == 0 || p.type == 1).ToList()[homePageAd.curPageIndex].keepTime);
 			try
 			{
 				homePageAd.ShowPageAd(homePageAd.curPageIndex);

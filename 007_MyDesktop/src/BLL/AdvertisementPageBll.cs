@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using MyDesktop.Common;
+using DRASATRA.Client.Page.Model;
 using MyDesktop.DAL;
 namespace MyDesktop.BLL
 {
