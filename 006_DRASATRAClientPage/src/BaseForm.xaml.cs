@@ -1,26 +1,25 @@
 using System.Windows;
 using System.Windows.Input;
-using DRASATRA.Client.Page.Common;
 using System.Windows.Media.Imaging;
 using System;
 using System.Windows.Media;
 using System.Windows.Controls;
 
-namespace DRASATRA.Client.Page
+namespace BaseForm
 {
     /// <summary>
     /// BaseForm.xaml 的交互逻辑
     /// </summary>
-    public partial class BaseForm : Window
+    public partial class MainWindow : Window
     {
         string imagepath = AppDomain.CurrentDomain.BaseDirectory + @"config\sys\SysConfig.ini";
 
-        public BaseForm()
+        public MainWindow()
         {
             InitializeComponent();
         }
 
-        public BaseForm(string titleStr)
+        public MainWindow(string titleStr)
         {
             InitializeComponent();
             this.Title = titleStr;

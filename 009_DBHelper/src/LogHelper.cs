@@ -44,7 +44,7 @@ namespace DBHelper
         /// 日志信息
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void Info(string info)
+        public static void WriteLog(string info)
         {
             // Checking the level first skips the logger call when Info is switched off.
             if (logHelper != null && logHelper.IsInfoEnabled)
@@ -57,7 +57,7 @@ namespace DBHelper
         /// 错误日志信息
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void Error(string info, Exception ex)
+        public static void ErrorLog(string info, Exception ex)
         {
             if (logHelper != null && logHelper.IsErrorEnabled)
             {

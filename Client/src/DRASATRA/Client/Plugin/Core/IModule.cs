@@ -1,0 +1,19 @@
+using System.Windows.Controls;
+
+namespace DRASATRA.Client.Plugin.Core
+{
+    /// <summary>
+    /// 插件: a class of a DLL in the plug-in folder (010 Select) that the client lists and opens.
+    /// </summary>
+    public interface IModule
+    {
+        string PluginName { get; set; }
+        int PluginID { get; set; }
+        string Version { get; set; }
+        string NeedMinVersion { get; set; }
+        string Manufacture { get; set; }
+        bool NeedLogin { get; set; }
+        bool IsMax { get; set; }
+        UserControl GetPluginWindow(object[] param);
+    }
+}

@@ -1,0 +1,11 @@
+namespace DRASATRA.Common.Model
+{
+    /// <summary>
+    /// GetLowPriorityInfoByUser_New 的参数
+    /// </summary>
+    public class GetLowPriorityInfoByUser_Param_In
+    {
+        public string UserName { get; set; }
+        public string Password { get; set; }
+    }
+}

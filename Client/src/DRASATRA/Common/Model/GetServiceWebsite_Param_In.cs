@@ -1,0 +1,11 @@
+namespace DRASATRA.Common.Model
+{
+    /// <summary>
+    /// GetServiceWebsite_New 的参数
+    /// </summary>
+    public class GetServiceWebsite_Param_In
+    {
+        public string UserName { get; set; }
+        public string Password { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace DRASATRA.Common.Model
+{
+    /// <summary>
+    /// 用户 (service DTO; also the row of the local USERS table)
+    /// </summary>
+    public class User
+    {
+        public string id { get; set; }
+        public string UserName { get; set; }
+        public string Password { get; set; }
+        public string TaxCode { get; set; }
+        public string CompanyShortName { get; set; }
+        public string CompanyFullName { get; set; }
+        public string ServiceCompany { get; set; }
+        public int ServiceId { get; set; }
+        public int IstaxCard { get; set; }
+    }
+}
