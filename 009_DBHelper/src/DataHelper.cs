@@ -53,12 +53,13 @@ namespace DBHelper
         /// <summary>
         /// 查询
         /// </summary>
-        public DataTable GetDataTable(string sql, string db)
+        public DataTable GetDataTable(string sql, string db, params SQLiteParameter[] parameters)
         {
             DataTable dt = new DataTable();
             using (SQLiteConnection conn = Open(db))
             using (SQLiteDataAdapter adapter = new SQLiteDataAdapter(sql, conn))
             {
+                adapter.SelectCommand.Parameters.AddRange(parameters);
                 adapter.Fill(dt);
             }
             return dt;
