@@ -1,0 +1,224 @@
+// Stand-in for the client's back-end service behind Linker.Linker (004). It binds to 127.0.0.1 on
+// the port it is given and answers POST /<prefix>/<operation> with a JSON body of named arguments,
+// replying {code, message, token, data, time} (code "0" is success) from the accounts, app objects
+// and purchases it holds. Licence answers always refuse; a SaaS app counts as unpaid unless a
+// test's own call (SetPaid) marks it paid.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+
+namespace Stubs.Servers
+{
+    public class Backend
+    {
+        private class Account
+        {
+            public JObject User;
+            public string Password;
+        }
+
+        private readonly HttpListener listener = new HttpListener();
+        private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, string> tokens = new Dictionary<string, string>();
+        private readonly List<JObject> appObjs = new List<JObject>();
+        private readonly HashSet<int> paidMaterials = new HashSet<int>();
+
+        /// <summary>Servers.exe Backend [port]: serves until the process ends.</summary>
+        public static int Run(string[] args)
+        {
+            int port = args.Length > 0 ? int.Parse(args[0]) : 8733;
+            Start(port);
+            Console.WriteLine("back-end service on http://127.0.0.1:" + port + "/MicroTax");
+            Thread.Sleep(Timeout.Infinite);
+            return 0;
+        }
+
+        /// <summary>Starts serving on 127.0.0.1:port in the background.</summary>
+        public static Backend Start(int port)
+        {
+            Backend backend = new Backend();
+            backend.listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            backend.listener.Start();
+            Thread thread = new Thread(backend.Serve);
+            thread.IsBackground = true;
+            thread.Start();
+            return backend;
+        }
+
+        public void Stop()
+        {
+            listener.Close();
+        }
+
+        /// <summary>Adds an account that Login accepts.</summary>
+        public void AddUser(string id, string userName, string password, string taxCode, string companyName, int serviceId)
+        {
+            lock (accounts)
+            {
+                accounts[userName] = new Account { Password = password, User = NewUser(id, userName, taxCode, companyName, serviceId) };
+            }
+        }
+
+        public void AddAppObj(int objId, int commodityId)
+        {
+            lock (accounts)
+            {
+                appObjs.Add(new JObject { { "ObjId", objId }, { "FK_Commodity", commodityId } });
+            }
+        }
+
+        /// <summary>Marks the SaaS app of a material as paid for.</summary>
+        public void SetPaid(int materialId)
+        {
+            lock (accounts)
+            {
+                paidMaterials.Add(materialId);
+            }
+        }
+
+        private static JObject NewUser(string id, string userName, string taxCode, string companyName, int serviceId)
+        {
+            return new JObject
+            {
+                { "id", id }, { "UserName", userName }, { "TaxCode", taxCode }, { "CompanyShortName", companyName },
+                { "CompanyFullName", companyName }, { "ServiceCompany", companyName }, { "ServiceId", serviceId }, { "IstaxCard", 0 }
+            };
+        }
+
+        private void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                string body;
+                using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                {
+                    body = reader.ReadToEnd();
+                }
+                JObject reply;
+                try
+                {
+                    string operation = context.Request.Url.Segments[context.Request.Url.Segments.Length - 1];
+                    lock (accounts)
+                    {
+                        reply = Answer(operation, JObject.Parse(body));
+                    }
+                }
+                catch (Exception ex)
+                {
+                    reply = Fail(ex.Message);
+                }
+                reply["time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                byte[] bytes = Encoding.UTF8.GetBytes(reply.ToString());
+                context.Response.ContentType = "application/json; charset=utf-8";
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+        }
+
+        private JObject Answer(string operation, JObject args)
+        {
+            string token = (string)args["token"];
+            string signedIn;
+            tokens.TryGetValue(token ?? string.Empty, out signedIn);
+            switch (operation)
+            {
+                case "Login":
+                    {
+                        Account account;
+                        if (!accounts.TryGetValue((string)args["userName"] ?? string.Empty, out account) || account.Password != (string)args["password"])
+                        {
+                            return Fail("用户名或密码错误");
+                        }
+                        return SignIn(account, "0");
+                    }
+                case "LoginByTax":
+                    {
+                        string taxNo = (string)args["taxNo"];
+                        if (string.IsNullOrEmpty(taxNo))
+                        {
+                            return Fail("税号为空");
+                        }
+                        Account account;
+                        if (accounts.TryGetValue(taxNo, out account))
+                        {
+                            return SignIn(account, "0");
+                        }
+                        // A device seen for the first time gets an account named by its tax code.
+                        account = new Account { Password = string.Empty, User = NewUser(Guid.NewGuid().ToString("N"), taxNo, taxNo, (string)args["companyName"], 0) };
+                        account.User["IstaxCard"] = 1;
+                        accounts[taxNo] = account;
+                        return SignIn(account, "100");
+                    }
+                case "Logout":
+                    tokens.Remove(token ?? string.Empty);
+                    return Ok(null);
+                case "ModifyPassword":
+                    {
+                        Account account;
+                        string userName = (string)args["userName"] ?? string.Empty;
+                        if (!accounts.TryGetValue(userName, out account))
+                        {
+                            return Fail("用户不存在");
+                        }
+                        if (!userName.Equals(signedIn, StringComparison.OrdinalIgnoreCase) && account.Password != (string)args["oldPassword"])
+                        {
+                            return Fail("原密码错误");
+                        }
+                        account.Password = (string)args["newPassword"];
+                        return Ok(null);
+                    }
+                case "GetAppToken":
+                    if (signedIn == null)
+                    {
+                        return Fail("未登录");
+                    }
+                    return Ok(Guid.NewGuid().ToString("N"));
+                case "CheckSaaSReady":
+                    if (signedIn == null)
+                    {
+                        return Fail("未登录");
+                    }
+                    return paidMaterials.Contains((int)args["materialId"]) ? Ok(null) : Fail("未购买");
+                case "GetAppObjByServiceId":
+                    return Ok(new JArray(appObjs));
+                case "GetLicense":
+                    return Fail("无授权");
+                default:
+                    return Fail("unknown operation " + operation);
+            }
+        }
+
+        private JObject SignIn(Account account, string code)
+        {
+            string token = Guid.NewGuid().ToString("N");
+            tokens[token] = (string)account.User["UserName"];
+            JObject user = (JObject)account.User.DeepClone();
+            user["Password"] = account.Password;
+            return new JObject { { "code", code }, { "message", "" }, { "token", token }, { "data", user } };
+        }
+
+        private static JObject Ok(JToken data)
+        {
+            return new JObject { { "code", "0" }, { "message", "" }, { "data", data } };
+        }
+
+        private static JObject Fail(string message)
+        {
+            return new JObject { { "code", "1" }, { "message", message } };
+        }
+    }
+}
