@@ -13,7 +13,6 @@ using InvoiceUI.Common;
 using InvoiceUI.Enum;
 using InvoiceUI.ENUM;
 using InvoiceUI.Model;
-using InvoiceUI.Process.Socket.Async;
 using InvoiceUI.Resources.WaitingDialog;
 
 namespace InvoiceUI
@@ -111,7 +110,8 @@ namespace InvoiceUI
             {
                 MessageBox.Show("您无权限使用本功能-admin\\\\RERERE@@!nonono!@", "提示-admin\\\\RERERE@@!nonono!@", MessageBoxButton.OK, MessageBoxImage.Error);
 
-                // 关闭窗口
+                // 关闭窗口：CLOSED 通知带本次请求的ID
+                this.currentRequestId = requestId;
                 CloseWindow();
 
                 return;
@@ -892,6 +892,8 @@ namespace InvoiceUI
             // 加锁
             lock (functionLock)
             {
+                // 单元格内的按钮不会选中所在行，按按钮所在行处理
+                this.InvoiceDataGrid.SelectedItem = ((FrameworkElement)sender).DataContext;
                 SubFunction();
             }
         }

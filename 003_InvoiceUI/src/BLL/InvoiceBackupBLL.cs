@@ -40,6 +40,10 @@ namespace InvoiceUI.BLL
             InvoicePath = AppDomain.CurrentDomain.BaseDirectory + "InvoiceFile";
             dbPath = AppDomain.CurrentDomain.BaseDirectory + "InvoiceBackup.db";
             CleanStatus = true;
+            if (!File.Exists(dbPath))
+            {
+                SQLiteHelper.Instance.SqlOperation(PublicInfo.INVOICE_CREATE_TABLE, dbPath, PublicInfo.DBPASS);
+            }
         }
         /// <summary>
         /// 备份发票信息
@@ -55,7 +59,7 @@ namespace InvoiceUI.BLL
             DataTable dt = SQLiteHelper.Instance.Query(sql, dbPath, PublicInfo.DBPASS);
             try
             {
-                int count = int.Parse(dt.Rows[0]["count"].ToString().Trim());
+                int count = dt.Rows.Count;
                 string message = invoiceInfo.Message;
                 if (invoiceInfo.Code == 4011)
                 {
@@ -83,9 +87,10 @@ namespace InvoiceUI.BLL
                 }
                 else
                 {
-                    if (Directory.Exists(InvoicePath))
+                    string fileName = dt.Rows[0]["TypeCode"].ToString().Trim() + "_" + dt.Rows[0]["Number"].ToString().Trim();
+                    // 只删除旧号码的文件；同一号码的文件是签名刚写入的
+                    if (Directory.Exists(InvoicePath) && fileName != invoiceInfo.TypeCode + "_" + invoiceInfo.Number)
                     {
-                        string fileName = dt.Rows[0]["TypeCode"].ToString().Trim() + "_" + dt.Rows[0]["Number"].ToString().Trim();
                         string filePath = InvoicePath + "//" + fileName + ".pdf";
                         File.Delete(filePath);
                     }

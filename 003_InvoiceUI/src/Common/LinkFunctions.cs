@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Web;
+using GalneRia.Network;
 
 namespace InvoiceUI.Common
 {
@@ -30,7 +31,9 @@ namespace InvoiceUI.Common
             _requestAddressDictionary = new Dictionary<string, string> {
                 {"GetHostAddress","/GetHostAddress?filetype={0}" },
                 {"GetFileContent","{0}" },//直接下载文件,不走link的函数
-                {"GetRegCode","/accessWise/GetRegCode?taxCode={0}&encryptTaxCode={1}&machineNumber={2}" }
+                {"GetRegCode","/accessWise/GetRegCode?taxCode={0}&encryptTaxCode={1}&machineNumber={2}" },
+                {ServiceName.AuthorityCheck,"/accessWise/AuthorityCheck" },
+                {ServiceName.AuthorityComponent,"/accessWise/AuthorityComponent" }
             };
         }
         /// <summary>

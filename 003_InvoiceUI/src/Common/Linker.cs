@@ -1,5 +1,4 @@
 using InvoiceUI.Model;
-using InvoiceUI.Model.BaseData;
 using System;
 using System.Data;
 using System.IO;
@@ -27,7 +26,7 @@ namespace InvoiceUI.Common
             // otherwise the first row's ADDR is used.
             if (File.Exists(path))
             {
-                DataTable dataTable = SQLiteHelper.Instance.Query(column, path, sql);
+                DataTable dataTable = SQLiteHelper.Instance.Query(sql, path, string.Empty);
                 if (dataTable != null && dataTable.Rows.Count > 0)
                 {
                     ADDR = dataTable.Rows[0]["ADDR"].ToString();

@@ -26,16 +26,24 @@ namespace InvoiceUI.Common
         /// <param name="query">SQL语句</param>
         /// <param name="database">数据库文件路径</param>
         /// <param name="password">数据库密码</param>
+        /// <returns>结果表；SQLite出错时返回null（SQLiteHelper.2.cs的做法，调用方判断null）</returns>
         public DataTable Query(string query, string database, string password)
         {
-            using (SQLiteConnection objConn = new SQLiteConnection("Data Source=" + database + "; Version=3; Password=" + password + ";Pooling=true;FailIfMissing=false"))
+            try
             {
-                objConn.Open();
-                SQLiteCommand objCmd = new SQLiteCommand(query, objConn);
-                SQLiteDataReader objReader = objCmd.ExecuteReader();
-                DataTable contentTable = new DataTable();
-                contentTable.Load(objReader);
-                return contentTable;
+                using (SQLiteConnection objConn = new SQLiteConnection("Data Source=" + database + "; Version=3; Password=" + password + ";Pooling=true;FailIfMissing=false"))
+                {
+                    objConn.Open();
+                    SQLiteCommand objCmd = new SQLiteCommand(query, objConn);
+                    SQLiteDataReader objReader = objCmd.ExecuteReader();
+                    DataTable contentTable = new DataTable();
+                    contentTable.Load(objReader);
+                    return contentTable;
+                }
+            }
+            catch (SQLiteException)
+            {
+                return null;
             }
         }
 
