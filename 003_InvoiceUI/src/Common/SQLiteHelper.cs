@@ -31,8 +31,10 @@ namespace InvoiceUI.Common
         {
             try
             {
-                using (SQLiteConnection objConn = new SQLiteConnection("Data Source=" + database + "; Version=3; Password=" + password + ";Pooling=true;FailIfMissing=false"))
+                using (SQLiteConnection objConn = new SQLiteConnection("Data Source=" + database + "; Version=3;Pooling=true;FailIfMissing=false"))
                 {
+                    // 密码在Open之前设置（SQLiteHelper.2.cs的做法），空密码即不加密
+                    objConn.SetPassword(password);
                     objConn.Open();
                     SQLiteCommand objCmd = new SQLiteCommand(query, objConn);
                     SQLiteDataReader objReader = objCmd.ExecuteReader();
@@ -55,8 +57,9 @@ namespace InvoiceUI.Common
         /// <param name="password">数据库密码</param>
         public void SqlOperation(string query, string database, string password)
         {
-            using (SQLiteConnection objConn = new SQLiteConnection("Data Source=" + database + "; Version=3; Password=" + password + ";Pooling=true;FailIfMissing=false"))
+            using (SQLiteConnection objConn = new SQLiteConnection("Data Source=" + database + "; Version=3;Pooling=true;FailIfMissing=false"))
             {
+                objConn.SetPassword(password);
                 objConn.Open();
                 SQLiteCommand objCmd = new SQLiteCommand(query, objConn);
                 objCmd.ExecuteNonQuery();
