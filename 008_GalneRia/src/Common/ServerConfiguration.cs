@@ -416,7 +416,7 @@ namespace GalneRia.Common
                     nameBegin = nameBody.IndexOf('>', nameBegin + 1) + 1;
 
                     //查询结束位置
-                    nameEnd = nameBody.IndexOf('<', nameBegin + 1) - 1;
+                    nameEnd = nameBody.IndexOf('<', nameBegin);
 
                     //获取标签名的值
                     valueOfName.Add(nameBody.Substring(nameBegin, nameEnd - nameBegin));
