@@ -51,14 +51,15 @@ namespace DBHelper
         }
 
         /// <summary>
-        /// 查询
+        /// 查询 (with the values of the statement's parameters, if it has any)
         /// </summary>
-        public DataTable GetDataTable(string sql, string db)
+        public DataTable GetDataTable(string sql, string db, params SQLiteParameter[] parameters)
         {
             DataTable dt = new DataTable();
             using (SQLiteConnection conn = Open(db))
             using (SQLiteDataAdapter adapter = new SQLiteDataAdapter(sql, conn))
             {
+                adapter.SelectCommand.Parameters.AddRange(parameters);
                 adapter.Fill(dt);
             }
             return dt;

@@ -2,7 +2,7 @@
 CREATE TABLE IF NOT EXISTS AppHintLog (userId TEXT, channelId INTEGER, isNew INTEGER);
 CREATE TABLE IF NOT EXISTS APPSTORE (userId TEXT, id INTEGER, category INTEGER, icon TEXT, name TEXT, discription TEXT, objLink TEXT, appLink TEXT, size INTEGER, version TEXT, updateTime DATETIME, downloadCount INTEGER, rate INTEGER, level INTEGER);
 CREATE TABLE IF NOT EXISTS AdvertisementPage (UserId TEXT, id INTEGER, description TEXT, type INTEGER, url TEXT, sequence INTEGER, keepTime INTEGER, createTime DATETIME, expireTime DATETIME, flag INTEGER, link TEXT, serverId INTEGER, jumpObjId INTEGER);
-CREATE TABLE IF NOT EXISTS Advertisement (UserId TEXT, id INTEGER, description TEXT, link TEXT, text TEXT, picture TEXT, type INTEGER, updateTime DATETIME, picturePos INTEGER);
+CREATE TABLE IF NOT EXISTS AdvertisementInfo (UserId TEXT, id INTEGER, description TEXT, link TEXT, text TEXT, picture TEXT, type INTEGER, updateTime DATETIME, position INTEGER);
 CREATE TABLE IF NOT EXISTS Channel (userId TEXT, id INTEGER, iconName TEXT, isMax INTEGER, title TEXT, isVisible BOOLEAN, sequence INTEGER, sidebarMode INTEGER, targetURL TEXT, parameters TEXT, isNewest BOOLEAN);
 CREATE TABLE IF NOT EXISTS CustomerServiceInfo (UserId TEXT, qqAccount TEXT, BusinessType TEXT, Name TEXT);
 CREATE TABLE IF NOT EXISTS INSTANT_MSG (id INTEGER, UserId TEXT, msgType INTEGER, sender TEXT, sendTime DATETIME, isRead INTEGER, content TEXT, size INTEGER, richFileName TEXT);
