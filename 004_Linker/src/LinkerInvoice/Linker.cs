@@ -221,8 +221,8 @@ namespace LinkerInvoice
             {
                 // OBJ carries a second JSON document inside the reply, so it is parsed on its own
                 // into UserAppInfo once the outer RetInfo is read.
-                PluginsRetInfo = DRASATRA.Common.Json.ParseFormByJson<RetInfo>(ResultJson);
-                UserRetInfo = DRASATRA.Common.Json.ParseFormByJson<UserAppInfo>(PluginsRetInfo.OBJ);
+                PluginsRetInfo = TemplatePlugin.Common.Json.ParseFormByJson<RetInfo>(ResultJson);
+                UserRetInfo = TemplatePlugin.Common.Json.ParseFormByJson<UserAppInfo>(PluginsRetInfo.OBJ);
             }
             catch (Exception)
             {
