@@ -67,7 +67,7 @@ namespace WebPageTemplate
         {
              get
              {
-                 return new WebPageTemplateControl();
+                 return new WebPageTemplateControl(token, url, window, userinfo);
              }
        
         }

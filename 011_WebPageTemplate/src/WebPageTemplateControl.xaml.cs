@@ -224,6 +224,7 @@ namespace WebPageTemplate
                         //弹出登录
                         MethodInfo mi = _window.GetType().GetMethod("UserLogin");
                         mi.Invoke(_window, null);
+                        token = Linker.Linker.Instance.GetToken();
                     }
                     if (!string.IsNullOrEmpty(token))
                     {
@@ -342,7 +343,7 @@ namespace WebPageTemplate
                 //添加系统代理默认设置
                 string lpszProxy = "";
                 string lpszProxyBypass = "";
-                bool isDefaultSet = GalneRia.Common.WebHelpers.DidBrowserSetNetProxy(ref lpszProxy, ref lpszProxyBypass);
+                bool isDefaultSet = DRASATRA.Toolkit.NetProxyHelper.NetProxyHelper.DidBrowserSetNetProxy(ref lpszProxy, ref lpszProxyBypass);
                 if (isDefaultSet)
                 {
                     try

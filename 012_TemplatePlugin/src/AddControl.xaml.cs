@@ -36,6 +36,7 @@ namespace TemplatePlugin
         {
             InitializeComponent();
             winctl = win;
+            desktopCategoryData = new List<DesktopCategory>(desktopCategoryData);
             desktopCategoryData.Add(new DesktopCategory() { Category = "全部" });
             wenjian.IsEnabled = false;
             categoryName.SelectedValuePath = "Category";

@@ -24,7 +24,7 @@ using ButtonControl;
 using TemplatePlugin.Model;
 using TemplatePlugin.BLL;
 using System.Net;
-using TemplatePlugin.UserCtl;
+using MyDesktop.UserCtl;
 using MISDA.InvoiceSystem.GoldTax;
 using BaseForm;
 using System.Diagnostics;
@@ -407,6 +407,7 @@ namespace TemplatePlugin {
                             itemAppObj.PluginVersion = appObj[0].PluginVersion;
                             itemAppObj.LocalPluginVersion = appObj[0].LocalPluginVersion;
                             itemAppObj.ClientMinVersion = appObj[0].ClientMinVersion;
+                            itemAppObj.DownloadAddress = appObj[0].DownloadAddress;
                             appObjDataList.Add(itemAppObj);
                         }
                         else
@@ -1733,7 +1734,7 @@ namespace TemplatePlugin {
             if (File.Exists(jsblink) == false)
             {
                 AlritecFileHelper alritecFile = new AlritecFileHelper();
-                alritecFile.SearchFirstFullPath("C:\\AlritecJsb\\AlritecMgr\\PaisinoMgr.exe", 0, ref jsblink);
+                alritecFile.SearchFirstFullPath("C:\\AlritecJsb\\AlritecMgr\\PaisinoMgr.exe", 0, out jsblink);
             }
             // jsblink is empty only when neither the shortcut nor the search found a target.
             if (jsblink == "")
@@ -1876,7 +1877,7 @@ namespace TemplatePlugin {
             try
             {
                 // The size is fetched with a separate request before the download starts.
-                long remoteFileSize = DownloadHelper.GetFtpFileSize(remoteFile);
+                long remoteFileSize = DRASATRA.Client.Page.Common.FTPHelper.GetFtpFileSize(remoteFile);
                 ftpRequest = (FtpWebRequest)WebRequest.Create(remoteFile);
                 ftpRequest.Method = WebRequestMethods.Ftp.DownloadFile;
 
@@ -1917,6 +1918,8 @@ namespace TemplatePlugin {
                 }
                 catch (Exception ex)
                 {
+                    // A failed read leaves this message as the result, so the caller sees the
+                    // download as failed.
                     strResult = ex.ToString();
                 }
                 fileStream.Close();
@@ -1924,7 +1927,10 @@ namespace TemplatePlugin {
                 ftpResponse.Close();
                 ftpRequest = null;
 
-                strResult = "1";
+                if (strResult == "")
+                {
+                    strResult = "1";
+                }
             }
             catch (Exception ex)
             {

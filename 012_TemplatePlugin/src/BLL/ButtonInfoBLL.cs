@@ -107,7 +107,7 @@ namespace TemplatePlugin.BLL
             {
                 appPath = this.GetPluginPath(buttonInfo);
                 string appPath2 = this.GetPluginDllPath(buttonInfo);
-                if (Directory.Exists(appPath) && File.Exists(appPath2))
+                if (Directory.Exists(appPath) && File.Exists(appPath2) && new FileInfo(appPath2).Length > 0)
                 {
                     return true;
                 }
@@ -287,7 +287,7 @@ namespace TemplatePlugin.BLL
             bool isDownFileSucceeded = false;
             if (!File.Exists(downloadFile))
             {
-                if (downloadAddress.IndexOf("ftp") > -1)
+                if (downloadAddress.StartsWith("ftp"))
                 {
                     if (page.DownloadFile(downloadAddress, downloadFile, buttonInfo.progressBar) == "1")
                     {

@@ -16,7 +16,7 @@ namespace TemplatePlugin.DAL
         {
             string sql = string.Format(@"select * from  BuyContactInformation where UserId ='{0}'", SqlText.Escape(userid));
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            return ReflectionClass<BuyContactInformation>.ConverToModel(dt).ToList<BuyContactInformation>();
+            return GalneRia.Common.Reflection<BuyContactInformation>.ConverToModel(dt).ToList<BuyContactInformation>();
         }
         public bool AddBuyContactInformation(string userid, List<BuyContactInformation> buyContactInformationList)
         {

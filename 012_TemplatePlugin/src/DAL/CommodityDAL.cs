@@ -10,15 +10,15 @@ namespace TemplatePlugin.DAL
     public class CommodityDAL
     {
         /// <summary>
-        /// Returns at most one of the user's commodities for the given material. The query has no
-        /// ORDER BY, so it does not fix which row comes back when several match.
+        /// Returns at most one of the user's commodities for the given material: the row whose id
+        /// is commodityId when there is one, else another row of the material.
         /// </summary>
         public List<Commodity> GetMaterialidList(string userid,int commodityId, int materialid)
         {
-            string sql = string.Format(@"select  * from  Commodity where UserId ='{0}' and fk_material={1} LIMIT 1", 
-                SqlText.Escape(userid), materialid);
+            string sql = string.Format(@"select  * from  Commodity where UserId ='{0}' and fk_material={1} order by id={2} desc LIMIT 1", 
+                SqlText.Escape(userid), materialid, commodityId);
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            return ReflectionClass<Commodity>.ConverToModel(dt).ToList<Commodity>();
+            return GalneRia.Common.Reflection<Commodity>.ConverToModel(dt).ToList<Commodity>();
         }
         /// <summary>
         /// Looks up one commodity by id, limited to the user's rows.
@@ -28,13 +28,13 @@ namespace TemplatePlugin.DAL
             string sql = string.Format(@"select * from  Commodity where UserId ='{0}' and id={1} ",
                 SqlText.Escape(userid), commodityId);
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            return ReflectionClass<Commodity>.ConverToModel(dt).ToList<Commodity>();
+            return GalneRia.Common.Reflection<Commodity>.ConverToModel(dt).ToList<Commodity>();
         }
         public List<Commodity> GetCommodityList(string userid)
         {
             string sql = string.Format(@"select * from  Commodity where UserId ='{0}'", SqlText.Escape(userid));
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            return ReflectionClass<Commodity>.ConverToModel(dt).ToList<Commodity>();
+            return GalneRia.Common.Reflection<Commodity>.ConverToModel(dt).ToList<Commodity>();
         }
         public bool AddCommodity(string userid, List<Commodity> CommodityList)
         {

@@ -19,7 +19,7 @@ namespace TemplatePlugin.DAL
             // that share their names.
             string sql = string.Format(@"select distinct a.*,b.title,b.salePrice,b.isSupportTrial from  commodityGroup a left join Commodity b on a.ChildrenCommodityId=b.id and a.userid=b.userid where a.UserId ='{0}' and a.CommodityId={1} and b.fk_material={2}", SqlText.Escape(userid), CommodityId,material);
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            return ReflectionClass<commodityGroup>.ConverToModel(dt).ToList<commodityGroup>();
+            return GalneRia.Common.Reflection<commodityGroup>.ConverToModel(dt).ToList<commodityGroup>();
         }
         public bool AddcommodityGroup(string userid, List<commodityGroup> commodityGroupList)
         {

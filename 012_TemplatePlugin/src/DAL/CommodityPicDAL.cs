@@ -16,7 +16,7 @@ namespace TemplatePlugin.DAL
         {
             string sql = string.Format(@"select * from  CommodityPic where UserId ='{0}' and CommodityId={1} order by showIndex", SqlText.Escape(userid),commodityId);
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            return ReflectionClass<CommodityPic>.ConverToModel(dt).ToList<CommodityPic>();
+            return GalneRia.Common.Reflection<CommodityPic>.ConverToModel(dt).ToList<CommodityPic>();
         }
         public bool AddCommodityPic(string userid, List<CommodityPic> commodityPicList)
         {

@@ -26,7 +26,7 @@ namespace TemplatePlugin.DAL
             // IsBuy stays 0.
             string sql = string.Format(@"select  a.*,b.isBuy from APP_OBJ a left join Commodity b  on a.CommodityId=b.id where a.userId ='{0}' ", SqlText.Escape(userid));
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            return ReflectionClass<AppObj>.ConverToModel(dt).ToList<AppObj>();
+            return GalneRia.Common.Reflection<AppObj>.ConverToModel(dt).ToList<AppObj>();
         }
         /// <summary>
         /// Level 0 marks the shortcut as permitted.
@@ -43,7 +43,7 @@ namespace TemplatePlugin.DAL
                                                               left join APP_OBJ c on c.[objId]=b.objID
                                where b.channelId={0} and b.userID='{1}' and c.userId ='{2}' and   (c.objId < '9000' or c.objId>= '9100')    order by channelId,categoryID,sequence", channelId, SqlText.Escape(userId), SqlText.Escape(userId));
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            IList<AppObj> appObjList = ReflectionClass<AppObj>.ConverToModel(dt);
+            IList<AppObj> appObjList = GalneRia.Common.Reflection<AppObj>.ConverToModel(dt);
             return appObjList.ToList<AppObj>();
         }
         
@@ -52,7 +52,7 @@ namespace TemplatePlugin.DAL
             string sql = string.Format(@"select * from APP_OBJ where userId='{0}' and objId='{1}'", 
                 SqlText.Escape(userId), objId);
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            IList<AppObj> appObjList = ReflectionClass<AppObj>.ConverToModel(dt);
+            IList<AppObj> appObjList = GalneRia.Common.Reflection<AppObj>.ConverToModel(dt);
             return appObjList.ToList<AppObj>();
         }
 

@@ -16,7 +16,7 @@ namespace TemplatePlugin.DAL
         {
             string sql = string.Format(@"select * from  PayBy where UserId ='{0}'" , SqlText.Escape(userid));
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            return ReflectionClass<PayBy>.ConverToModel(dt).ToList<PayBy>();
+            return GalneRia.Common.Reflection<PayBy>.ConverToModel(dt).ToList<PayBy>();
         }
         public bool AddPayBy(string userid, List<PayBy> payByList)
         {

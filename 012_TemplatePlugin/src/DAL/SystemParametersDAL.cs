@@ -17,7 +17,7 @@ namespace TemplatePlugin.DAL
         {
             string sql = string.Format(@"select * from System_Parameters where id=100");
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxS");
-            IList<SystemParameters> systemParametersList = ReflectionClass<SystemParameters>.ConverToModel(dt);
+            IList<SystemParameters> systemParametersList = GalneRia.Common.Reflection<SystemParameters>.ConverToModel(dt);
             return systemParametersList.ToList<SystemParameters>();
         }
         public List<SystemParameters> GetSystemParameters(string Name)
@@ -25,7 +25,7 @@ namespace TemplatePlugin.DAL
             // Name is not unique here, so several rows can come back.
             string sql = string.Format(@"select * from System_Parameters where Name='{0}'", SqlText.Escape(Name));
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxS");
-            IList<SystemParameters> systemParametersList = ReflectionClass<SystemParameters>.ConverToModel(dt);
+            IList<SystemParameters> systemParametersList = GalneRia.Common.Reflection<SystemParameters>.ConverToModel(dt);
             return systemParametersList.ToList<SystemParameters>();
         }
     }

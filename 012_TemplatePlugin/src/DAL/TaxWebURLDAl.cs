@@ -15,7 +15,7 @@ namespace TemplatePlugin.DAL
             // Returns all links of the user, or an empty list when there are none.
             string sql = string.Format(@"select * from TaxWebURL where userID ='{0}' ", SqlText.Escape(userid));
             DataTable dt = DataHelper.Instance.GetDataTable(sql, "MicroTaxU");
-            return ReflectionClass<TaxWebURL>.ConverToModel(dt).ToList<TaxWebURL>();
+            return GalneRia.Common.Reflection<TaxWebURL>.ConverToModel(dt).ToList<TaxWebURL>();
         }
     }
 }
