@@ -1184,14 +1184,14 @@ namespace TemplatePlugin {
             }
 
             //设置代理服务器
-            string currentnetProxyType = global::TemplatePlugin.Common.INIHelper.Read("agentType", "Value", this.networkSetpath);
+            string currentnetProxyType = INIHelper.Read("agentType", "Value", this.networkSetpath);
             // agentType "1" uses the proxy saved in the INI file; otherwise the browser's system
             // proxy is reused when one is set. Failures setting the proxy are ignored, and the app
             // opens anyway.
             if (currentnetProxyType.Equals("1"))
             {
-                string serverAddress = global::TemplatePlugin.Common.INIHelper.Read("serverAddress", "Value", this.networkSetpath);
-                string port = global::TemplatePlugin.Common.INIHelper.Read("port", "Value", this.networkSetpath);
+                string serverAddress = INIHelper.Read("serverAddress", "Value", this.networkSetpath);
+                string port = INIHelper.Read("port", "Value", this.networkSetpath);
                 try
                 {
                     WebBrowserProxy.SetProxy(serverAddress + ":" + port);

@@ -9,7 +9,7 @@ namespace MyDesktop.Common
         [DllImport("wininet.dll", SetLastError = true)]
         private static extern bool InternetSetOption(IntPtr hInternet, int dwOption, IntPtr lpBuffer, int lpdwBufferLength);
 
-        public void ResetSession()
+        public static void ResetSession()
         {
             // The null handle applies the option to the whole process. No buffer is passed, so the
             // length is 0.

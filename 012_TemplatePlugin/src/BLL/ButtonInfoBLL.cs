@@ -230,7 +230,7 @@ namespace TemplatePlugin.BLL
             string downloadAddress = buttonInfo.DownloadAddress.Replace("%2F", "/");
             if (!(downloadAddress.StartsWith("http") || downloadAddress.StartsWith("ftp")))
             {
-                SystemParametersBLL systemParametersBLL = new SystemParametersBLL();
+                DRASATRA.Client.Page.BLL.SystemParametersBLL systemParametersBLL = new DRASATRA.Client.Page.BLL.SystemParametersBLL();
                 string iSflagValue = systemParametersBLL.GetSystemParameters("AppDownloadAddress")[0].Value;
                 downloadAddress = iSflagValue + downloadAddress;
             }
