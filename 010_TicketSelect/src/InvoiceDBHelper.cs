@@ -486,7 +486,7 @@ namespace TicketSelect
 			return _sql.ToString();
 		}
 
-		private static string EscapeSql(string value)
+		internal static string EscapeSql(string value)
 		{
 			return value == null ? null : value.Replace("'", "''");
 		}

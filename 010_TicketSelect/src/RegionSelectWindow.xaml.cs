@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using TreeViewItem = RegionTree.CheckTreeNode;
+using TreeViewItem = TicketSelect.Common.CheckTreeNode;
 
 namespace TicketSelect
 {
@@ -15,7 +15,7 @@ namespace TicketSelect
     /// </summary>
     public partial class RegionSelectWindow : UserControl
     {
-        private MainWindow MainForm;
+        private BaseForm.MainWindow MainForm;
         private string DefaultCodes;
         private TreeViewItem TreeItemC = new TreeViewItem();
         private TreeViewItem TreeItem = new TreeViewItem();
@@ -40,7 +40,7 @@ namespace TicketSelect
         /// provinces-with-cities tree. Throws ArgumentNullException when main is null; a null
         /// areaCode fails later inside tree building.
         /// </summary>
-        public RegionSelectWindow(MainWindow main, string areaCode)
+        public RegionSelectWindow(BaseForm.MainWindow main, string areaCode)
         {
             if (main == null)
             {
@@ -91,14 +91,14 @@ namespace TicketSelect
             foreach (System.Data.DataRow row1 in this.TypeTab.Rows)
             {
                 TreeViewItem child = new TreeViewItem();
-                // Province nodes here get no SetParent call and are never prechecked from the
-                // defaults; only cities are.
+                // Province nodes here are never prechecked from the defaults; only cities are.
                 if (int.Parse(row1.ItemArray[0].ToString()) % 100 == 0)
                 {
                     child.text = row1.ItemArray[1].ToString();
                     child.code = row1.ItemArray[0].ToString();
                     TreeItemC = child;
                     this.TreeItemT.children.Add(child);
+                    child.SetParent(this.TreeItemT);
                 }
                 else
                 {
@@ -132,9 +132,9 @@ namespace TicketSelect
                 // .Value throws if a province is in the indeterminate (null) state.
                 if (isChecked.Value)
                 {
-                    // Only the code (argument 1) is written; the text argument is ignored. A
-                    // checked province stands in for all its cities.
-                    this.ResultStrb.AppendFormat("{1},", province.text, province.code);
+                    // Each entry is written as code:name. A checked province stands in for all
+                    // its cities.
+                    this.ResultStrb.AppendFormat("{1}:{0},", province.text, province.code);
                 }
                 else if (province.children.Count > 0)
                 {
@@ -142,7 +142,7 @@ namespace TicketSelect
                     {
                         if (city.IsChecked.Value)
                         {
-                            this.ResultStrb.AppendFormat("{1},", city.text, city.code);
+                            this.ResultStrb.AppendFormat("{1}:{0},", city.text, city.code);
                         }
                     }
                 }

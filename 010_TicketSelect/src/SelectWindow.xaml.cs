@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Data.SQLite;
-using TicketCancel;
 using BaseForm;
 
 namespace TicketSelect
@@ -22,13 +21,13 @@ namespace TicketSelect
         private string _sqlStr;
         private string _fieldName;
         private StringBuilder _resultBuilder;
-        private MainWindow _main;
+        private BaseForm.MainWindow _main;
 
         /// <summary>
         /// Throws when the main window is null, the SQL is null or empty, or its text lacks
         /// "distinct" or "order by" (case-insensitive).
         /// </summary>
-        public SelectWindow(MainWindow _main, string _sql, string _columnName)
+        public SelectWindow(BaseForm.MainWindow _main, string _sql, string _columnName)
         {
             Dt_1 = new DataTable();
             Dt_2 = new DataTable();
@@ -108,7 +107,7 @@ namespace TicketSelect
             {
                 // With nothing chosen the result is "0.00" rather than an empty string.
                 _resultBuilder.Append("0.00");
-                (_main as Window).Close();
+                (_main as System.Windows.Window).Close();
                 return;
             }
             for (int i = 0; i < Dt_2.Rows.Count; i++)
@@ -118,12 +117,12 @@ namespace TicketSelect
             }
             // Drops the trailing comma, so chosen values "a" and "b" give "a,b".
             _resultBuilder.Remove(_resultBuilder.Length - 1, 1);
-            (_main as Window).Close();
+            (_main as System.Windows.Window).Close();
         }
 
         private void deal_cancel(object _o, RoutedEventArgs e)
         {
-            (_main as Window).Close();
+            (_main as System.Windows.Window).Close();
         }
 
         private void window_load(object _o, RoutedEventArgs e)

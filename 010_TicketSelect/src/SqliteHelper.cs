@@ -18,6 +18,22 @@ namespace TicketSelect
             set { password = value; }
         }
 
+        private static string currentConn = "";
+
+        /// <summary>
+        /// The database file the pickers read their value lists from.
+        /// </summary>
+        public static string CurrentConn
+        {
+            get { return currentConn; }
+            set { currentConn = value; }
+        }
+
+        public static string getCurrentConn()
+        {
+            return currentConn;
+        }
+
         /// <summary>
         /// 增加功能
         /// </summary>

@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect
 {
@@ -26,7 +27,7 @@ namespace TicketSelect
         public TimeStatisticsWindows()
         {
             InitializeComponent();
-            btnRefreshInvoice.Background = (Brush)InvoiceClassHelper.GetButtonBackground();
+            btnRefreshInvoice.Background = (Brush)OperatorDataTable.CreateRefreshBrush();
             StartDate.Text = DateTime.Now.ToString("yyy-MM" + "-01");             //设置起始日期默认值为当月1日
             EndDate.Text = DateTime.Today.ToLongDateString();            //设置结束日期默认值为当前日期
 
@@ -46,10 +47,10 @@ namespace TicketSelect
             PosNegInvoiceComboBox3.SelectedIndex = 1;
             CancelInvoiceComboBox3.SelectedIndex = 1;
 
-            InvoiceClassHelper.BindingGrid<Invoice>(ref grid);//绑定数据到界面
-            InvoiceClassHelper.BindingGrid<Invoice>(ref grid1);
-            InvoiceClassHelper.BindingGrid<Invoice>(ref grid2);
-            InvoiceClassHelper.BindingGrid<Invoice>(ref grid3);
+            OperatorDataTable.SetGridColumnStyles(ref grid);//绑定数据到界面
+            OperatorDataTable.SetGridColumnStyles(ref grid1);
+            OperatorDataTable.SetGridColumnStyles(ref grid2);
+            OperatorDataTable.SetGridColumnStyles(ref grid3);
         }
 
         void Filter(object sender, RoutedEventArgs e)
@@ -317,9 +318,9 @@ namespace TicketSelect
             {
                 DataBaseDeal(ref dtAllTableInfo1);
             }
-            CalculationHelper.CalculateTotal(ref dtAllTableInfo1);
+            OperatorDataTable.FormatDisplayColumns(ref dtAllTableInfo1);
             grid.ItemsSource = dtAllTableInfo1.DefaultView;      //界面加载数据
-            InvoiceClassHelper.BindingGrid<Invoice>(ref grid);  //绑定数据到界面
+            OperatorDataTable.SetGridColumnStyles(ref grid);  //绑定数据到界面
             grid.Columns[0].Visibility = Visibility.Hidden;
             grid.Columns[1].Visibility = Visibility.Hidden;
             grid.Columns[2].Visibility = Visibility.Hidden;
@@ -420,7 +421,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < customerName.Length; i++)
                 {
-                    sql += string.Format(" MainColumn1 like '%{0}%' or ", PublicStaticFunction.EncryptConversion_parameter(customerName[i]));
+                    sql += string.Format(" MainColumn1 like '%{0}%' or ", InvoiceDBHelper.EscapeSql(customerName[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -431,7 +432,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < goodsNameText.Length; i++)
                 {
-                    sql += string.Format(" MainColumn3 like '%{0}%' or ", PublicStaticFunction.EncryptConversion_parameter(goodsNameText[i]));
+                    sql += string.Format(" MainColumn3 like '%{0}%' or ", InvoiceDBHelper.EscapeSql(goodsNameText[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -442,14 +443,14 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < goodsTypeText.Length; i++)
                 {
-                    sql += string.Format(" MainColumn4 like '%{0}%' or ", PublicStaticFunction.EncryptConversion_parameter(goodsTypeText[i]));
+                    sql += string.Format(" MainColumn4 like '%{0}%' or ", InvoiceDBHelper.EscapeSql(goodsTypeText[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
             }
             if (!RemarkText.Text.Trim().Equals("备注"))
             {
-                sql += string.Format(" and MainColumn21 like '%{0}%'", PublicStaticFunction.EncryptConversion_parameter(RemarkText.Text.Trim()));
+                sql += string.Format(" and MainColumn21 like '%{0}%'", InvoiceDBHelper.EscapeSql(RemarkText.Text.Trim()));
             }
 
             if (tabItem.Equals(0))
@@ -465,9 +466,9 @@ namespace TicketSelect
             {
                 DataBaseDeal(ref dtAllTableInfo2);
             }
-            CalculationHelper.CalculateTotal(ref dtAllTableInfo2);
+            OperatorDataTable.FormatDisplayColumns(ref dtAllTableInfo2);
             grid1.ItemsSource = dtAllTableInfo2.DefaultView;      //界面加载数据
-            InvoiceClassHelper.BindingGrid<Invoice>(ref grid1);  //绑定数据到界面
+            OperatorDataTable.SetGridColumnStyles(ref grid1);  //绑定数据到界面
             grid1.Columns[0].Visibility = Visibility.Hidden;
             grid1.Columns[1].Visibility = Visibility.Hidden;
             grid1.Columns[2].Visibility = Visibility.Hidden;
@@ -549,7 +550,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < taxName.Length; i++)
                 {
-                    sql += string.Format(" MainColumn3 like '%{0}%' or ", PublicStaticFunction.EncryptConversion_parameter(taxName[i]));
+                    sql += string.Format(" MainColumn3 like '%{0}%' or ", InvoiceDBHelper.EscapeSql(taxName[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -560,7 +561,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < rcvInvName.Length; i++)
                 {
-                    sql += string.Format(" MainColumn3 like '%{0}%' or ", PublicStaticFunction.EncryptConversion_parameter(rcvInvName[i]));
+                    sql += string.Format(" MainColumn3 like '%{0}%' or ", InvoiceDBHelper.EscapeSql(rcvInvName[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -571,7 +572,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < rcvName.Length; i++)
                 {
-                    sql += string.Format(" MainColumn8 like '%{0}%' or ", PublicStaticFunction.EncryptConversion_parameter(rcvName[i]));
+                    sql += string.Format(" MainColumn8 like '%{0}%' or ", InvoiceDBHelper.EscapeSql(rcvName[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -582,7 +583,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < shipperName.Length; i++)
                 {
-                    sql += string.Format(" MainColumn18 like '%{0}%' or ", PublicStaticFunction.EncryptConversion_parameter(shipperName[i]));
+                    sql += string.Format(" MainColumn18 like '%{0}%' or ", InvoiceDBHelper.EscapeSql(shipperName[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -593,7 +594,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < cargoInfo.Length; i++)
                 {
-                    sql += string.Format(" MainColumn22 like '%{0}%' or ", PublicStaticFunction.EncryptConversion_parameter(cargoInfo[i]));
+                    sql += string.Format(" MainColumn22 like '%{0}%' or ", InvoiceDBHelper.EscapeSql(cargoInfo[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -612,9 +613,9 @@ namespace TicketSelect
             {
                 DataBaseDeal(ref dtAllTableInfo3);
             }
-            CalculationHelper.CalculateTotal(ref dtAllTableInfo3);
+            OperatorDataTable.FormatDisplayColumns(ref dtAllTableInfo3);
             grid2.ItemsSource = dtAllTableInfo3.DefaultView;      //界面加载数据
-            InvoiceClassHelper.BindingGrid<Invoice>(ref grid2);  //绑定数据到界面
+            OperatorDataTable.SetGridColumnStyles(ref grid2);  //绑定数据到界面
             grid2.Columns[0].Visibility = Visibility.Hidden;
             grid2.Columns[1].Visibility = Visibility.Hidden;
             grid2.Columns[2].Visibility = Visibility.Hidden;
@@ -696,7 +697,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < purchase.Length; i++)
                 {
-                    sql += string.Format(" MainColumn15='{0}' or ", PublicStaticFunction.EncryptConversion_parameter(purchase[i]));
+                    sql += string.Format(" MainColumn15='{0}' or ", InvoiceDBHelper.EscapeSql(purchase[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -707,7 +708,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < vehicleType.Length; i++)
                 {
-                    sql += string.Format(" MainColumn16='{0}' or ", PublicStaticFunction.EncryptConversion_parameter(vehicleType[i]));
+                    sql += string.Format(" MainColumn16='{0}' or ", InvoiceDBHelper.EscapeSql(vehicleType[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -718,7 +719,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < brandType.Length; i++)
                 {
-                    sql += string.Format(" MainColumn17='{0}' or ", PublicStaticFunction.EncryptConversion_parameter(brandType[i]));
+                    sql += string.Format(" MainColumn17='{0}' or ", InvoiceDBHelper.EscapeSql(brandType[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -729,7 +730,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < certNum.Length; i++)
                 {
-                    sql += string.Format(" MainColumn23='{0}' or ", PublicStaticFunction.EncryptConversion_parameter(certNum[i]));
+                    sql += string.Format(" MainColumn23='{0}' or ", InvoiceDBHelper.EscapeSql(certNum[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -740,7 +741,7 @@ namespace TicketSelect
                 sql += " and (";
                 for (int i = 0; i < vehicleIdentifyNum.Length; i++)
                 {
-                    sql += string.Format(" MainColumn24='{0}' or ", PublicStaticFunction.EncryptConversion_parameter(vehicleIdentifyNum[i]));
+                    sql += string.Format(" MainColumn24='{0}' or ", InvoiceDBHelper.EscapeSql(vehicleIdentifyNum[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " )";
@@ -759,9 +760,9 @@ namespace TicketSelect
             {
                 DataBaseDeal(ref dtAllTableInfo4);
             }
-            CalculationHelper.CalculateTotal(ref dtAllTableInfo4);
+            OperatorDataTable.FormatDisplayColumns(ref dtAllTableInfo4);
             grid3.ItemsSource = dtAllTableInfo4.DefaultView;      //界面加载数据
-            InvoiceClassHelper.BindingGrid<Invoice>(ref grid3);  //绑定数据到界面
+            OperatorDataTable.SetGridColumnStyles(ref grid3);  //绑定数据到界面
             grid3.Columns[0].Visibility = Visibility.Hidden;
             grid3.Columns[1].Visibility = Visibility.Hidden;
             grid3.Columns[2].Visibility = Visibility.Hidden;
@@ -778,7 +779,7 @@ namespace TicketSelect
         /// </summary>
         private void CustomerNameMore_Click(object sender, RoutedEventArgs e)
         {
-            MainWindow way = new MainWindow("客户名称");
+            BaseForm.MainWindow way = new BaseForm.MainWindow("客户名称");
             var grid = way.GetGrid();
             SelectWindow select = new SelectWindow(way, "内置客户名称列表", "全部");
             grid.Children.Add((UIElement)select);
@@ -800,7 +801,7 @@ namespace TicketSelect
         /// </summary>
         private void GoodsNameMore_Click(object sender, RoutedEventArgs e)
         {
-            MainWindow way = new MainWindow("服务名称");
+            BaseForm.MainWindow way = new BaseForm.MainWindow("服务名称");
             var grid = way.GetGrid();
             SelectWindow select = new SelectWindow(way, "内置服务名称列表", "全部");
             grid.Children.Add((UIElement)select);
@@ -822,7 +823,7 @@ namespace TicketSelect
         /// </summary>
         private void RcvInvNameMore_Click(object sender, RoutedEventArgs e)
         {
-            MainWindow way = new MainWindow("申报日期");
+            BaseForm.MainWindow way = new BaseForm.MainWindow("申报日期");
             var grid = way.GetGrid();
             SelectWindow select = new SelectWindow(way, "内置申报日期列表", "全部");
             grid.Children.Add((UIElement)select);
@@ -844,7 +845,7 @@ namespace TicketSelect
         /// </summary>
         private void RcvNameMore_Click(object sender, RoutedEventArgs e)
         {
-            MainWindow way = new MainWindow("接收方名称");
+            BaseForm.MainWindow way = new BaseForm.MainWindow("接收方名称");
             var grid = way.GetGrid();
             SelectWindow select = new SelectWindow(way, "内置接收方名称列表", "全部");
             grid.Children.Add((UIElement)select);
@@ -866,7 +867,7 @@ namespace TicketSelect
         /// </summary>
         private void ShipperNameMore_Click(object sender, RoutedEventArgs e)
         {
-            MainWindow way = new MainWindow("发送方名称");
+            BaseForm.MainWindow way = new BaseForm.MainWindow("发送方名称");
             var grid = way.GetGrid();
             SelectWindow select = new SelectWindow(way, "内置发送方名称列表", "全部");
             grid.Children.Add((UIElement)select);
@@ -888,7 +889,7 @@ namespace TicketSelect
         /// </summary>
         private void PurchaseBtn_Click(object sender, RoutedEventArgs e)
         {
-            MainWindow way = new MainWindow("采购");
+            BaseForm.MainWindow way = new BaseForm.MainWindow("采购");
             var grid = way.GetGrid();
             SelectWindow select = new SelectWindow(way, "内置采购列表", "No");
             grid.Children.Add((UIElement)select);
@@ -935,42 +936,42 @@ namespace TicketSelect
 
         private void btnExportInvoiceList_Click(object sender, RoutedEventArgs e)
         {
-            ExcelHelper.ExportSelectedToExcel(dtAllTableInfo1, grid);     //导出选择的数据到Excel文件
+            OperatorDataTable.ExportSelectedToExcel(dtAllTableInfo1, grid);     //导出选择的数据到Excel文件
         }
 
         private void btnExportAllInvoiceList_Click(object sender, RoutedEventArgs e)
         {
-            ExcelHelper.ExportAllToExcel(dtAllTableInfo1);     //导出全部的数据到Excel文件
+            OperatorDataTable.ExportAllToExcel(dtAllTableInfo1);     //导出全部的数据到Excel文件
         }
 
         private void btnExportInvoiceList1_Click(object sender, RoutedEventArgs e)
         {
-            ExcelHelper.ExportSelectedToExcel(dtAllTableInfo2, grid1);     //导出选择的数据到Excel文件
+            OperatorDataTable.ExportSelectedToExcel(dtAllTableInfo2, grid1);     //导出选择的数据到Excel文件
         }
 
         private void btnExportAllInvoiceList1_Click(object sender, RoutedEventArgs e)
         {
-            ExcelHelper.ExportAllToExcel(dtAllTableInfo2);     //导出全部的数据到Excel文件
+            OperatorDataTable.ExportAllToExcel(dtAllTableInfo2);     //导出全部的数据到Excel文件
         }
 
         private void btnExportInvoiceList2_Click(object sender, RoutedEventArgs e)
         {
-            ExcelHelper.ExportSelectedToExcel(dtAllTableInfo3, grid2);     //导出选择的数据到Excel文件
+            OperatorDataTable.ExportSelectedToExcel(dtAllTableInfo3, grid2);     //导出选择的数据到Excel文件
         }
 
         private void btnExportAllInvoiceList2_Click(object sender, RoutedEventArgs e)
         {
-            ExcelHelper.ExportAllToExcel(dtAllTableInfo3);     //导出全部的数据到Excel文件
+            OperatorDataTable.ExportAllToExcel(dtAllTableInfo3);     //导出全部的数据到Excel文件
         }
 
         private void btnExportInvoiceList3_Click(object sender, RoutedEventArgs e)
         {
-            ExcelHelper.ExportSelectedToExcel(dtAllTableInfo4, grid3);     //导出选择的数据到Excel文件
+            OperatorDataTable.ExportSelectedToExcel(dtAllTableInfo4, grid3);     //导出选择的数据到Excel文件
         }
 
         private void btnExportAllInvoiceList3_Click(object sender, RoutedEventArgs e)
         {
-            ExcelHelper.ExportAllToExcel(dtAllTableInfo4);     //导出全部的数据到Excel文件
+            OperatorDataTable.ExportAllToExcel(dtAllTableInfo4);     //导出全部的数据到Excel文件
         }
 
         private void export1_Click(object sender, RoutedEventArgs e)

@@ -18,6 +18,7 @@ using System.Windows.Threading;
 using Microsoft.Win32;
 using System.Data.SQLite;
 using BaseForm;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
@@ -57,7 +58,7 @@ namespace TicketSelect.Window
             InitializeComponent();
             // The background comes back as an object and is cast to Brush, so a value of any other
             // type throws here while the control is being built.
-            btnRefreshInvoice.Background = (Brush)SqlAssemblyES.GetRefreshButtonBackground();
+            btnRefreshInvoice.Background = (Brush)OperatorDataTable.CreateRefreshBrush();
             #region 显示当前日期
 
             // Each start picker defaults to January 1 of the current year, and each end picker to
@@ -85,10 +86,10 @@ namespace TicketSelect.Window
             #region 折叠解决水平滚动条不会自动收缩问题
 
             // The grids are set up once here, and again after each query loads a new result.
-            SqlAssemblyES.HideScrollBars(ref grid);
-            SqlAssemblyES.HideScrollBars(ref grid1);
-            SqlAssemblyES.HideScrollBars(ref grid2);
-            SqlAssemblyES.HideScrollBars(ref grid3);
+            OperatorDataTable.SetGridColumnStyles(ref grid);
+            OperatorDataTable.SetGridColumnStyles(ref grid1);
+            OperatorDataTable.SetGridColumnStyles(ref grid2);
+            OperatorDataTable.SetGridColumnStyles(ref grid3);
 
             #endregion
         }
@@ -279,7 +280,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void ExportSelectInfoToExcel_Click(object sender, RoutedEventArgs e)
         {
-            SqlAssemblyES.ExportSelectedToExcel(FormItemTable, this.grid);
+            OperatorDataTable.ExportSelectedToExcel(FormItemTable, this.grid);
         }
 
         /// <summary>
@@ -289,7 +290,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void ExportAllInfoToExcel_Click(object sender, RoutedEventArgs e)
         {
-            SqlAssemblyES.ExportAllToExcel(FormItemTable);
+            OperatorDataTable.ExportAllToExcel(FormItemTable);
         }
 
         /// <summary>
@@ -299,7 +300,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void ExportSelectInfoToExcel1_Click(object sender, RoutedEventArgs e)
         {
-            SqlAssemblyES.ExportSelectedToExcel(FormItemTable1, this.grid1);
+            OperatorDataTable.ExportSelectedToExcel(FormItemTable1, this.grid1);
         }
 
         /// <summary>
@@ -309,7 +310,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void ExportAllInfoToExcel1_Click(object sender, RoutedEventArgs e)
         {
-            SqlAssemblyES.ExportAllToExcel(FormItemTable1);
+            OperatorDataTable.ExportAllToExcel(FormItemTable1);
         }
 
         /// <summary>
@@ -319,7 +320,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void ExportSelectInfoToExcel2_Click(object sender, RoutedEventArgs e)
         {
-            SqlAssemblyES.ExportSelectedToExcel(FormItemTable2, this.grid2);
+            OperatorDataTable.ExportSelectedToExcel(FormItemTable2, this.grid2);
         }
 
         /// <summary>
@@ -329,7 +330,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void ExportAllInfoToExcel2_Click(object sender, RoutedEventArgs e)
         {
-            SqlAssemblyES.ExportAllToExcel(FormItemTable2);
+            OperatorDataTable.ExportAllToExcel(FormItemTable2);
         }
 
         /// <summary>
@@ -339,7 +340,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void ExportSelectInfoToExcel3_Click(object sender, RoutedEventArgs e)
         {
-            SqlAssemblyES.ExportSelectedToExcel(FormItemTable3, this.grid3);
+            OperatorDataTable.ExportSelectedToExcel(FormItemTable3, this.grid3);
         }
 
         /// <summary>
@@ -349,7 +350,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void ExportAllInfoToExcel3_Click(object sender, RoutedEventArgs e)
         {
-            SqlAssemblyES.ExportAllToExcel(FormItemTable3);
+            OperatorDataTable.ExportAllToExcel(FormItemTable3);
         }
 
         private void export1_Click(object sender, RoutedEventArgs e)
@@ -515,10 +516,10 @@ namespace TicketSelect.Window
             // The table is stored in FormItemTable after formatting, so the export handlers always
             // use the result of the last query on this tab, not what the filters now show.
             DataTable dt = SqliteHelper.query(sql, SqlAssemblyES.GetConnectionString());//查询进销项票据
-            SqlAssemblyES.FormatDataTable(ref dt);
+            OperatorDataTable.FormatDisplayColumns(ref dt);
             grid.ItemsSource = dt.DefaultView;
             FormItemTable = dt;
-            SqlAssemblyES.HideScrollBars(ref grid);
+            OperatorDataTable.SetGridColumnStyles(ref grid);
             if (dt.Rows.Count.Equals(0))
                 MessageBox.Show("查询结果为空", "提示信息", MessageBoxButton.OK, MessageBoxImage.Warning);
         }
@@ -613,7 +614,7 @@ namespace TicketSelect.Window
                 {
                     // A blank entry, such as one from a trailing comma in "a,", becomes like '%%'
                     // and matches every row, which widens the whole OR group.
-                    sql += string.Format("hfbeagigofiliddifikmjhfonkdmnpkjahciel like '%{0}%' or ", SqlAssemblyES.EscapeSql(customArry[i]));
+                    sql += string.Format("hfbeagigofiliddifikmjhfonkdmnpkjahciel like '%{0}%' or ", InvoiceDBHelper.EscapeSql(customArry[i]));
                 }
                 // Removing the last four characters drops the trailing " or " left by the loop, so
                 // the group reads "( a like ... or b like ... )". With one term, "x" becomes "(
@@ -628,7 +629,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < goodsArry.Length; i++)
                 {
-                    sql += string.Format("ehfncjmcaefgmibemghhmaohmmbjobjihadc like '%{0}%' or ", SqlAssemblyES.EscapeSql(goodsArry[i]));
+                    sql += string.Format("ehfncjmcaefgmibemghhmaohmmbjobjihadc like '%{0}%' or ", InvoiceDBHelper.EscapeSql(goodsArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -640,7 +641,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < goodsTypeArry.Length; i++)
                 {
-                    sql += string.Format("jjahgidfkobgoobbdbpmajjefijknmjghdfod like '%{0}%' or ", SqlAssemblyES.EscapeSql(goodsTypeArry[i]));
+                    sql += string.Format("jjahgidfkobgoobbdbpmajjefijknmjghdfod like '%{0}%' or ", InvoiceDBHelper.EscapeSql(goodsTypeArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -652,16 +653,16 @@ namespace TicketSelect.Window
             {
                 // This clause starts with "and" but no leading space, so it depends on the text
                 // before it ending in a space; every clause appended above does end in one.
-                sql += string.Format("and cafekglldfaemgjpddglgciphmdklgkeimnew like '%{0}%'", SqlAssemblyES.EscapeSql(this.RemarkText.Text.Trim()));
+                sql += string.Format("and cafekglldfaemgjpddglgciphmdklgkeimnew like '%{0}%'", InvoiceDBHelper.EscapeSql(this.RemarkText.Text.Trim()));
             }
             // The ORDER BY must stay the last clause, after all filters.
             sql += "  Order by iklgcjnenmeppodnnovpbpjklgojmhmnokkgi";
 
             DataTable dt = SqliteHelper.query(sql, SqlAssemblyES.GetConnectionString());
-            SqlAssemblyES.FormatDataTable(ref dt);
+            OperatorDataTable.FormatDisplayColumns(ref dt);
             this.grid1.ItemsSource = dt.DefaultView;
             FormItemTable1 = dt;
-            SqlAssemblyES.HideScrollBars(ref grid1);
+            OperatorDataTable.SetGridColumnStyles(ref grid1);
             if (dt.Rows.Count.Equals(0))
                 MessageBox.Show("查询结果为空", "提示信息", MessageBoxButton.OK, MessageBoxImage.Warning);
         }
@@ -678,7 +679,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("10");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.Window.SelectWindow(win, "1", "客户名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "1", "客户名称,多个逗号隔开");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
@@ -707,7 +708,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("6");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.Window.SelectWindow(win, "1", "商品名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "1", "商品名称,多个逗号隔开");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
@@ -787,7 +788,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseArry.Length; i++)
                 {
-                    sql += string.Format("afjdkoojedehghiajloajbhnfmdnlfmiclm like '%{0}%' or ", SqlAssemblyES.EscapeSql(expenseArry[i]));
+                    sql += string.Format("afjdkoojedehghiajloajbhnfmdnlfmiclm like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -799,7 +800,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseArry.Length; i++)
                 {
-                    sql += string.Format("faekckdnmcfidkjchhdmdbnhphbmbggohekp like '%{0}%' or ", SqlAssemblyES.EscapeSql(expenseArry[i]));
+                    sql += string.Format("faekckdnmcfidkjchhdmdbnhphbmbggohekp like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -811,7 +812,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseArry.Length; i++)
                 {
-                    sql += string.Format("lnddlggpoiikfpectahgcedjfamppnpepmbp like '%{0}%' or ", SqlAssemblyES.EscapeSql(expenseArry[i]));
+                    sql += string.Format("lnddlggpoiikfpectahgcedjfamppnpepmbp like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -823,7 +824,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseArry.Length; i++)
                 {
-                    sql += string.Format("nefekckpnkmmnmjmbfmimcdkggplhjmjehnhg like '%{0}%' or ", SqlAssemblyES.EscapeSql(expenseArry[i]));
+                    sql += string.Format("nefekckpnkmmnmjmbfmimcdkggplhjmjehnhg like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -835,7 +836,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseArry.Length; i++)
                 {
-                    sql += string.Format("lghkdalblkkahoeajnkfehpcfjcfldaibijpd like '%{0}%' or ", SqlAssemblyES.EscapeSql(expenseArry[i]));
+                    sql += string.Format("lghkdalblkkahoeajnkfehpcfjcfldaibijpd like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -843,10 +844,10 @@ namespace TicketSelect.Window
             sql += "  Order by iklgcjnenmeppodnnovpbpjklgojmhmnokkgi";
 
             DataTable dt = SqliteHelper.query(sql, SqlAssemblyES.GetConnectionString());
-            SqlAssemblyES.FormatDataTable(ref dt);
+            OperatorDataTable.FormatDisplayColumns(ref dt);
             this.grid2.ItemsSource = dt.DefaultView;
             FormItemTable2 = dt;
-            SqlAssemblyES.HideScrollBars(ref grid2);
+            OperatorDataTable.SetGridColumnStyles(ref grid2);
             if (dt.Rows.Count.Equals(0))
                 MessageBox.Show("查询结果为空", "提示信息", MessageBoxButton.OK, MessageBoxImage.Warning);
         }
@@ -861,7 +862,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("14");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.Window.SelectWindow(win, "1", "收票方名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "1", "收票方名称,多个逗号隔开");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
@@ -887,7 +888,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("16");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.Window.SelectWindow(win, "1", "收货方名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "1", "收货方名称,多个逗号隔开");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
@@ -913,7 +914,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("18");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.Window.SelectWindow(win, "1", "托运人名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "1", "托运人名称,多个逗号隔开");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
@@ -992,7 +993,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseArry.Length; i++)
                 {
-                    sql += string.Format("befddjjhlmmdgoabgjlhjanffddefcgbjcnjo like '%{0}%' or ", SqlAssemblyES.EscapeSql(expenseArry[i]));
+                    sql += string.Format("befddjjhlmmdgoabgjlhjanffddefcgbjcnjo like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -1004,7 +1005,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseArry.Length; i++)
                 {
-                    sql += string.Format("ohgnjaehhogljmdhdkfgakmccjnhplmlnnghe like '%{0}%' or ", SqlAssemblyES.EscapeSql(expenseArry[i]));
+                    sql += string.Format("ohgnjaehhogljmdhdkfgakmccjnhplmlnnghe like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -1016,7 +1017,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseArry.Length; i++)
                 {
-                    sql += string.Format("gioammdfjblodkbjgohlielmjpcnchiogmed like '%{0}%' or ", SqlAssemblyES.EscapeSql(expenseArry[i]));
+                    sql += string.Format("gioammdfjblodkbjgohlielmjpcnchiogmed like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -1028,7 +1029,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseArry.Length; i++)
                 {
-                    sql += string.Format("bnadebjpnfnlcohgoleglpgacjljjmpkdiamj like '%{0}%' or ", SqlAssemblyES.EscapeSql(expenseArry[i]));
+                    sql += string.Format("bnadebjpnfnlcohgoleglpgacjljjmpkdiamj like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -1040,7 +1041,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseArry.Length; i++)
                 {
-                    sql += string.Format("pbpidhiifgndkdopljnnahempoiicligjopic like '%{0}%' or ", SqlAssemblyES.EscapeSql(expenseArry[i]));
+                    sql += string.Format("pbpidhiifgndkdopljnnahempoiicligjopic like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseArry[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -1049,10 +1050,10 @@ namespace TicketSelect.Window
             sql += "  Order by iklgcjnenmeppodnnovpbpjklgojmhmnokkgi";
 
             DataTable dt = SqliteHelper.query(sql, SqlAssemblyES.GetConnectionString());
-            SqlAssemblyES.FormatDataTable(ref dt);
+            OperatorDataTable.FormatDisplayColumns(ref dt);
             this.grid3.ItemsSource = dt.DefaultView;
             FormItemTable3 = dt;
-            SqlAssemblyES.HideScrollBars(ref grid3);
+            OperatorDataTable.SetGridColumnStyles(ref grid3);
             if (dt.Rows.Count.Equals(0))
                 MessageBox.Show("查询结果为空", "提示信息", MessageBoxButton.OK, MessageBoxImage.Warning);
         }
@@ -1068,7 +1069,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("17");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.Window.SelectWindow(win, "1", "进口企业名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "1", "进口企业名称,多个逗号隔开");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using BaseForm;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
@@ -19,7 +20,7 @@ namespace TicketSelect.Window
         {
             InitializeComponent();
 
-            btnRefreshInvoice.Background = DRASATRA.Client.Invoice.Utils.GetThemeBrush();
+            btnRefreshInvoice.Background = OperatorDataTable.CreateRefreshBrush();
 
             // The two pickers get their dates from differently formatted strings; both start on
             // the current day.
@@ -216,12 +217,12 @@ namespace TicketSelect.Window
             SQLStatement += @" order by OilManage.[Month];";
 
             dt = SqliteHelper.query(SQLStatement, DRASATRA.Client.Invoice.Utils.GetConnectionString());
-            DRASATRA.Client.Invoice.Utils.FormatFillDataTable(ref dt);
-            DRASATRA.Client.Invoice.Utils.InsertDataTableColumn(ref dt, 1, DRASATRA.Client.Invoice.Utils.IsDetailMode());
-            DRASATRA.Client.Invoice.Utils.FormatDataTableColumns(ref dt, 1);
+            OperatorDataTable.FormatDisplayColumns(ref dt);
+            OperatorDataTable.FormatTaxRateColumn(ref dt, 1, DRASATRA.Client.Invoice.Utils.IsDetailMode());
+            OperatorDataTable.HideColumns(ref dt, 1);
             huoyungrid.ItemsSource = dt.DefaultView;//绑定数据内容  
 
-            DRASATRA.Client.Invoice.Utils.FormatDataGridFrzenColumns(ref huoyungrid);
+            OperatorDataTable.SetGridColumnStyles(ref huoyungrid);
             double TotalAMT = 0;
             double TotalTax = 0;
             double TotalAMTTax = 0;
@@ -267,11 +268,11 @@ namespace TicketSelect.Window
         {
             // Both exports read the field set by the last query, so exporting before any query
             // passes a null table.
-            DRASATRA.Client.Invoice.Utils.ExportSelectedToExcel(dt, huoyungrid);
+            OperatorDataTable.ExportSelectedToExcel(dt, huoyungrid);
         }
         private void ExportAll_Click(object sender, RoutedEventArgs e)
         {
-            DRASATRA.Client.Invoice.Utils.ExportAllToExcel(dt);
+            OperatorDataTable.ExportAllToExcel(dt);
         }
 
         private void ExportToExcel_Click(object sender, RoutedEventArgs e)

@@ -10,9 +10,12 @@ using System.Windows.Threading;
 using System.Windows.Media.Animation;
 using DRASATRA.client.Invoice.ExportInterfaces;
 using DRASATRA.RegCodeClassLibrary;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
+    using MainWindow = BaseForm.MainWindow;
+
     /// <summary>
     /// GoodsVatWindows.xaml 的交互逻辑
     /// </summary>
@@ -24,7 +27,7 @@ namespace TicketSelect.Window
             // created.
             Init.ExecAppInit();
             InitializeComponent();
-            btnRefreshInvoice.Background = ConfigData.WindowsBackgroundColors;
+            btnRefreshInvoice.Background = OperatorDataTable.CreateRefreshBrush();
             StartDate.Text = DateTime.Now.ToString(getCN.GetLable.establishLable(4404));
             EndDate.Text = DateTime.Today.ToLongDateString();
             // Index 1 preselects the second entry of both filters instead of "all".
@@ -191,7 +194,7 @@ namespace TicketSelect.Window
                 {
                     // Every entry goes through ProcessingSingleQuotationMark before it is placed
                     // into the SQL text.
-                    sql += String.Format(getCN.GetLable.establishLable(48162), ConfigData.ProcessingSingleQuotationMark(arrCN[i]));
+                    sql += String.Format(getCN.GetLable.establishLable(48162), InvoiceDBHelper.EscapeSql(arrCN[i]));
                 }
                 // Cuts the last four characters, which the final formatted term has just written,
                 // so each term template must end in exactly four removable characters; three names
@@ -207,7 +210,7 @@ namespace TicketSelect.Window
                 sql += getCN.GetLable.establishLable(10716);
                 for (int i = 0; i < arrGN.Length; i++)
                 {
-                    sql += String.Format(getCN.GetLable.establishLable(48250), ConfigData.ProcessingSingleQuotationMark(arrGN[i]));
+                    sql += String.Format(getCN.GetLable.establishLable(48250), InvoiceDBHelper.EscapeSql(arrGN[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += getCN.GetLable.establishLable(10800);
@@ -218,7 +221,7 @@ namespace TicketSelect.Window
                 sql += getCN.GetLable.establishLable(10716);
                 for (int i = 0; i < arrGT.Length; i++)
                 {
-                    sql += String.Format(getCN.GetLable.establishLable(48340), ConfigData.ProcessingSingleQuotationMark(arrGT[i]));
+                    sql += String.Format(getCN.GetLable.establishLable(48340), InvoiceDBHelper.EscapeSql(arrGT[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += getCN.GetLable.establishLable(10800);
@@ -227,7 +230,7 @@ namespace TicketSelect.Window
             if (!RemarkText.Text.Trim().Equals(getCN.GetLable.establishLable(1304)))
             {
                 sql += String.Format(getCN.GetLable.establishLable(48430),
-                 ConfigData.ProcessingSingleQuotationMark(RemarkText.Text.Trim()));
+                 InvoiceDBHelper.EscapeSql(RemarkText.Text.Trim()));
             }
             // The closing fragment is appended last, so any new filter has to be added before this
             // line.
@@ -237,9 +240,9 @@ namespace TicketSelect.Window
 
             // The table is reset, then hidden rows are removed, then sorted, all before binding,
             // so the grid, the totals and the exports all see the same filtered, ordered rows.
-            ConfigData.resetDataTable(ref dt);
-            ConfigData.HideSignleInvoice(ref dt, 0, ConfigData.BalanceFormalInvoice());
-            ConfigData.sortByInvoiceDate(ref dt, 0);
+            OperatorDataTable.FormatDisplayColumns(ref dt);
+            OperatorDataTable.FormatTaxRateColumn(ref dt, 0, ConfigData.BalanceFormalInvoice());
+            OperatorDataTable.HideColumns(ref dt, 0);
             shangpingrid.ItemsSource = dt.DefaultView;
             // Kept for the export handlers, which use this table and not the grid's view; until a
             // query runs it stays unassigned.
@@ -247,7 +250,7 @@ namespace TicketSelect.Window
 
             // Row numbering is applied after ItemsSource is set, so it works on the columns of the
             // new table.
-            ConfigData.ColumnSerialNum(ref shangpingrid);
+            OperatorDataTable.SetGridColumnStyles(ref shangpingrid);
             Double TotalInvoiceAmount = 0, TotalAmount=0,TaxAmount=0;
             foreach (DataRow dr in dt.Rows)
             {
@@ -368,7 +371,7 @@ namespace TicketSelect.Window
                 sql += getCN.GetLable.establishLable(10716);
                 for (int i = 0; i < arrCN.Length; i++)
                 {
-                    sql += String.Format(getCN.GetLable.establishLable(48162), ConfigData.ProcessingSingleQuotationMark(arrCN[i]));
+                    sql += String.Format(getCN.GetLable.establishLable(48162), InvoiceDBHelper.EscapeSql(arrCN[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += getCN.GetLable.establishLable(10800);
@@ -379,7 +382,7 @@ namespace TicketSelect.Window
                 sql += getCN.GetLable.establishLable(10716);
                 for (int i = 0; i < arrGN.Length; i++)
                 {
-                    sql += String.Format(getCN.GetLable.establishLable(54498), ConfigData.ProcessingSingleQuotationMark(arrGN[i]));
+                    sql += String.Format(getCN.GetLable.establishLable(54498), InvoiceDBHelper.EscapeSql(arrGN[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += getCN.GetLable.establishLable(10800);
@@ -390,7 +393,7 @@ namespace TicketSelect.Window
                 sql += getCN.GetLable.establishLable(10716);
                 for (int i = 0; i < arrGT.Length; i++)
                 {
-                    sql += String.Format(getCN.GetLable.establishLable(54606), ConfigData.ProcessingSingleQuotationMark(arrGT[i]));
+                    sql += String.Format(getCN.GetLable.establishLable(54606), InvoiceDBHelper.EscapeSql(arrGT[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += getCN.GetLable.establishLable(10800);
@@ -398,20 +401,20 @@ namespace TicketSelect.Window
             if (!RemarkText.Text.Trim().Equals(getCN.GetLable.establishLable(1304)))
             {
                 sql += String.Format(getCN.GetLable.establishLable(48430),
-                 ConfigData.ProcessingSingleQuotationMark(RemarkText.Text.Trim()));
+                 InvoiceDBHelper.EscapeSql(RemarkText.Text.Trim()));
             }
 
             sql += getCN.GetLable.establishLable(54714);
 
             DataTable dt = SqliteHelper.query(sql, ConfigData.SQLitePath);
 
-            ConfigData.resetDataTable(ref dt);
-            ConfigData.HideSignleInvoice(ref dt, 0, ConfigData.BalanceFormalInvoice());
-            ConfigData.sortByInvoiceDate(ref dt, 0);
+            OperatorDataTable.FormatDisplayColumns(ref dt);
+            OperatorDataTable.FormatTaxRateColumn(ref dt, 0, ConfigData.BalanceFormalInvoice());
+            OperatorDataTable.HideColumns(ref dt, 0);
             shangpingrid.ItemsSource = dt.DefaultView;
             dt_saveInvoice = dt;
 
-            ConfigData.ColumnSerialNum(ref shangpingrid);
+            OperatorDataTable.SetGridColumnStyles(ref shangpingrid);
             Double TotalInvoiceAmount = 0, TotalAmount = 0, TaxAmount = 0;
             foreach (DataRow dr in dt.Rows)
             {
@@ -438,12 +441,12 @@ namespace TicketSelect.Window
 
         private void ExportSelectedToExcel_Click(object sender, RoutedEventArgs e)
         {
-            ConfigData.ExportSelectedToExcel(dt_saveInvoice, shangpingrid);
+            OperatorDataTable.ExportSelectedToExcel(dt_saveInvoice, shangpingrid);
         }
 
         private void ExportAllToExcel_Click(object sender, RoutedEventArgs e)
         {
-            ConfigData.ExportAllToExcel(dt_saveInvoice);
+            OperatorDataTable.ExportAllToExcel(dt_saveInvoice);
         }
 
         private void export_Click(object sender, RoutedEventArgs e)

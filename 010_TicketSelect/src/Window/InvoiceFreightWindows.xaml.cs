@@ -4,9 +4,13 @@ using System.Windows;
 using System.Windows.Controls;
 using BaseForm;
 using DRASATRA.Common;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
+    using Common = DRASATRA.Common.Common;
+    using MainWindow = BaseForm.MainWindow;
+
     /// <summary>
     /// 货运发票查看
     /// </summary>
@@ -25,7 +29,7 @@ namespace TicketSelect.Window
         {
             Login.LogNow();
             InitializeComponent();
-            btnRefreshInvoice.Background = Common.GetRefreshBrush();
+            btnRefreshInvoice.Background = OperatorDataTable.CreateRefreshBrush();
             // The default range runs from the first day of the current month to today.
             StartDate.Text = System.DateTime.Now.ToString("yyyy-MM-01");
             EndDate.Text = DateTime.Today.ToLongDateString();
@@ -154,7 +158,7 @@ namespace TicketSelect.Window
                 // The range filter applies only when both boxes are filled, and FPHM is compared
                 // as text, so both ends must be padded to eight digits to order correctly; for
                 // example "00000123" sorts below "00001000", while "123" would sort above "1000".
-                Sql += string.Format(" AND ( FPHM >= '{0}' AND FPHM <= '{1}' ) ", Common.ToSqlString(StartInvoiceCode.Text), Common.ToSqlString(EndInvoiceCode.Text));
+                Sql += string.Format(" AND ( FPHM >= '{0}' AND FPHM <= '{1}' ) ", InvoiceDBHelper.EscapeSql(StartInvoiceCode.Text), InvoiceDBHelper.EscapeSql(EndInvoiceCode.Text));
             }
 
             //传入发票状态
@@ -194,7 +198,7 @@ namespace TicketSelect.Window
                 Sql += " AND  (";
                 for (int i = 0; i < Ticketing.Length; i++)
                 {
-                    Sql += string.Format(" ZTMC = '{0}' OR  ", Common.ToSqlString(Ticketing[i]));
+                    Sql += string.Format(" ZTMC = '{0}' OR  ", InvoiceDBHelper.EscapeSql(Ticketing[i]));
                 }
                 // Each name adds " OR  " (four characters), so cutting the last four leaves a
                 // closed list of alternatives; for example "a,b" becomes " ZTMC = 'a' OR   ZTMC =
@@ -210,7 +214,7 @@ namespace TicketSelect.Window
                 Sql += " AND  (";
                 for (int i = 0; i < Consignee.Length; i++)
                 {
-                    Sql += string.Format(" GFMC = '{0}' OR  ", Common.ToSqlString(Consignee[i]));
+                    Sql += string.Format(" GFMC = '{0}' OR  ", InvoiceDBHelper.EscapeSql(Consignee[i]));
                 }
                 Sql = Sql.Substring(0, Sql.Length - 4);
                 Sql += " )";
@@ -223,7 +227,7 @@ namespace TicketSelect.Window
                 Sql += " AND  (";
                 for (int i = 0; i < Consignor.Length; i++)
                 {
-                    Sql += string.Format(" XFMC = '{0}' OR  ", Common.ToSqlString(Consignor[i]));
+                    Sql += string.Format(" XFMC = '{0}' OR  ", InvoiceDBHelper.EscapeSql(Consignor[i]));
                 }
                 Sql = Sql.Substring(0, Sql.Length - 4);
                 Sql += " )";
@@ -236,7 +240,7 @@ namespace TicketSelect.Window
                 Sql += " AND  (";
                 for (int i = 0; i < Cargoinformation.Length; i++)
                 {
-                    Sql += string.Format(" MarkName = '{0}' OR  ", Common.ToSqlString(Cargoinformation[i]));
+                    Sql += string.Format(" MarkName = '{0}' OR  ", InvoiceDBHelper.EscapeSql(Cargoinformation[i]));
                 }
                 Sql = Sql.Substring(0, Sql.Length - 4);
                 Sql += " )";
@@ -245,7 +249,7 @@ namespace TicketSelect.Window
             //传入备注信息
             if (!RemarkText.Text.Trim().Equals(""))
             {
-                Sql += string.Format(" AND   ( BZ LIKE '%{0}%' ) ", Common.ToSqlString(RemarkText.Text.Trim()));
+                Sql += string.Format(" AND   ( BZ LIKE '%{0}%' ) ", InvoiceDBHelper.EscapeSql(RemarkText.Text.Trim()));
             }
 
             Sql += " ORDER BY FPHM,KPRQ ";
@@ -256,11 +260,11 @@ namespace TicketSelect.Window
             queryData = SqliteHelper.query(Sql, Common.GetDataBasePath());
             // The column added here must come before the totals loop, which reads the
             // Chinese-named columns 合计金额, 合计税额 and 价税合计 from this table.
-            Common.AddPosNegColumn(ref queryData);
-            Common.AddRowNumber(ref queryData, 1, Common.IsFlatMoudle());
+            OperatorDataTable.FormatDisplayColumns(ref queryData);
+            OperatorDataTable.FormatTaxRateColumn(ref queryData, 1, Common.IsFlatMoudle());
 
             huoyun.ItemsSource = queryData.DefaultView;
-            Common.DataGridAutoSet(ref huoyun);
+            OperatorDataTable.SetGridColumnStyles(ref huoyun);
             double totalNum = 0.0;
             double totalAmt = 0.0;
             double totalTax = 0.0;
@@ -303,7 +307,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void ExportSelectedToExcel_OnClick(object sender, RoutedEventArgs e)
         {
-            Common.ExportSelectedToExcel(queryData, huoyun);
+            OperatorDataTable.ExportSelectedToExcel(queryData, huoyun);
         }
         /// <summary>
         /// 导出选全部    
@@ -313,7 +317,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param> 
         private void ExportAllToExcel_OnClick(object sender, RoutedEventArgs e)
         {
-            Common.ExportAllToExcel(queryData);
+            OperatorDataTable.ExportAllToExcel(queryData);
         }
         /// <summary>
         /// 导出    

@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
@@ -28,7 +29,7 @@ namespace TicketSelect.Window
             this.InitializeComponent();
 
             // 在这里放置初始化时需要运行的任何Initialization代码
-            this.btnRefreshInvoice.Background = (Brush)InvoiceHelper.GetButtonBackground();
+            this.btnRefreshInvoice.Background = (Brush)OperatorDataTable.CreateRefreshBrush();
             // The start date is built from the current time in a given format, while the end date
             // is today as a long date string.
             this.StartDate.Text = DateTime.Now.ToString(StringTable.Get(4404));
@@ -93,7 +94,7 @@ namespace TicketSelect.Window
                 qcxxEsql += StringTable.Get(10716);
                 for (int i = 0; i < PurchaseTextArray.Length; i++)
                 {
-                    qcxxEsql += string.Format(StringTable.Get(12234), InvoiceHelper.EscapeSql(PurchaseTextArray[i]));
+                    qcxxEsql += string.Format(StringTable.Get(12234), InvoiceDBHelper.EscapeSql(PurchaseTextArray[i]));
                 }
                 // Drops the last four characters left by the final item's term, so this must run
                 // after the loop and before the closing text is appended. The same steps repeat
@@ -107,7 +108,7 @@ namespace TicketSelect.Window
                 qcxxEsql += StringTable.Get(10716);
                 for (int i = 0; i < VehicleTypeTextArray.Length; i++)
                 {
-                    qcxxEsql += string.Format(StringTable.Get(12310), InvoiceHelper.EscapeSql(VehicleTypeTextArray[i]));
+                    qcxxEsql += string.Format(StringTable.Get(12310), InvoiceDBHelper.EscapeSql(VehicleTypeTextArray[i]));
                 }
                 qcxxEsql = qcxxEsql.Substring(0, qcxxEsql.Length - 4);
                 qcxxEsql += StringTable.Get(10800);
@@ -118,7 +119,7 @@ namespace TicketSelect.Window
                 qcxxEsql += StringTable.Get(10716);
                 for (int i = 0; i < BrandTypeTextArray.Length; i++)
                 {
-                    qcxxEsql += string.Format(StringTable.Get(12384), InvoiceHelper.EscapeSql(BrandTypeTextArray[i]));
+                    qcxxEsql += string.Format(StringTable.Get(12384), InvoiceDBHelper.EscapeSql(BrandTypeTextArray[i]));
                 }
                 qcxxEsql = qcxxEsql.Substring(0, qcxxEsql.Length - 4);
                 qcxxEsql += StringTable.Get(10800);
@@ -130,7 +131,7 @@ namespace TicketSelect.Window
                 qcxxEsql += StringTable.Get(10716);
                 for (int i = 0; i < CertNumTextArray.Length; i++)
                 {
-                    qcxxEsql += string.Format(StringTable.Get(12454), InvoiceHelper.EscapeSql(CertNumTextArray[i]));
+                    qcxxEsql += string.Format(StringTable.Get(12454), InvoiceDBHelper.EscapeSql(CertNumTextArray[i]));
                 }
                 qcxxEsql = qcxxEsql.Substring(0, qcxxEsql.Length - 4);
                 qcxxEsql += StringTable.Get(10800);
@@ -143,7 +144,7 @@ namespace TicketSelect.Window
                 qcxxEsql += StringTable.Get(10716);
                 for (int i = 0; i < VehicleIdentifyNumTextArray.Length; i++)
                 {
-                    qcxxEsql += string.Format(StringTable.Get(12524), InvoiceHelper.EscapeSql(VehicleIdentifyNumTextArray[i]));
+                    qcxxEsql += string.Format(StringTable.Get(12524), InvoiceDBHelper.EscapeSql(VehicleIdentifyNumTextArray[i]));
                 }
                 qcxxEsql = qcxxEsql.Substring(0, qcxxEsql.Length - 4);
                 qcxxEsql += StringTable.Get(10800);
@@ -157,14 +158,14 @@ namespace TicketSelect.Window
             DataTable dataTable = SqliteHelper.query(qcxxEsql, InvoiceHelper.GetDatabasePath());
             // The table is reshaped before it is bound and stored, so the grid, the totals and
             // both exports all see the converted columns.
-            InvoiceHelper.FormatTable(ref dataTable);
-            InvoiceHelper.ConvertColumns(ref dataTable, 2, InvoiceHelper.IsExtendedMode());
+            OperatorDataTable.FormatDisplayColumns(ref dataTable);
+            OperatorDataTable.FormatTaxRateColumn(ref dataTable, 2, InvoiceHelper.IsExtendedMode());
 
             //绑定数据源
             this.jidongche.ItemsSource = dataTable.DefaultView;
             //用于导出
             this.dataTable = dataTable;
-            InvoiceHelper.SetGridColumns(ref jidongche);
+            OperatorDataTable.SetGridColumnStyles(ref jidongche);
             double TotalAMT = 0.0;
             double TotalTax = 0.0;
             double TotalAMTTax = 0.0;
@@ -221,13 +222,13 @@ namespace TicketSelect.Window
             // This is the table from the last query. Both exports use it as is.
             DataTable dataTable = this.dataTable;
             var dataGrid = this.jidongche;
-            InvoiceHelper.ExportSelectedToExcel(dataTable, dataGrid);
+            OperatorDataTable.ExportSelectedToExcel(dataTable, dataGrid);
         }
 
         private void ExportAllToExcel_Click(object sender, RoutedEventArgs e)
         {
             DataTable dataTable = this.dataTable;
-            InvoiceHelper.ExportAllToExcel(dataTable);
+            OperatorDataTable.ExportAllToExcel(dataTable);
         }
 
         private void export_Click(object sender, RoutedEventArgs e)

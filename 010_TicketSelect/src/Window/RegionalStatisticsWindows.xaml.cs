@@ -7,9 +7,12 @@ using System.Windows.Input;
 using BaseForm;
 using TicketSelect.Modal;
 using MessageBox = System.Windows.MessageBox;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
+    using MainWindow = BaseForm.MainWindow;
+
     /// <summary>
     /// RegionalStatisticsWindows.xaml 的交互逻辑
     /// </summary>
@@ -60,7 +63,7 @@ namespace TicketSelect.Window
             //初始化组件
             InitializeComponent();
             #region 绿色主题更换颜色
-            btnRefreshInvoice.Background = Co.GetBrush();
+            btnRefreshInvoice.Background = OperatorDataTable.CreateRefreshBrush();
             #endregion
 
             //设置本月一号为开始时间
@@ -96,10 +99,10 @@ namespace TicketSelect.Window
             CancelInvoiceComboBox3.SelectedIndex = 1;
 
 
-            Co.GetDataGridLastRow(ref grid);
-            Co.GetDataGridLastRow(ref grid1);
-            Co.GetDataGridLastRow(ref grid2);
-            Co.GetDataGridLastRow(ref grid3);
+            OperatorDataTable.SetGridColumnStyles(ref grid);
+            OperatorDataTable.SetGridColumnStyles(ref grid1);
+            OperatorDataTable.SetGridColumnStyles(ref grid2);
+            OperatorDataTable.SetGridColumnStyles(ref grid3);
 
         }
 
@@ -179,10 +182,10 @@ namespace TicketSelect.Window
 
             string sql = string.Format(UnionSql, jdcSql.Replace(OrderText, ""), transportSql.Replace(OrderText, ""), chezaiSql.Replace(OrderText, ""));
             DataTable da = SqliteHelper.query(sql, Co.GetSqliteDB());
-            Co.FormatDateColumns(ref da);
+            OperatorDataTable.FormatDisplayColumns(ref da);
             grid.ItemsSource = da.DefaultView;
             dt = da;
-            Co.GetDataGridLastRow(ref grid);
+            OperatorDataTable.SetGridColumnStyles(ref grid);
             if (da.Rows.Count.Equals(0))
             {
                 MessageBox.Show("查询结果为空!", "提示:", MessageBoxButton.OK,
@@ -315,7 +318,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < customerNameSplit.Length; i++)
                 {
-                    sql += string.Format("local_customer_name like '%{0}%' or ", Co.FilterSqlKeyword(customerNameSplit[i]));
+                    sql += string.Format("local_customer_name like '%{0}%' or ", InvoiceDBHelper.EscapeSql(customerNameSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -327,7 +330,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < goodsNameSplit.Length; i++)
                 {
-                    sql += string.Format("LOCAL_GOODS_NAME like '%{0}%' or ", Co.FilterSqlKeyword(goodsNameSplit[i]));
+                    sql += string.Format("LOCAL_GOODS_NAME like '%{0}%' or ", InvoiceDBHelper.EscapeSql(goodsNameSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -340,22 +343,22 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < goodsTypeText.Length; i++)
                 {
-                    sql += string.Format("LOCAL_GOODS_TYPE like '%{0}%' or ", Co.FilterSqlKeyword(goodsTypeText[i]));
+                    sql += string.Format("LOCAL_GOODS_TYPE like '%{0}%' or ", InvoiceDBHelper.EscapeSql(goodsTypeText[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
             }
             if (!RemarkText.Text.Trim().Equals("如:汽油、柴油补录添加摘要"))
             {
-                sql += string.Format(" and remark like '%{0}%'", Co.FilterSqlKeyword(RemarkText.Text.Trim()));
+                sql += string.Format(" and remark like '%{0}%'", InvoiceDBHelper.EscapeSql(RemarkText.Text.Trim()));
             }
             sql += OrderSuffix;
 
             DataTable da = SqliteHelper.query(sql, Co.GetSqliteDB());
-            Co.FormatDateColumns(ref da);
+            OperatorDataTable.FormatDisplayColumns(ref da);
             grid1.ItemsSource = da.DefaultView;
             yjtb = da;
-            Co.GetDataGridLastRow(ref grid1);
+            OperatorDataTable.SetGridColumnStyles(ref grid1);
             if (da.Rows.Count.Equals(0))
             {
                 MessageBox.Show("查询结果为空!", "提示:", MessageBoxButton.OK,
@@ -435,7 +438,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < expenseItemSplit.Length; i++)
                 {
-                    sql += string.Format("LOCAL_GOODS_NAME like '%{0}%' or ", Co.FilterSqlKeyword(expenseItemSplit[i]));
+                    sql += string.Format("LOCAL_GOODS_NAME like '%{0}%' or ", InvoiceDBHelper.EscapeSql(expenseItemSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -447,7 +450,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < rcvInvNameSplit.Length; i++)
                 {
-                    sql += string.Format("local_bill_payer_id like '%{0}%' or ", Co.FilterSqlKeyword(rcvInvNameSplit[i]));
+                    sql += string.Format("local_bill_payer_id like '%{0}%' or ", InvoiceDBHelper.EscapeSql(rcvInvNameSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -458,7 +461,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < rcvNameSplit.Length; i++)
                 {
-                    sql += string.Format("local_payer_tax_registration_name like '%{0}%' or ", Co.FilterSqlKeyword(rcvNameSplit[i]));
+                    sql += string.Format("local_payer_tax_registration_name like '%{0}%' or ", InvoiceDBHelper.EscapeSql(rcvNameSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -470,7 +473,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < shipperNameSplit.Length; i++)
                 {
-                    sql += string.Format("local_payee_tax_registration_id like '%{0}%' or ", Co.FilterSqlKeyword(shipperNameSplit[i]));
+                    sql += string.Format("local_payee_tax_registration_id like '%{0}%' or ", InvoiceDBHelper.EscapeSql(shipperNameSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -481,7 +484,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < cargoInfoSplit.Length; i++)
                 {
-                    sql += string.Format("CARGO_INFO like '%{0}%' or ", Co.FilterSqlKeyword(cargoInfoSplit[i]));
+                    sql += string.Format("CARGO_INFO like '%{0}%' or ", InvoiceDBHelper.EscapeSql(cargoInfoSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -489,10 +492,10 @@ namespace TicketSelect.Window
             sql += OrderSuffix;
 
             DataTable da = SqliteHelper.query(sql, Co.GetSqliteDB());
-            Co.FormatDateColumns(ref da);
+            OperatorDataTable.FormatDisplayColumns(ref da);
             grid2.ItemsSource = da.DefaultView;
             fptb = da;
-            Co.GetDataGridLastRow(ref grid2);
+            OperatorDataTable.SetGridColumnStyles(ref grid2);
             if (da.Rows.Count.Equals(0))
             {
                 MessageBox.Show("查询结果为空!", "提示:", MessageBoxButton.OK,
@@ -574,7 +577,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < purchaseTextSplit.Length; i++)
                 {
-                    sql += string.Format("local_province like '%{0}%' or ", Co.FilterSqlKeyword(purchaseTextSplit[i]));
+                    sql += string.Format("local_province like '%{0}%' or ", InvoiceDBHelper.EscapeSql(purchaseTextSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -585,7 +588,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < VehicleTypeSplit.Length; i++)
                 {
-                    sql += string.Format("VEHICLE_TYPE like '%{0}%' or ", Co.FilterSqlKeyword(VehicleTypeSplit[i]));
+                    sql += string.Format("VEHICLE_TYPE like '%{0}%' or ", InvoiceDBHelper.EscapeSql(VehicleTypeSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -596,7 +599,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < BrandTypeSplit.Length; i++)
                 {
-                    sql += string.Format("BRAND_TYPE like '%{0}%' or ", Co.FilterSqlKeyword(BrandTypeSplit[i]));
+                    sql += string.Format("BRAND_TYPE like '%{0}%' or ", InvoiceDBHelper.EscapeSql(BrandTypeSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -608,7 +611,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < CertNumSplit.Length; i++)
                 {
-                    sql += string.Format("CERT_NUM like '%{0}%' or ", Co.FilterSqlKeyword(CertNumSplit[i]));
+                    sql += string.Format("CERT_NUM like '%{0}%' or ", InvoiceDBHelper.EscapeSql(CertNumSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -620,7 +623,7 @@ namespace TicketSelect.Window
                 sql += " and ( ";
                 for (int i = 0; i < VehicleIdentifyNumSplit.Length; i++)
                 {
-                    sql += string.Format("VEHICLE_IDENTIFY_NUM like '%{0}%' or ", Co.FilterSqlKeyword(VehicleIdentifyNumSplit[i]));
+                    sql += string.Format("VEHICLE_IDENTIFY_NUM like '%{0}%' or ", InvoiceDBHelper.EscapeSql(VehicleIdentifyNumSplit[i]));
                 }
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
@@ -628,10 +631,10 @@ namespace TicketSelect.Window
             sql += OrderSuffix;
 
             DataTable da = SqliteHelper.query(sql, Co.GetSqliteDB());
-            Co.FormatDateColumns(ref da);
+            OperatorDataTable.FormatDisplayColumns(ref da);
             grid3.ItemsSource = da.DefaultView;
             dztb = da;
-            Co.GetDataGridLastRow(ref grid3);
+            OperatorDataTable.SetGridColumnStyles(ref grid3);
             if (da.Rows.Count.Equals(0))
             {
                 MessageBox.Show("查询结果为空!", "提示:", MessageBoxButton.OK,
@@ -849,16 +852,16 @@ namespace TicketSelect.Window
             switch (TabControl1.SelectedIndex)
             {
                 case 0:
-                    Co.ExportSelectedToExcel(dt, grid);
+                    OperatorDataTable.ExportSelectedToExcel(dt, grid);
                     break;
                 case 1:
-                    Co.ExportSelectedToExcel(yjtb, grid1);
+                    OperatorDataTable.ExportSelectedToExcel(yjtb, grid1);
                     break;
                 case 2:
-                    Co.ExportSelectedToExcel(fptb, grid2);
+                    OperatorDataTable.ExportSelectedToExcel(fptb, grid2);
                     break;
                 case 3:
-                    Co.ExportSelectedToExcel(dztb, grid3);
+                    OperatorDataTable.ExportSelectedToExcel(dztb, grid3);
                     break;
             }
         }
@@ -868,16 +871,16 @@ namespace TicketSelect.Window
             switch (TabControl1.SelectedIndex)
             {
                 case 0:
-                    Co.ExportAllToExcel(dt);
+                    OperatorDataTable.ExportAllToExcel(dt);
                     break;
                 case 1:
-                    Co.ExportAllToExcel(yjtb);
+                    OperatorDataTable.ExportAllToExcel(yjtb);
                     break;
                 case 2:
-                    Co.ExportAllToExcel(fptb);
+                    OperatorDataTable.ExportAllToExcel(fptb);
                     break;
                 case 3:
-                    Co.ExportAllToExcel(dztb);
+                    OperatorDataTable.ExportAllToExcel(dztb);
                     break;
             }
         }

@@ -9,9 +9,12 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using TicketSelect.Window;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
+    using MainWindow = BaseForm.MainWindow;
+
     /// <summary>
     /// SalesInvoiceStatisticWindows.xaml 的交互逻辑
     /// </summary>
@@ -27,7 +30,7 @@ namespace TicketSelect.Window
             // 此调用是设计器所必需的。
             InitializeComponent();
 
-            btnRefreshInvoice.Background = PublicClass.GetMenuimgBrushFromPngBytes();
+            btnRefreshInvoice.Background = OperatorDataTable.CreateRefreshBrush();
 
             // The start date defaults to January 1 of the current year and the end date to today.
             StartDate1.Text = DateTime.Now.ToString("yyyy-01-01");
@@ -49,9 +52,9 @@ namespace TicketSelect.Window
             CancelInvoiceComboBox3.SelectedIndex = 1;
 
             // Applied again after every query, because each query rebinds the grid.
-            PublicClass.ResetDataGridRowHeader(ref grid1);
-            PublicClass.ResetDataGridRowHeader(ref grid2);
-            PublicClass.ResetDataGridRowHeader(ref grid3);
+            OperatorDataTable.SetGridColumnStyles(ref grid1);
+            OperatorDataTable.SetGridColumnStyles(ref grid2);
+            OperatorDataTable.SetGridColumnStyles(ref grid3);
         }
 
         /// <summary>
@@ -242,7 +245,7 @@ namespace TicketSelect.Window
             // Sorts by date ascending and, within a date, by invoice code descending.
             sql += " order by InvoiceDate,InvoiceCode desc";
 
-            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetCurrentPasswordHash());
+            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetDataBaseFile());
             // Clone copies only the schema, so the table bound to the grid holds just the four
             // summary rows built below.
             DataTable fillTempDt = tempDt.Clone();
@@ -283,11 +286,11 @@ namespace TicketSelect.Window
                 }
             }
 
-            PublicClass.XmlTran(ref fillTempDt);
+            OperatorDataTable.FormatDisplayColumns(ref fillTempDt);
             grid1.ItemsSource = fillTempDt.DefaultView;
             // Kept so the export handlers write the same table the grid shows.
             dt1 = fillTempDt;
-            PublicClass.ResetDataGridRowHeader(ref grid1);
+            OperatorDataTable.SetGridColumnStyles(ref grid1);
         }
 
         /// <summary>
@@ -445,7 +448,7 @@ namespace TicketSelect.Window
 
             sql += " order by InvoiceDate,InvoiceCode desc";
             
-            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetCurrentPasswordHash());
+            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetDataBaseFile());
             DataTable fillTempDt = tempDt.Clone();
 
             for (int i = 0; i < 4; i++)
@@ -478,10 +481,10 @@ namespace TicketSelect.Window
                 }
             }
 
-            PublicClass.XmlTran(ref fillTempDt);
+            OperatorDataTable.FormatDisplayColumns(ref fillTempDt);
             grid2.ItemsSource = fillTempDt.DefaultView;
             dt2 = fillTempDt;
-            PublicClass.ResetDataGridRowHeader(ref grid2);
+            OperatorDataTable.SetGridColumnStyles(ref grid2);
         }
 
         private void RcvInvNameMore_Click(object sender, RoutedEventArgs e)
@@ -652,7 +655,7 @@ namespace TicketSelect.Window
 
             sql += " order by InvoiceDate,InvoiceCode desc";
             
-            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetCurrentPasswordHash());
+            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetDataBaseFile());
             DataTable fillTempDt = tempDt.Clone();
 
             for (int i = 0; i < 4; i++)
@@ -685,10 +688,10 @@ namespace TicketSelect.Window
                 }
             }
 
-            PublicClass.XmlTran(ref fillTempDt);
+            OperatorDataTable.FormatDisplayColumns(ref fillTempDt);
             grid3.ItemsSource = fillTempDt.DefaultView;
             dt3 = fillTempDt;
-            PublicClass.ResetDataGridRowHeader(ref grid3);
+            OperatorDataTable.SetGridColumnStyles(ref grid3);
         }
 
         private void PurchaseBtn_Click(object sender, RoutedEventArgs e)
@@ -809,13 +812,13 @@ namespace TicketSelect.Window
             switch (TabControl1.SelectedIndex)
             {
                 case 0:
-                    PublicClass.ExportSelectedToExcel(dt1, grid1);
+                    OperatorDataTable.ExportSelectedToExcel(dt1, grid1);
                     break;
                 case 1:
-                    PublicClass.ExportSelectedToExcel(dt2, grid2);
+                    OperatorDataTable.ExportSelectedToExcel(dt2, grid2);
                     break;
                 case 2:
-                    PublicClass.ExportSelectedToExcel(dt3, grid3);
+                    OperatorDataTable.ExportSelectedToExcel(dt3, grid3);
                     break;
             }
         }
@@ -829,13 +832,13 @@ namespace TicketSelect.Window
             switch (TabControl1.SelectedIndex)
             {
                 case 0:
-                    PublicClass.ExportAllToExcel(dt1);
+                    OperatorDataTable.ExportAllToExcel(dt1);
                     break;
                 case 1:
-                    PublicClass.ExportAllToExcel(dt2);
+                    OperatorDataTable.ExportAllToExcel(dt2);
                     break;
                 case 2:
-                    PublicClass.ExportAllToExcel(dt3);
+                    OperatorDataTable.ExportAllToExcel(dt3);
                     break;
             }
         }

@@ -20,6 +20,7 @@ using Alrovan.FormerYearsInvoiceManagement.DataAccess.Client.Invoice;
 using Alrovan.FormerYearsInvoiceManagement.Entity.Client.Invoice;
 using Alrovan.FormerYearsInvoiceManagement.DataAccess.Client.System;
 using LinkerPlus;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
@@ -46,7 +47,7 @@ namespace TicketSelect.Window
             sProvinceCity = "";
 
             InitializeComponent();
-            btnRefreshInvoice.Background = (System.Windows.Media.Brush)ClientDataAccess.GetButtonLightColor();
+            btnRefreshInvoice.Background = (System.Windows.Media.Brush)OperatorDataTable.CreateRefreshBrush();
 
             // The start date uses a looked-up format string and the end date the long date string
             // of today, so the date pickers must be able to parse both.
@@ -94,7 +95,7 @@ namespace TicketSelect.Window
             {
                 // Choosing the looked-up "all" result clears both the stored region text and the
                 // condition, so the search then adds no region filter.
-                if (journalCategoryWindow.Result.Equals(UILanguage.GetLanguageByID(11182)))
+                if (journalCategoryWindow.Result.Equals(UILanguage.GetLanguageByID(11182)) || journalCategoryWindow.Result.Equals("0"))
                 {
                     BuyerAreaText.Text = UILanguage.GetLanguageByID(69328);
                     sProvinceCity = "";
@@ -272,12 +273,12 @@ namespace TicketSelect.Window
             
             // Decrypting must come before the number column is added and before formatting, since
             // both work on the plain values.
-            ClientDataAccess.SetDataTableColumnValueFromEncrypted(ref tblResult);
-            ClientDataAccess.AddNumberColumnToDataTable(ref tblResult, 0, ClientDataAccess.CheckIfDataExist());
-            ClientDataAccess.FormatDataTableColumns(ref tblResult, 0);
+            OperatorDataTable.FormatDisplayColumns(ref tblResult);
+            OperatorDataTable.FormatTaxRateColumn(ref tblResult, 0, ClientDataAccess.CheckIfDataExist());
+            OperatorDataTable.HideColumns(ref tblResult, 0);
             invoicegrid.ItemsSource = tblResult.DefaultView;
             dtbl = tblResult;
-            ClientDataAccess.SetDataGridCheckBox(ref invoicegrid);
+            OperatorDataTable.SetGridColumnStyles(ref invoicegrid);
             // Totals are kept as double, so large sums can pick up rounding error before they are
             // formatted for display.
             double decTotalAMT = 0;
@@ -311,12 +312,12 @@ namespace TicketSelect.Window
 
         private void btnExportSelected_Click(object sender, RoutedEventArgs e)
         {
-            ClientDataAccess.ExportSelectedToExcel(dtbl,invoicegrid);
+            OperatorDataTable.ExportSelectedToExcel(dtbl,invoicegrid);
         }
 
         private void btnExportAll_Click(object sender, RoutedEventArgs e)
         {
-            ClientDataAccess.ExportAllToExcel(dtbl);
+            OperatorDataTable.ExportAllToExcel(dtbl);
         }
 
         /////xml/////
@@ -351,7 +352,7 @@ namespace TicketSelect.Window
                 // run.
                 var sql = strwhere.Replace(strwhere.Substring(0, strwhere.IndexOf(UILanguage.GetLanguageByID(61816))), UILanguage.GetLanguageByID(72618));
                 DataTable tbl1 = SqliteHelper.query(sql, ClientDataAccess.GetConnectionString());
-                ClientDataAccess.SetDataTableColumnValueFromEncrypted(ref tbl1);
+                OperatorDataTable.FormatDisplayColumns(ref tbl1);
 
                 CT6XML ct6 = (CT6XML)ExportFactory.CreateFile(typeof(CT6XML));
                 
@@ -464,7 +465,7 @@ namespace TicketSelect.Window
                 // searched again in between.
                 var sql = strwhere.Replace(strwhere.Substring(0, strwhere.IndexOf(UILanguage.GetLanguageByID(61816))), UILanguage.GetLanguageByID(72618));
                 DataTable tbl1 = SqliteHelper.query(sql, ClientDataAccess.GetConnectionString());
-                ClientDataAccess.SetDataTableColumnValueFromEncrypted(ref tbl1);
+                OperatorDataTable.FormatDisplayColumns(ref tbl1);
 
                 CT6XML ct6 = (CT6XML)ExportFactory.CreateFile(typeof(CT6XML));
                 

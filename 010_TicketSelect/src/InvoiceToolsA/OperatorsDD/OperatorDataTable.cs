@@ -258,7 +258,7 @@ namespace InvoiceToolsA.OperatorsDD
             string mainFormTitle = string.Empty;
             if (StartForm.FormatLoginUser.Contains(PNJKOFLPJODHOKHEJLEIJBFMALHMJFMBAMHJ.HMIIMIJNMJNCMMHCICGFKMDCENBMAOCHEDCE.DGOBGEKAMANCFDNKFBMDAPEKOLGFKKKDDGEJ(362)))
                 mainFormTitle = StartForm.InitializeNewVersionCurrentYearData(false, false, false);
-            else if (!StartForm.OpenOldTaxcard().Equals(null))
+            else if (StartForm.OpenOldTaxcard() != null)
                 mainFormTitle = StartForm.InitializeOldVersionCurrentYearData(StartForm.OpenOldTaxcard(), false);
             else
                 MessageBox.Show(PNJKOFLPJODHOKHEJLEIJBFMALHMJFMBAMHJ.HMIIMIJNMJNCMMHCICGFKMDCENBMAOCHEDCE.DGOBGEKAMANCFDNKFBMDAPEKOLGFKKKDDGEJ(368));
@@ -273,7 +273,7 @@ namespace InvoiceToolsA.OperatorsDD
         {
             string ssss = string.Empty;
             DebugModeForm _dbgModeForm = new DebugModeForm(StartForm.FormatLoginUser);
-            DealINI _configfhandler = new DealINI(ConstDefinition.configdateINIDirectory);
+            DealINI _configfhandler = new DealINI(FormerYearsInvoiceManagement.ConstDefinition.configdateINIDirectory);
             if ((_dbgModeForm.ShowDialog()).Equals(System.Windows.Forms.DialogResult.OK))
             {
                 ssss = StartForm.InitializeNewVersionCurrentYearData(false, true, false);
