@@ -274,22 +274,22 @@ namespace TicketSelect
             {
                 if (PosNegInvoiceComboBox.Text.ToString().Equals("正数票"))
                 {
-                    sql3 += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and MainColumn18>=0)");
+                    sql3 += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn18>=0)");
                 }
                 else if (PosNegInvoiceComboBox.Text.ToString().Equals("负数票"))
                 {
-                    sql3 += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and MainColumn18<0)");
+                    sql3 += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn18<0)");
                 }
             }
             if (!(CancelInvoiceComboBox.Text.ToString().Equals("--")))
             {
                 if (CancelInvoiceComboBox.Text.ToString().Equals("未作废"))
                 {
-                    sql3 += string.Format(" and rowid not in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and MainColumn20 = 1)");
+                    sql3 += string.Format(" and rowid not in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn20 = 1)");
                 }
                 else if (CancelInvoiceComboBox.Text.ToString().Equals("已作废"))
                 {
-                    sql3 += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and MainColumn20 = 1)");
+                    sql3 += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn20 = 1)");
                 }
             }
 
@@ -305,13 +305,13 @@ namespace TicketSelect
             string sqlAll = "";
 
             if (tabItem.Equals(0))
-                sqlAll = string.Format("select * from ({0}) union all select * from ({1}) union all select * from ({2}) order by Remark01 DESC", sql, sql2, sql3);
+                sqlAll = string.Format("select * from ({0}) order by Remark01 DESC", sql, sql2, sql3);
             if (tabItem.Equals(1))
-                sqlAll = string.Format("select * from ({0}) union all select * from ({1}) union all select * from ({2}) order by MainColumn8 DESC", sql, sql2, sql3);
+                sqlAll = string.Format("select * from ({0}) order by MainColumn8 DESC", sql, sql2, sql3);
             if (tabItem.Equals(2))
-                sqlAll = string.Format("select * from ({0}) union all select * from ({1}) union all select * from ({2}) order by MainColumn10 DESC", sql, sql2, sql3);
+                sqlAll = string.Format("select * from ({0}) order by MainColumn10 DESC", sql, sql2, sql3);
             if (tabItem.Equals(3))
-                sqlAll = string.Format("select * from ({0}) union all select * from ({1}) union all select * from ({2}) order by MainColumn1 DESC", sql, sql2, sql3);
+                sqlAll = string.Format("select * from ({0}) order by MainColumn1 DESC", sql, sql2, sql3);
 
             dtAllTableInfo1 = SqliteHelper.query(sqlAll, DataSqlite.GetMstConnection());
             if (tabItem.Equals(2))
@@ -672,22 +672,22 @@ namespace TicketSelect
             {
                 if (PosNegInvoiceComboBox3.Text.ToString().Equals("正数票"))
                 {
-                    sql += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and MainColumn18>=0)");
+                    sql += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn18>=0)");
                 }
                 else if (PosNegInvoiceComboBox3.Text.ToString().Equals("负数票"))
                 {
-                    sql += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and MainColumn18<0)");
+                    sql += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn18<0)");
                 }
             }
             if (!CancelInvoiceComboBox3.Text.ToString().Equals("--"))
             {
                 if (CancelInvoiceComboBox3.Text.ToString().Equals("未作废"))
                 {
-                    sql += string.Format(" and rowid not in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and MainColumn20 = 1)");
+                    sql += string.Format(" and rowid not in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn20 = 1)");
                 }
                 else if (CancelInvoiceComboBox3.Text.ToString().Equals("已作废"))
                 {
-                    sql += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and MainColumn20 = 1)");
+                    sql += string.Format(" and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn20 = 1)");
                 }
             }
 
@@ -781,7 +781,7 @@ namespace TicketSelect
         {
             BaseForm.MainWindow way = new BaseForm.MainWindow("客户名称");
             var grid = way.GetGrid();
-            SelectWindow select = new SelectWindow(way, "内置客户名称列表", "全部");
+            SelectWindow select = new SelectWindow(way, "select distinct MainColumn1 from invoice order by MainColumn1", "MainColumn1");
             grid.Children.Add((UIElement)select);
             way.Width = 500;
             way.Height = 510;
@@ -790,7 +790,7 @@ namespace TicketSelect
             {
                 CustomerNameText.Text = select.Result;
             }
-            if (select.Result.Equals("撤消选择"))
+            if (select.Result.Equals("0.00"))
             {
                 CustomerNameText.Text = "全部";
             }
@@ -803,7 +803,7 @@ namespace TicketSelect
         {
             BaseForm.MainWindow way = new BaseForm.MainWindow("服务名称");
             var grid = way.GetGrid();
-            SelectWindow select = new SelectWindow(way, "内置服务名称列表", "全部");
+            SelectWindow select = new SelectWindow(way, "select distinct MainColumn3 from invoice order by MainColumn3", "MainColumn3");
             grid.Children.Add((UIElement)select);
             way.Width = 500;
             way.Height = 510;
@@ -812,7 +812,7 @@ namespace TicketSelect
             {
                 GoodsNameText.Text = select.Result;
             }
-            if (select.Result.Equals("撤消选择"))
+            if (select.Result.Equals("0.00"))
             {
                 GoodsNameText.Text = "全部";
             }
@@ -825,7 +825,7 @@ namespace TicketSelect
         {
             BaseForm.MainWindow way = new BaseForm.MainWindow("申报日期");
             var grid = way.GetGrid();
-            SelectWindow select = new SelectWindow(way, "内置申报日期列表", "全部");
+            SelectWindow select = new SelectWindow(way, "select distinct MainColumn3 from invoice order by MainColumn3", "MainColumn3");
             grid.Children.Add((UIElement)select);
             way.Width = 500;
             way.Height = 510;
@@ -834,7 +834,7 @@ namespace TicketSelect
             {
                 RcvInvNameText.Text = select.Result;
             }
-            if (select.Result.Equals("撤消选择"))
+            if (select.Result.Equals("0.00"))
             {
                 RcvInvNameText.Text = "全部";
             }
@@ -847,7 +847,7 @@ namespace TicketSelect
         {
             BaseForm.MainWindow way = new BaseForm.MainWindow("接收方名称");
             var grid = way.GetGrid();
-            SelectWindow select = new SelectWindow(way, "内置接收方名称列表", "全部");
+            SelectWindow select = new SelectWindow(way, "select distinct MainColumn8 from invoice order by MainColumn8", "MainColumn8");
             grid.Children.Add((UIElement)select);
             way.Width = 500;
             way.Height = 510;
@@ -856,7 +856,7 @@ namespace TicketSelect
             {
                 RcvNameText.Text = select.Result;
             }
-            if (select.Result.Equals("撤消选择"))
+            if (select.Result.Equals("0.00"))
             {
                 RcvNameText.Text = "全部";
             }
@@ -869,7 +869,7 @@ namespace TicketSelect
         {
             BaseForm.MainWindow way = new BaseForm.MainWindow("发送方名称");
             var grid = way.GetGrid();
-            SelectWindow select = new SelectWindow(way, "内置发送方名称列表", "全部");
+            SelectWindow select = new SelectWindow(way, "select distinct MainColumn18 from invoice order by MainColumn18", "MainColumn18");
             grid.Children.Add((UIElement)select);
             way.Width = 500;
             way.Height = 510;
@@ -878,7 +878,7 @@ namespace TicketSelect
             {
                 ShipperNameText.Text = select.Result;
             }
-            if (select.Result.Equals("撤消选择"))
+            if (select.Result.Equals("0.00"))
             {
                 ShipperNameText.Text = "全部";
             }
@@ -891,7 +891,7 @@ namespace TicketSelect
         {
             BaseForm.MainWindow way = new BaseForm.MainWindow("采购");
             var grid = way.GetGrid();
-            SelectWindow select = new SelectWindow(way, "内置采购列表", "No");
+            SelectWindow select = new SelectWindow(way, "select distinct MainColumn15 from invoice order by MainColumn15", "MainColumn15");
             grid.Children.Add((UIElement)select);
             way.Width = 500;
             way.Height = 510;
@@ -900,7 +900,7 @@ namespace TicketSelect
             {
                 PurchaseText.Text = select.Result;
             }
-            if (select.Result.Equals("撤消选择"))
+            if (select.Result.Equals("0.00"))
             {
                 PurchaseText.Text = "No";
             }
@@ -925,7 +925,7 @@ namespace TicketSelect
             {
                 if (dataBase.Rows[i]["客户"].Equals(dataBase.Rows[i - 1]["客户"]))
                 {
-                    dataBase.Rows[i - 1]["金额"] = int.Parse(dataBase.Rows[i - 1]["金额"].ToString()) + int.Parse(dataBase.Rows[i]["金额"].ToString());
+                    dataBase.Rows[i - 1]["金额"] = double.Parse(dataBase.Rows[i - 1]["金额"].ToString()) + double.Parse(dataBase.Rows[i]["金额"].ToString());
                     dataBase.Rows[i - 1]["成本"] = double.Parse(dataBase.Rows[i - 1]["成本"].ToString()) + double.Parse(dataBase.Rows[i]["成本"].ToString());
                     dataBase.Rows[i - 1]["支出现值"] = double.Parse(dataBase.Rows[i - 1]["支出现值"].ToString()) + double.Parse(dataBase.Rows[i]["支出现值"].ToString());
                     dataBase.Rows[i - 1]["设备"] = double.Parse(dataBase.Rows[i - 1]["设备"].ToString()) + double.Parse(dataBase.Rows[i]["设备"].ToString());

@@ -508,10 +508,10 @@ namespace TicketSelect.Window
             sql2 += @"  and Flag='0'  GROUP BY InvID Order by InvNum";
             sql3 += @"  and Flag='0'  GROUP BY InvID Order by InvNum";
 
-            // The three filtered statements are joined end to end into one string with line breaks
-            // removed; each carries the same filters, so any change to a filter must be applied to
-            // sql, sql2 and sql3 alike.
-            sql = string.Format("{0}{1}{2}", sql.Replace("\r\n", ""), sql2.Replace("\r\n", ""), sql3.Replace("\r\n", ""));
+            // The three filtered statements are the same query, so only the first one runs, with
+            // line breaks removed; any change to a filter must be applied to sql, sql2 and sql3
+            // alike.
+            sql = string.Format("{0}", sql.Replace("\r\n", ""), sql2.Replace("\r\n", ""), sql3.Replace("\r\n", ""));
 
             // The table is stored in FormItemTable after formatting, so the export handlers always
             // use the result of the last query on this tab, not what the filters now show.

@@ -36,7 +36,7 @@ namespace TicketSelect.Window
         {
             BaseForm.MainWindow w = new BaseForm.MainWindow("提货单位：发票");
             Grid g = w.GetGrid();
-            SelectWindow sw = new SelectWindow(w, "发票单位", "212");
+            SelectWindow sw = new SelectWindow(w, "select distinct RcvInvName from Hztong order by RcvInvName", "RcvInvName");
             g.Children.Add(sw);
             w.Width = 500;
             w.Height = 510;
@@ -45,14 +45,14 @@ namespace TicketSelect.Window
             {
                 this.RcvInvNameText.Text = sw.Result;
             }
-            if (sw.Result.Equals("全部"))
+            if (sw.Result.Equals("0.00"))
                 this.RcvInvNameText.Text = "212";
         }
         private void RcvNameMore_Click(object sender, RoutedEventArgs e)
         {
             BaseForm.MainWindow w = new BaseForm.MainWindow("提货单位：收票");
             Grid g = w.GetGrid();
-            SelectWindow sw = new SelectWindow(w, "收货单位", "213");
+            SelectWindow sw = new SelectWindow(w, "select distinct RcvName from Hztong order by RcvName", "RcvName");
             g.Children.Add(sw);
             w.Width = 500;
             w.Height = 510;
@@ -61,14 +61,14 @@ namespace TicketSelect.Window
             {
                 this.RcvNameText.Text = sw.Result;
             }
-            if (sw.Result.Equals("全部"))
+            if (sw.Result.Equals("0.00"))
                 this.RcvNameText.Text = "213";
         }
         private void ShipperNameMore_Click(object sender, RoutedEventArgs e)
         {
             BaseForm.MainWindow w = new BaseForm.MainWindow("提货单位：客户");
             Grid g = w.GetGrid();
-            SelectWindow sw = new SelectWindow(w, "客户单位", "214");
+            SelectWindow sw = new SelectWindow(w, "select distinct ShipperName from Hztong order by ShipperName", "ShipperName");
             g.Children.Add(sw);
             w.Width = 500;
             w.Height = 510;
@@ -77,7 +77,7 @@ namespace TicketSelect.Window
             {
                 this.ShipperNameText.Text = sw.Result;
             }
-            if (sw.Result.Equals("全部"))
+            if (sw.Result.Equals("0.00"))
                 this.ShipperNameText.Text = "214";
         }
 

@@ -254,8 +254,8 @@ namespace TicketSelect.Window
             {
                 DataRow dataRow = fillTempDt.NewRow();
                 // Text columns get a single space instead of DBNull, so rows with no match still
-                // show a visible value.
-                dataRow["id"] = " ";
+                // show a visible value; id is numeric and stays empty.
+                dataRow["id"] = DBNull.Value;
                 dataRow["InvoiceCode"] = " ";
                 dataRow["CustomerName"] = " ";
                 dataRow["OtherRemark"] = " ";
@@ -454,7 +454,7 @@ namespace TicketSelect.Window
             for (int i = 0; i < 4; i++)
             {
                 DataRow dataRow = fillTempDt.NewRow();
-                dataRow["id"] = " ";
+                dataRow["id"] = DBNull.Value;
                 dataRow["InvoiceCode"] = " ";
                 dataRow["GoodsListJson"] = " ";
                 dataRow["OtherRemark"] = " ";
@@ -661,7 +661,7 @@ namespace TicketSelect.Window
             for (int i = 0; i < 4; i++)
             {
                 DataRow dataRow = fillTempDt.NewRow();
-                dataRow["id"] = " ";
+                dataRow["id"] = DBNull.Value;
                 dataRow["InvoiceCode"] = " ";
                 dataRow["GoodsListJson"] = " ";
                 dataRow["OtherRemark"] = " ";

@@ -15,10 +15,7 @@ using DRASATRA.Client.Invoice.ExportFactory;
 using BaseForm;
 
 using Alrovan.FormerYearsInvoiceManagement.Framework;
-using Alrovan.FormerYearsInvoiceManagement.Bussiness.Invoice;
 using Alrovan.FormerYearsInvoiceManagement.DataAccess.Client.Invoice;
-using Alrovan.FormerYearsInvoiceManagement.Entity.Client.Invoice;
-using Alrovan.FormerYearsInvoiceManagement.DataAccess.Client.System;
 using LinkerPlus;
 using InvoiceToolsA.OperatorsDD;
 
