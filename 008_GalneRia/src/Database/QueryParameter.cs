@@ -26,6 +26,7 @@ namespace GalneRia.Database
 		{
 			this.name = parameterName;
 			this.parameterValue = value;
+			this.direction = ParameterDirection.Input;
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]public QueryParameter(string parameterName, object value, DBDataType dataType)
