@@ -9,7 +9,6 @@ using BaseForm;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
 using DRASATRA.client.Invoice.ExportInterfaces;
-using DRASATRA.RegCodeClassLibrary;
 using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
