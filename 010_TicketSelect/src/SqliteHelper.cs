@@ -18,10 +18,11 @@ namespace TicketSelect
             set { password = value; }
         }
 
-        private static string currentConn = "";
+        private static string currentConn = System.Configuration.ConfigurationManager.AppSettings["TicketSelect.SqliteHelper"] ?? "";
 
         /// <summary>
-        /// The database file the pickers read their value lists from.
+        /// The database file the pickers read their value lists from (appSettings
+        /// "TicketSelect.SqliteHelper" of the host).
         /// </summary>
         public static string CurrentConn
         {

@@ -55,6 +55,14 @@ namespace Tests.TicketSelect
         }
 
         [Fact]
+        public void NoKeyIsVerified()
+        {
+            // The key's encoding name is a hidden string (table not in the source), so the check
+            // stops before the native hash and no key passes.
+            Assert.ThrowsAny<ArgumentException>(() => OperatorDataTable.IsVerified("0123456789abcdef", "0123456789abcdef"));
+        }
+
+        [Fact]
         public void ExportWritesAHeaderAndOneNumberedRowPerTableRow()
         {
             // The steps of OperatorDataTable.ExportAllToExcel after its save dialog.

@@ -1,3 +1,4 @@
+using System.Configuration;
 namespace RegionTree
 {
     /// <summary>
@@ -6,9 +7,9 @@ namespace RegionTree
     internal static class DbSource
     {
         /// <summary>
-        /// The SQLite file holding the region table fs(fsId, fsName).
+        /// appSettings "TicketSelect.DbSource" of the host: the SQLite file holding the region table fs(fsId, fsName).
         /// </summary>
-        public static string DataBaseFile { get; set; } = string.Empty;
+        public static string DataBaseFile { get; set; } = ConfigurationManager.AppSettings["TicketSelect.DbSource"] ?? string.Empty;
 
         public static string GetConnectionString()
         {

@@ -1,3 +1,4 @@
+using System.Configuration;
 using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
@@ -8,9 +9,9 @@ namespace TicketSelect.Window
     internal static class SqlAssemblyES
     {
         /// <summary>
-        /// The SQLite file holding tb_InvHead, tb_SmallQuotaInvoice and the two further tables.
+        /// appSettings "TicketSelect.SqlAssemblyES" of the host: the SQLite file holding tb_InvHead, tb_SmallQuotaInvoice and the two further tables.
         /// </summary>
-        public static string DataBaseFile { get; set; } = string.Empty;
+        public static string DataBaseFile { get; set; } = ConfigurationManager.AppSettings["TicketSelect.SqlAssemblyES"] ?? string.Empty;
 
         /// <summary>
         /// Codes of the tabs to show; empty shows every tab.

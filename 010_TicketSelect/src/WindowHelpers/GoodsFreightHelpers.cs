@@ -1,3 +1,4 @@
+using System.Configuration;
 using InvoiceToolsA.OperatorsDD;
 
 namespace DRASATRA.Client.Invoice
@@ -8,9 +9,9 @@ namespace DRASATRA.Client.Invoice
     internal static class Utils
     {
         /// <summary>
-        /// The SQLite file holding Hztong, Yusuan and OilManage.
+        /// appSettings "TicketSelect.Utils" of the host: the SQLite file holding Hztong, Yusuan and OilManage.
         /// </summary>
-        public static string DataBaseFile { get; set; } = string.Empty;
+        public static string DataBaseFile { get; set; } = ConfigurationManager.AppSettings["TicketSelect.Utils"] ?? string.Empty;
 
         /// <summary>
         /// Whether the query covers the whole date range (detail mode).

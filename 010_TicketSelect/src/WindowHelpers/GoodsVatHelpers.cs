@@ -1,3 +1,4 @@
+using System.Configuration;
 using InvoiceToolsA.OperatorsDD;
 
 namespace DRASATRA.client.Invoice.ExportInterfaces
@@ -8,9 +9,9 @@ namespace DRASATRA.client.Invoice.ExportInterfaces
     internal static class ConfigData
     {
         /// <summary>
-        /// The SQLite file the goods VAT queries read.
+        /// appSettings "TicketSelect.ConfigData" of the host: the SQLite file the goods VAT queries read.
         /// </summary>
-        public static string SQLitePath { get; set; } = string.Empty;
+        public static string SQLitePath { get; set; } = ConfigurationManager.AppSettings["TicketSelect.ConfigData"] ?? string.Empty;
 
         /// <summary>
         /// Whether the formal-invoice base query is used.

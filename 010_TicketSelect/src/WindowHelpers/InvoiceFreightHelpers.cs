@@ -1,3 +1,4 @@
+using System.Configuration;
 using System;
 using System.Diagnostics;
 using InvoiceToolsA.OperatorsDD;
@@ -10,9 +11,9 @@ namespace DRASATRA.Common
     internal static class Common
     {
         /// <summary>
-        /// The SQLite file holding T_FP_FreightXX and T_JW_FREIGHTEXT.
+        /// appSettings "TicketSelect.Common" of the host: the SQLite file holding T_FP_FreightXX and T_JW_FREIGHTEXT.
         /// </summary>
-        public static string DataBaseFile { get; set; } = string.Empty;
+        public static string DataBaseFile { get; set; } = ConfigurationManager.AppSettings["TicketSelect.Common"] ?? string.Empty;
 
         /// <summary>
         /// Whether the data has no T_JW_FREIGHTEXT table (flat module).

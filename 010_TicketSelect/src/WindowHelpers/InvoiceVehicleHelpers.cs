@@ -1,3 +1,4 @@
+using System.Configuration;
 using InvoiceToolsA.OperatorsDD;
 
 namespace InvoiceCommon
@@ -8,9 +9,9 @@ namespace InvoiceCommon
     internal static class InvoiceHelper
     {
         /// <summary>
-        /// The SQLite file the vehicle invoice queries read.
+        /// appSettings "TicketSelect.InvoiceHelper" of the host: the SQLite file the vehicle invoice queries read.
         /// </summary>
-        public static string DataBaseFile { get; set; } = string.Empty;
+        public static string DataBaseFile { get; set; } = ConfigurationManager.AppSettings["TicketSelect.InvoiceHelper"] ?? string.Empty;
 
         /// <summary>
         /// Whether the extended base query is used.

@@ -1,3 +1,4 @@
+using System.Configuration;
 using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Modal
@@ -8,9 +9,9 @@ namespace TicketSelect.Modal
     internal static class Co
     {
         /// <summary>
-        /// The SQLite file holding lgty_upload_log, lgty_invoice and lgty_name_and_unit.
+        /// appSettings "TicketSelect.Co" of the host: the SQLite file holding lgty_upload_log, lgty_invoice and lgty_name_and_unit.
         /// </summary>
-        public static string DataBaseFile { get; set; } = string.Empty;
+        public static string DataBaseFile { get; set; } = ConfigurationManager.AppSettings["TicketSelect.Co"] ?? string.Empty;
 
         /// <summary>
         /// Codes of the tabs to show; empty shows every tab.

@@ -1,3 +1,4 @@
+using System.Configuration;
 using InvoiceToolsA.OperatorsDD;
 
 namespace InvoiceToolsA.AppCode
@@ -8,9 +9,9 @@ namespace InvoiceToolsA.AppCode
     internal static class PublicClass
     {
         /// <summary>
-        /// The SQLite file holding SalesInvoiceInfo, ExpenseReceiptInfo and JdcPurchaseInvoiceDataInfo.
+        /// appSettings "TicketSelect.PublicClass" of the host: the SQLite file holding SalesInvoiceInfo, ExpenseReceiptInfo and JdcPurchaseInvoiceDataInfo.
         /// </summary>
-        public static string DataBaseFile { get; set; } = string.Empty;
+        public static string DataBaseFile { get; set; } = ConfigurationManager.AppSettings["TicketSelect.PublicClass"] ?? string.Empty;
 
         /// <summary>
         /// Codes of the tabs the user may see; empty shows every tab.

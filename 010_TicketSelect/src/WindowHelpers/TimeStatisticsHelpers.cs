@@ -1,3 +1,4 @@
+using System.Configuration;
 using InvoiceToolsA.OperatorsDD;
 
 namespace SWJCZPZ
@@ -8,9 +9,9 @@ namespace SWJCZPZ
     internal static class DataSqlite
     {
         /// <summary>
-        /// The SQLite file holding the invoice and invoice_base tables.
+        /// appSettings "TicketSelect.DataSqlite" of the host: the SQLite file holding the invoice and invoice_base tables.
         /// </summary>
-        public static string DataBaseFile { get; set; } = string.Empty;
+        public static string DataBaseFile { get; set; } = ConfigurationManager.AppSettings["TicketSelect.DataSqlite"] ?? string.Empty;
 
         public static string GetMstConnection()
         {

@@ -1,3 +1,4 @@
+using System.Configuration;
 using InvoiceToolsA.OperatorsDD;
 
 namespace Alrovan.FormerYearsInvoiceManagement.DataAccess.Client.Invoice
@@ -8,9 +9,9 @@ namespace Alrovan.FormerYearsInvoiceManagement.DataAccess.Client.Invoice
     internal static class ClientDataAccess
     {
         /// <summary>
-        /// The SQLite file the VAT queries read.
+        /// appSettings "TicketSelect.ClientDataAccess" of the host: the SQLite file the VAT queries read.
         /// </summary>
-        public static string DataBaseFile { get; set; } = string.Empty;
+        public static string DataBaseFile { get; set; } = ConfigurationManager.AppSettings["TicketSelect.ClientDataAccess"] ?? string.Empty;
 
         public static string GetConnectionString()
         {
