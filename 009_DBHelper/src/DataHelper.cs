@@ -51,7 +51,7 @@ namespace DBHelper
         }
 
         /// <summary>
-        /// 查询
+        /// 查询 (with the values of the statement's parameters, if it has any)
         /// </summary>
         public DataTable GetDataTable(string sql, string db, params SQLiteParameter[] parameters)
         {

@@ -18,6 +18,23 @@ namespace TicketSelect
             set { password = value; }
         }
 
+        private static string currentConn = System.Configuration.ConfigurationManager.AppSettings["TicketSelect.SqliteHelper"] ?? "";
+
+        /// <summary>
+        /// The database file the pickers read their value lists from (appSettings
+        /// "TicketSelect.SqliteHelper" of the host).
+        /// </summary>
+        public static string CurrentConn
+        {
+            get { return currentConn; }
+            set { currentConn = value; }
+        }
+
+        public static string getCurrentConn()
+        {
+            return currentConn;
+        }
+
         /// <summary>
         /// 增加功能
         /// </summary>
