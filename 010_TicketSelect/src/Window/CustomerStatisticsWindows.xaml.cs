@@ -679,19 +679,19 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("10");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.SelectWindow(win, "1", "客户名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "select distinct hfbeagigofiliddifikmjhfonkdmnpkjahciel from tb_SmallQuotaInvoice order by hfbeagigofiliddifikmjhfonkdmnpkjahciel", "hfbeagigofiliddifikmjhfonkdmnpkjahciel");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
             win.Height = 510;
             win.ShowDialog();
             // An empty Result means the dialog closed without a choice, and the field keeps its
-            // text. "全部" resets the field to its watermark text, which the query reads as no
+            // text. "0.00" (nothing chosen) resets the field to its watermark text, which the query reads as no
             // filter.
             if (!selectWindow.Result.Equals(""))
             {
                 this.CustomerNameText.Text = selectWindow.Result;
-                if (selectWindow.Result.Equals("全部"))
+                if (selectWindow.Result.Equals("0.00"))
                 {
                     this.CustomerNameText.Text = "客户名称,多个逗号隔开";
                 }
@@ -708,7 +708,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("6");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.SelectWindow(win, "1", "商品名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "select distinct ehfncjmcaefgmibemghhmaohmmbjobjihadc from tb_SmallQuotaInvoice order by ehfncjmcaefgmibemghhmaohmmbjobjihadc", "ehfncjmcaefgmibemghhmaohmmbjobjihadc");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
@@ -717,7 +717,7 @@ namespace TicketSelect.Window
             if (!selectWindow.Result.Equals(""))
             {
                 this.GoodsNameText.Text = selectWindow.Result;
-                if (selectWindow.Result.Equals("全部"))
+                if (selectWindow.Result.Equals("0.00"))
                 {
                     this.GoodsNameText.Text = "商品名称,多个逗号隔开";
                 }
@@ -862,7 +862,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("14");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.SelectWindow(win, "1", "收票方名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "select distinct faekckdnmcfidkjchhdmdbnhphbmbggohekp from cpmgifbagimgcdddemhfcibjgdfoafjcjfhfpl order by faekckdnmcfidkjchhdmdbnhphbmbggohekp", "faekckdnmcfidkjchhdmdbnhphbmbggohekp");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
@@ -871,7 +871,7 @@ namespace TicketSelect.Window
             if (!selectWindow.Result.Equals(""))
             {
                 this.RcvInvNameText.Text = selectWindow.Result;
-                if (selectWindow.Result.Equals("全部"))
+                if (selectWindow.Result.Equals("0.00"))
                 {
                     this.RcvInvNameText.Text = "收票方名称,多个逗号隔开";
                 }
@@ -888,7 +888,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("16");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.SelectWindow(win, "1", "收货方名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "select distinct lnddlggpoiikfpectahgcedjfamppnpepmbp from cpmgifbagimgcdddemhfcibjgdfoafjcjfhfpl order by lnddlggpoiikfpectahgcedjfamppnpepmbp", "lnddlggpoiikfpectahgcedjfamppnpepmbp");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
@@ -897,7 +897,7 @@ namespace TicketSelect.Window
             if (!selectWindow.Result.Equals(""))
             {
                 this.RcvNameText.Text = selectWindow.Result;
-                if (selectWindow.Result.Equals("全部"))
+                if (selectWindow.Result.Equals("0.00"))
                 {
                     this.RcvNameText.Text = "收货方名称,多个逗号隔开";
                 }
@@ -914,7 +914,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("18");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.SelectWindow(win, "1", "托运人名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "select distinct nefekckpnkmmnmjmbfmimcdkggplhjmjehnhg from cpmgifbagimgcdddemhfcibjgdfoafjcjfhfpl order by nefekckpnkmmnmjmbfmimcdkggplhjmjehnhg", "nefekckpnkmmnmjmbfmimcdkggplhjmjehnhg");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
@@ -923,7 +923,7 @@ namespace TicketSelect.Window
             if (!selectWindow.Result.Equals(""))
             {
                 this.ShipperNameText.Text = selectWindow.Result;
-                if (selectWindow.Result.Equals("全部"))
+                if (selectWindow.Result.Equals("0.00"))
                 {
                     this.ShipperNameText.Text = "托运人名称,多个逗号隔开";
                 }
@@ -1069,7 +1069,7 @@ namespace TicketSelect.Window
             //消费组件
             BaseForm.MainWindow win = new BaseForm.MainWindow("17");
             var grid = win.GetGrid();
-            var selectWindow = new TicketSelect.SelectWindow(win, "1", "进口企业名称,多个逗号隔开");
+            var selectWindow = new TicketSelect.SelectWindow(win, "select distinct befddjjhlmmdgoabgjlhjanffddefcgbjcnjo from kancijepkdpengoifgffpnlafnnaicmdllg order by befddjjhlmmdgoabgjlhjanffddefcgbjcnjo", "befddjjhlmmdgoabgjlhjanffddefcgbjcnjo");
             grid.Children.Add(selectWindow);
 
             win.Width = 500;
@@ -1078,7 +1078,7 @@ namespace TicketSelect.Window
             if (!selectWindow.Result.Equals(""))
             {
                 this.PurchaseText.Text = selectWindow.Result;
-                if (selectWindow.Result.Equals("全部"))
+                if (selectWindow.Result.Equals("0.00"))
                 {
                     this.PurchaseText.Text = "进口企业名称,多个逗号隔开";
                 }

@@ -104,11 +104,11 @@ namespace TicketSelect.Window
             string SQLStatement = "";
             if (DRASATRA.Client.Invoice.Utils.IsDetailMode())
             {
-                SQLStatement = String.Format("select OilManage.[Year],OilManage.[Month],(case OilManage.[Month] = 12 when 1 then OilManage.[Year] || '-' || RPAD(OilManage.[Month],5,'0') else OilManage.[Year] || '-' || OilManage.[Month] end ) as '开票月',Hztong.Code as '发票代码',Hztong.Voucher as '发票号码',Hztong.[QuantityInWords] as '大写金额',Hztong.[Quantity] as '小写金额',Hztong.DepotName as '仓库',OilManage.Name as '品名',Yusuan.BillNumber AS '单据编号',OrderNum as '订单号',(case LayOutType =0 when 1 then '案件' end ) as '排版方式',Hztong.AccountDate as '开票日期',Hztong.Tax as '增值税',Hztong.TaxPay as '价税合计',(case Hztong.PrintCount when 0 then '' else '是' end ) as '是否打印',Hztong.RcvInvName as '发票单位',Hztong.RcvName as '收货单位',Hztong.ShipperName as '客户单位',(case Hztong.IsCancel when 1 then '是' else '否' end ) as '是否作废' from Hztong inner join Yusuan on Yusuan.Id = Hztong.CostId inner join OilManage on OilManage.Code = Yusuan.KuWei where Date(Hztong.AccountDate) between '{0}' and '{1}' ", this.StartDate.SelectedDate.Value.ToString("d"), this.EndDate.SelectedDate.Value.ToString("d"));
+                SQLStatement = String.Format("select OilManage.[Year],OilManage.[Month],(case OilManage.[Month] = 12 when 1 then OilManage.[Year] || '-' || substr(OilManage.[Month] || '00000',1,5) else OilManage.[Year] || '-' || OilManage.[Month] end ) as '开票月',Hztong.Code as '发票代码',Hztong.Voucher as '发票号码',Hztong.[QuantityInWords] as '大写金额',Hztong.[Quantity] as '小写金额',Hztong.DepotName as '仓库',OilManage.Name as '品名',Yusuan.BillNumber AS '单据编号',OrderNum as '订单号',(case LayOutType =0 when 1 then '案件' end ) as '排版方式',Hztong.AccountDate as '开票日期',Hztong.Tax as '增值税',Hztong.TaxPay as '价税合计',(case Hztong.PrintCount when 0 then '' else '是' end ) as '是否打印',Hztong.RcvInvName as '发票单位',Hztong.RcvName as '收货单位',Hztong.ShipperName as '客户单位',(case Hztong.IsCancel when 1 then '是' else '否' end ) as '是否作废' from Hztong inner join Yusuan on Yusuan.Id = Hztong.CostId inner join OilManage on OilManage.Code = Yusuan.KuWei where Date(Hztong.AccountDate) between '{0}' and '{1}' ", this.StartDate.SelectedDate.Value.ToString("yyyy-MM-dd"), this.EndDate.SelectedDate.Value.ToString("yyyy-MM-dd"));
             }
             else 
             {
-                SQLStatement = String.Format("select OilManage.[Year],OilManage.[Month],(case OilManage.[Month] = 12 when 1 then OilManage.[Year] || '-' || RPAD(OilManage.[Month],5,'0') else OilManage.[Year] || '-' || OilManage.[Month] end ) as '开票月',Hztong.Code as '发票代码',Hztong.Voucher as '发票号码',Hztong.[QuantityInWords] as '大写金额',Hztong.[Quantity] as '小写金额',Hztong.DepotName as '仓库',OilManage.Name as '品名',Yusuan.BillNumber AS '单据编号',OrderNum as '订单号',(case LayOutType =0 when 1 then '案件' end ) as '排版方式',Hztong.AccountDate as '开票日期',Hztong.Tax as '增值税',Hztong.TaxPay as '价税合计',(case Hztong.PrintCount when 0 then '' else '是' end ) as '是否打印',Hztong.RcvInvName as '发票单位',Hztong.RcvName as '收货单位',Hztong.ShipperName as '客户单位',(case Hztong.IsCancel when 1 then '是' else '否' end ) as '是否作废' from Hztong inner join Yusuan on Yusuan.Id = Hztong.CostId inner join OilManage on OilManage.Code = Yusuan.KuWei where Date(Hztong.AccountDate) <= '{0}' ", this.StartDate.SelectedDate.Value.ToString("d"), this.EndDate.SelectedDate.Value.ToString("d"));
+                SQLStatement = String.Format("select OilManage.[Year],OilManage.[Month],(case OilManage.[Month] = 12 when 1 then OilManage.[Year] || '-' || substr(OilManage.[Month] || '00000',1,5) else OilManage.[Year] || '-' || OilManage.[Month] end ) as '开票月',Hztong.Code as '发票代码',Hztong.Voucher as '发票号码',Hztong.[QuantityInWords] as '大写金额',Hztong.[Quantity] as '小写金额',Hztong.DepotName as '仓库',OilManage.Name as '品名',Yusuan.BillNumber AS '单据编号',OrderNum as '订单号',(case LayOutType =0 when 1 then '案件' end ) as '排版方式',Hztong.AccountDate as '开票日期',Hztong.Tax as '增值税',Hztong.TaxPay as '价税合计',(case Hztong.PrintCount when 0 then '' else '是' end ) as '是否打印',Hztong.RcvInvName as '发票单位',Hztong.RcvName as '收货单位',Hztong.ShipperName as '客户单位',(case Hztong.IsCancel when 1 then '是' else '否' end ) as '是否作废' from Hztong inner join Yusuan on Yusuan.Id = Hztong.CostId inner join OilManage on OilManage.Code = Yusuan.KuWei where Date(Hztong.AccountDate) <= '{0}' ", this.StartDate.SelectedDate.Value.ToString("yyyy-MM-dd"), this.EndDate.SelectedDate.Value.ToString("yyyy-MM-dd"));
 
             }
             if (!string.IsNullOrEmpty(StartInvoiceCode.Text) && !string.IsNullOrEmpty(EndInvoiceCode.Text))
@@ -137,7 +137,7 @@ namespace TicketSelect.Window
             {
                 if (this.CancelInvoiceComboBox.Text.ToString().Equals("已作废"))
                 {
-                    SQLStatement += String.Format(" AND Hztong.IsCancel < 0 ");
+                    SQLStatement += String.Format(" AND Hztong.IsCancel = 1 ");
 
                 }
                 else if (this.CancelInvoiceComboBox.Text.ToString().Equals("未作废"))
@@ -164,7 +164,7 @@ namespace TicketSelect.Window
             }
 
             // "212", "213" and "214" act as the all-companies values for these boxes; the picker
-            // handlers write them back when "全部" is chosen, so any other text is taken as a comma
+            // handlers write them back when nothing is chosen, so any other text is taken as a comma
             // list of names.
             if (!this.RcvInvNameText.Text.ToString().Equals("212"))
             {

@@ -48,19 +48,19 @@ namespace TicketSelect.Window
             MainWindow win = new MainWindow("开票单位选择");
             Grid grid = win.GetGrid();
 
-            SelectWindow sw = new SelectWindow(win, "TicketingText", "开票单位选择");
+            SelectWindow sw = new SelectWindow(win, "select distinct ZTMC from T_FP_FreightXX order by ZTMC", "ZTMC");
             grid.Children.Add(sw);
             win.Width = 500;
             win.Height = 510;
             win.ShowDialog();
             // An empty result means the dialog closed without a choice, so the text is left as it
-            // was; the 【清空】 result is first copied in and then replaced by the placeholder, which
+            // was; the "0.00" result (nothing chosen) is first copied in and then replaced by the placeholder, which
             // the search treats as "no filter".
             if (!(sw.Result.Equals("")))
             {
                 TicketingText.Text = (string)sw.Result;
             }
-            if (sw.Result.Equals("【清空】"))
+            if (sw.Result.Equals("0.00"))
             {
                 TicketingText.Text = "开票单位选择";
             }
@@ -71,7 +71,7 @@ namespace TicketSelect.Window
             MainWindow win = new MainWindow("收票单位选择");
             Grid grid = win.GetGrid();
 
-            SelectWindow sw = new SelectWindow(win, "ConsigneeText", "收票单位选择");
+            SelectWindow sw = new SelectWindow(win, "select distinct GFMC from T_FP_FreightXX order by GFMC", "GFMC");
             grid.Children.Add(sw);
             win.Width = 500;
             win.Height = 510;
@@ -80,7 +80,7 @@ namespace TicketSelect.Window
             {
                 ConsigneeText.Text = (string)sw.Result;
             }
-            if (sw.Result.Equals("【清空】"))
+            if (sw.Result.Equals("0.00"))
             {
                 ConsigneeText.Text = "收票单位选择";
             }
@@ -91,7 +91,7 @@ namespace TicketSelect.Window
             MainWindow win = new MainWindow("托运单位选择");
             Grid grid = win.GetGrid();
 
-            SelectWindow sw = new SelectWindow(win, "ConsignorText", "托运单位选择");
+            SelectWindow sw = new SelectWindow(win, "select distinct XFMC from T_FP_FreightXX order by XFMC", "XFMC");
             grid.Children.Add(sw);
             win.Width = 500;
             win.Height = 510;
@@ -100,7 +100,7 @@ namespace TicketSelect.Window
             {
                 ConsignorText.Text = (string)sw.Result;
             }
-            if (sw.Result.Equals("【清空】"))
+            if (sw.Result.Equals("0.00"))
             {
                 ConsignorText.Text = "托运单位选择";
             }
@@ -111,7 +111,7 @@ namespace TicketSelect.Window
             MainWindow win = new MainWindow("货物类型选择");
             Grid grid = win.GetGrid();
 
-            SelectWindow sw = new SelectWindow(win, "CargoinformationText", "货物类型选择");
+            SelectWindow sw = new SelectWindow(win, "select distinct MarkName from T_FP_FreightXX order by MarkName", "MarkName");
             grid.Children.Add(sw);
             win.Width = 500;
             win.Height = 510;
@@ -120,7 +120,7 @@ namespace TicketSelect.Window
             {
                 CargoinformationText.Text = (string)sw.Result;
             }
-            if (sw.Result.Equals("【清空】"))
+            if (sw.Result.Equals("0.00"))
             {
                 CargoinformationText.Text = "货物类型选择";
             }
@@ -255,11 +255,10 @@ namespace TicketSelect.Window
             Sql += " ORDER BY FPHM,KPRQ ";
 
             // The filters are spliced into the SQL text, so every user-entered value above passes
-            // through Common.ToSqlString first; the date bounds are formatted as yyyyMMdd strings,
+            // through InvoiceDBHelper.EscapeSql first; the date bounds are formatted as yyyyMMdd strings,
             // so KPRQ comparisons are string comparisons and rely on the same fixed-width format.
             queryData = SqliteHelper.query(Sql, Common.GetDataBasePath());
-            // The column added here must come before the totals loop, which reads the
-            // Chinese-named columns 合计金额, 合计税额 and 价税合计 from this table.
+            // The totals loop below reads the amount columns HJJE, SE and JSHJ from this table.
             OperatorDataTable.FormatDisplayColumns(ref queryData);
             OperatorDataTable.FormatTaxRateColumn(ref queryData, 1, Common.IsFlatMoudle());
 
@@ -275,11 +274,11 @@ namespace TicketSelect.Window
                 // A row counts toward the sums only if all three values parse; if any one fails,
                 // the row adds nothing to any of the three totals, yet it is still counted in the
                 // row total below.
-                if (double.TryParse(p["合计金额"].ToString(), out tmpAmt) &&
-                    double.TryParse(p["合计税额"].ToString(), out tmpTax) &&
-                    double.TryParse(p["价税合计"].ToString(), out total))
+                if (double.TryParse(p["HJJE"].ToString(), out tmpAmt) &&
+                    double.TryParse(p["SE"].ToString(), out tmpTax) &&
+                    double.TryParse(p["JSHJ"].ToString(), out total))
                 {
-                    // totalNum holds 合计金额, totalAmt holds 合计税额 and totalTax holds 价税合计; the labels
+                    // totalNum holds HJJE (合计金额), totalAmt SE (合计税额) and totalTax JSHJ (价税合计); the labels
                     // below follow those contents, not the variable names.
                     totalNum += tmpAmt;
                     totalAmt += tmpTax;

@@ -653,7 +653,7 @@ namespace TicketSelect.Window
 
             MainWindow front = new MainWindow("1");
             Grid grid = front.GetGrid();
-            SelectWindow select = new SelectWindow(front, "客户名称", KeywordTip);
+            SelectWindow select = new SelectWindow(front, "select distinct local_customer_name from lgty_invoice order by local_customer_name", "local_customer_name");
             grid.Children.Add(select);
             front.Width = 500;
             front.Height = 510;
@@ -662,7 +662,7 @@ namespace TicketSelect.Window
             {
                 CustomerNameText.Text = select.Result;
             }
-            if (select.Result.Equals("(可输入多个关键字，用逗号分割)"))
+            if (select.Result.Equals("0.00"))
             {
                 CustomerNameText.Text = KeywordTip;
             }
@@ -671,7 +671,7 @@ namespace TicketSelect.Window
         {
             MainWindow front = new MainWindow("2");
             Grid grid = front.GetGrid();
-            SelectWindow select = new SelectWindow(front, "商品名称", KeywordTip);
+            SelectWindow select = new SelectWindow(front, "select distinct LOCAL_GOODS_NAME from lgty_invoice order by LOCAL_GOODS_NAME", "LOCAL_GOODS_NAME");
             grid.Children.Add(select);
             front.Width = 500;
             front.Height = 510;
@@ -680,7 +680,7 @@ namespace TicketSelect.Window
             {
                 GoodsNameText.Text = select.Result;
             }
-            if (select.Result.Equals("(可输入多个关键字，用逗号分割)"))
+            if (select.Result.Equals("0.00"))
             {
                 GoodsNameText.Text = KeywordTip;
             }
@@ -689,7 +689,7 @@ namespace TicketSelect.Window
         {
             MainWindow front = new MainWindow("3");
             Grid grid = front.GetGrid();
-            SelectWindow select = new SelectWindow(front, "抬头", KeywordTip);
+            SelectWindow select = new SelectWindow(front, "select distinct local_bill_payer_id from lgty_invoice order by local_bill_payer_id", "local_bill_payer_id");
             grid.Children.Add(select);
             front.Width = 500;
             front.Height = 510;
@@ -698,7 +698,7 @@ namespace TicketSelect.Window
             {
                 RcvInvNameText.Text = select.Result;
             }
-            if (select.Result.Equals("(可输入多个关键字，用逗号分割)"))
+            if (select.Result.Equals("0.00"))
             {
                 RcvInvNameText.Text = KeywordTip;
             }
@@ -707,7 +707,7 @@ namespace TicketSelect.Window
         {
             MainWindow front = new MainWindow("4");
             Grid grid = front.GetGrid();
-            SelectWindow select = new SelectWindow(front, "抬头", KeywordTip);
+            SelectWindow select = new SelectWindow(front, "select distinct local_payer_tax_registration_name from lgty_invoice order by local_payer_tax_registration_name", "local_payer_tax_registration_name");
             grid.Children.Add(select);
             front.Width = 500;
             front.Height = 510;
@@ -716,7 +716,7 @@ namespace TicketSelect.Window
             {
                 RcvNameText.Text = select.Result;
             }
-            if (select.Result.Equals("(可输入多个关键字，用逗号分割)"))
+            if (select.Result.Equals("0.00"))
             {
                 RcvNameText.Text = KeywordTip;
             }
@@ -725,7 +725,7 @@ namespace TicketSelect.Window
         {
             MainWindow front = new MainWindow("5");
             Grid grid = front.GetGrid();
-            SelectWindow select = new SelectWindow(front, "抬头", KeywordTip);
+            SelectWindow select = new SelectWindow(front, "select distinct local_payee_tax_registration_id from lgty_invoice order by local_payee_tax_registration_id", "local_payee_tax_registration_id");
             grid.Children.Add(select);
             front.Width = 500;
             front.Height = 510;
@@ -734,7 +734,7 @@ namespace TicketSelect.Window
             {
                 ShipperNameText.Text = select.Result;
             }
-            if (select.Result.Equals("(可输入多个关键字，用逗号分割)"))
+            if (select.Result.Equals("0.00"))
             {
                 ShipperNameText.Text = KeywordTip;
             }
@@ -744,7 +744,7 @@ namespace TicketSelect.Window
         {
             MainWindow front = new MainWindow("6");
             Grid grid = front.GetGrid();
-            SelectWindow select = new SelectWindow(front, "类型代码", KeywordTip);
+            SelectWindow select = new SelectWindow(front, "select distinct local_province from lgty_invoice order by local_province", "local_province");
             grid.Children.Add(select);
             front.Width = 500;
             front.Height = 510;
@@ -753,7 +753,7 @@ namespace TicketSelect.Window
             {
                 PurchaseText.Text = select.Result;
             }
-            if (select.Result.Equals("(可输入多个关键字，用逗号分割)"))
+            if (select.Result.Equals("0.00"))
             {
                 PurchaseText.Text = KeywordTip;
             }

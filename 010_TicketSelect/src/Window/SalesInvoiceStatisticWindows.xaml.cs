@@ -295,26 +295,26 @@ namespace TicketSelect.Window
 
         /// <summary>
         /// Opens the picker dialog modally and copies its result into the customer-name filter. The
-        /// dialog is given this control's name and the target box name as strings.
+        /// dialog is given the query of the customer names and its column.
         /// </summary>
         private void CustomerNameMore_Click(object sender, RoutedEventArgs e)
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("开票单位");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "CustomerNameText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct CustomerName from SalesInvoiceInfo order by CustomerName", "CustomerName");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
             SelectCommonTaxNameWindow.ShowDialog();
-            // Any non-empty result is copied first. The refresh marker is then cleared below, so
+            // Any non-empty result is copied first. The nothing-chosen result is then cleared below, so
             // it never stays in the filter.
             if (!selectWindow.Result.Equals(""))
             {
                 CustomerNameText.Text = selectWindow.Result;
             }
 
-            // The "【刷新】" result means clear the filter rather than use it as text.
-            if (selectWindow.Result.Equals("【刷新】"))
+            // The "0.00" result (nothing chosen) means clear the filter rather than use it as text.
+            if (selectWindow.Result.Equals("0.00"))
             {
                 CustomerNameText.Text = "";
             }
@@ -324,7 +324,7 @@ namespace TicketSelect.Window
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("商品名称");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "GoodsNameText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct CommonGoodsJson from SalesInvoiceInfo order by CommonGoodsJson", "CommonGoodsJson");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
@@ -334,7 +334,7 @@ namespace TicketSelect.Window
                 GoodsNameText.Text = selectWindow.Result;
             }
 
-            if (selectWindow.Result.Equals("【刷新】"))
+            if (selectWindow.Result.Equals("0.00"))
             {
                 GoodsNameText.Text = "";
             }
@@ -491,7 +491,7 @@ namespace TicketSelect.Window
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("受票单位");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "RcvInvNameText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct RcvInvName from ExpenseReceiptInfo order by RcvInvName", "RcvInvName");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
@@ -501,7 +501,7 @@ namespace TicketSelect.Window
                 RcvInvNameText.Text = selectWindow.Result;
             }
 
-            if (selectWindow.Result.Equals("【刷新】"))
+            if (selectWindow.Result.Equals("0.00"))
             {
                 RcvInvNameText.Text = "";
             }
@@ -511,7 +511,7 @@ namespace TicketSelect.Window
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("收款人");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "RcvNameText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct RcvName from ExpenseReceiptInfo order by RcvName", "RcvName");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
@@ -521,7 +521,7 @@ namespace TicketSelect.Window
                 RcvNameText.Text = selectWindow.Result;
             }
 
-            if (selectWindow.Result.Equals("【刷新】"))
+            if (selectWindow.Result.Equals("0.00"))
             {
                 RcvNameText.Text = "";
             }
@@ -531,7 +531,7 @@ namespace TicketSelect.Window
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("付款人");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "ShipperNameText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct ShipperName from ExpenseReceiptInfo order by ShipperName", "ShipperName");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
@@ -541,7 +541,7 @@ namespace TicketSelect.Window
                 ShipperNameText.Text = selectWindow.Result;
             }
 
-            if (selectWindow.Result.Equals("【刷新】"))
+            if (selectWindow.Result.Equals("0.00"))
             {
                 ShipperNameText.Text = "";
             }
@@ -698,7 +698,7 @@ namespace TicketSelect.Window
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("购买方信息");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "PurchaseText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct GoodsListJson from JdcPurchaseInvoiceDataInfo order by GoodsListJson", "GoodsListJson");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
@@ -708,7 +708,7 @@ namespace TicketSelect.Window
                 PurchaseText.Text = selectWindow.Result;
             }
 
-            if (selectWindow.Result.Equals("【刷新】"))
+            if (selectWindow.Result.Equals("0.00"))
             {
                 PurchaseText.Text = "";
             }
