@@ -48,9 +48,8 @@ namespace TicketSelect
                 throw new ArgumentException("传入的SQL语句必须包含distinct关键字和order by子句。");
             }
             InitializeComponent();
-            // The stored query is the lowercased text with every "distinct" removed, and both
-            // loading and searching run it.
-            _sqlStr = sqllower.Replace("distinct", "");
+            // The stored query is the lowercased text, and both loading and searching run it.
+            _sqlStr = sqllower;
             // The trailing space lets the name sit directly before "=" or "like" in the search
             // clauses; the grid header strips it again.
             _fieldName = _columnName + " ";
@@ -179,7 +178,8 @@ namespace TicketSelect
                     }
                 }
             }
-            s = _sqlStr + s;
+            // The search condition goes before the order by clause.
+            s = _sqlStr.Insert(_sqlStr.LastIndexOf("order by"), s + " ");
             Dt_1 = SqliteHelper.query(s, SqliteHelper.getCurrentConn());
             // A null table signals a failed query; the previous grid contents stay in place.
             if (Dt_1 == null)
