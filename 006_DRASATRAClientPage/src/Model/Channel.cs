@@ -12,7 +12,7 @@ namespace DRASATRA.Client.Page.Model
         public string title { get; set; }
         public bool isVisible { get; set; }
         public int sequence { get; set; }
-        public string sidebarMode { get; set; }
+        public int sidebarMode { get; set; }
         public string targetURL { get; set; }
         public string parameters { get; set; }
         public bool isNewest { get; set; }
