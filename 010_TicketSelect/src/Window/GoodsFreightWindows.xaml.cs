@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using BaseForm;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
@@ -19,7 +20,7 @@ namespace TicketSelect.Window
         {
             InitializeComponent();
 
-            btnRefreshInvoice.Background = DRASATRA.Client.Invoice.Utils.GetThemeBrush();
+            btnRefreshInvoice.Background = OperatorDataTable.CreateRefreshBrush();
 
             // The two pickers get their dates from differently formatted strings; both start on
             // the current day.
@@ -35,7 +36,7 @@ namespace TicketSelect.Window
         {
             BaseForm.MainWindow w = new BaseForm.MainWindow("提货单位：发票");
             Grid g = w.GetGrid();
-            SelectWindow sw = new SelectWindow(w, "发票单位", "212");
+            SelectWindow sw = new SelectWindow(w, "select distinct RcvInvName from Hztong order by RcvInvName", "RcvInvName");
             g.Children.Add(sw);
             w.Width = 500;
             w.Height = 510;
@@ -44,14 +45,14 @@ namespace TicketSelect.Window
             {
                 this.RcvInvNameText.Text = sw.Result;
             }
-            if (sw.Result.Equals("全部"))
+            if (sw.Result.Equals("0.00"))
                 this.RcvInvNameText.Text = "212";
         }
         private void RcvNameMore_Click(object sender, RoutedEventArgs e)
         {
             BaseForm.MainWindow w = new BaseForm.MainWindow("提货单位：收票");
             Grid g = w.GetGrid();
-            SelectWindow sw = new SelectWindow(w, "收货单位", "213");
+            SelectWindow sw = new SelectWindow(w, "select distinct RcvName from Hztong order by RcvName", "RcvName");
             g.Children.Add(sw);
             w.Width = 500;
             w.Height = 510;
@@ -60,14 +61,14 @@ namespace TicketSelect.Window
             {
                 this.RcvNameText.Text = sw.Result;
             }
-            if (sw.Result.Equals("全部"))
+            if (sw.Result.Equals("0.00"))
                 this.RcvNameText.Text = "213";
         }
         private void ShipperNameMore_Click(object sender, RoutedEventArgs e)
         {
             BaseForm.MainWindow w = new BaseForm.MainWindow("提货单位：客户");
             Grid g = w.GetGrid();
-            SelectWindow sw = new SelectWindow(w, "客户单位", "214");
+            SelectWindow sw = new SelectWindow(w, "select distinct ShipperName from Hztong order by ShipperName", "ShipperName");
             g.Children.Add(sw);
             w.Width = 500;
             w.Height = 510;
@@ -76,7 +77,7 @@ namespace TicketSelect.Window
             {
                 this.ShipperNameText.Text = sw.Result;
             }
-            if (sw.Result.Equals("全部"))
+            if (sw.Result.Equals("0.00"))
                 this.ShipperNameText.Text = "214";
         }
 
@@ -216,12 +217,12 @@ namespace TicketSelect.Window
             SQLStatement += @" order by OilManage.[Month];";
 
             dt = SqliteHelper.query(SQLStatement, DRASATRA.Client.Invoice.Utils.GetConnectionString());
-            DRASATRA.Client.Invoice.Utils.FormatFillDataTable(ref dt);
-            DRASATRA.Client.Invoice.Utils.InsertDataTableColumn(ref dt, 1, DRASATRA.Client.Invoice.Utils.IsDetailMode());
-            DRASATRA.Client.Invoice.Utils.FormatDataTableColumns(ref dt, 1);
+            OperatorDataTable.FormatDisplayColumns(ref dt);
+            OperatorDataTable.FormatTaxRateColumn(ref dt, 1, DRASATRA.Client.Invoice.Utils.IsDetailMode());
+            OperatorDataTable.HideColumns(ref dt, 1);
             huoyungrid.ItemsSource = dt.DefaultView;//绑定数据内容  
 
-            DRASATRA.Client.Invoice.Utils.FormatDataGridFrzenColumns(ref huoyungrid);
+            OperatorDataTable.SetGridColumnStyles(ref huoyungrid);
             double TotalAMT = 0;
             double TotalTax = 0;
             double TotalAMTTax = 0;
@@ -267,11 +268,11 @@ namespace TicketSelect.Window
         {
             // Both exports read the field set by the last query, so exporting before any query
             // passes a null table.
-            DRASATRA.Client.Invoice.Utils.ExportSelectedToExcel(dt, huoyungrid);
+            OperatorDataTable.ExportSelectedToExcel(dt, huoyungrid);
         }
         private void ExportAll_Click(object sender, RoutedEventArgs e)
         {
-            DRASATRA.Client.Invoice.Utils.ExportAllToExcel(dt);
+            OperatorDataTable.ExportAllToExcel(dt);
         }
 
         private void ExportToExcel_Click(object sender, RoutedEventArgs e)
