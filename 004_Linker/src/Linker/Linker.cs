@@ -170,6 +170,17 @@ namespace Linker
         }
 
         /// <summary>
+        /// 服务端的数据: the data of the reply to an operation called with the token and the given
+        /// arguments (the lists the client caches after a login), or default when it fails
+        /// </summary>
+        public T GetData<T>(string operation, JObject args)
+        {
+            args["token"] = token;
+            ReturnMessageModel reply = Call(operation, args);
+            return Code(reply) == 0 ? Data<T>(reply) : default(T);
+        }
+
+        /// <summary>
         /// 服务端的应用对象, or null
         /// </summary>
         public List<AppObj> GetAppObj()

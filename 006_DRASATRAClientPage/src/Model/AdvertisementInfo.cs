@@ -3,7 +3,7 @@ using System;
 namespace DRASATRA.Client.Page.Model
 {
     /// <summary>
-    /// 广告缓存（表 Advertisement）
+    /// 广告缓存（表 AdvertisementInfo）
     /// </summary>
     public class AdvertisementInfo
     {

@@ -1,8 +1,8 @@
 // Stand-in for the client's back-end service behind Linker.Linker (004). It binds to 127.0.0.1 on
 // the port it is given and answers POST /<prefix>/<operation> with a JSON body of named arguments,
-// replying {code, message, token, data, time} (code "0" is success) from the accounts, app objects
-// and purchases it holds. Licence answers always refuse; a SaaS app counts as unpaid unless a
-// test's own call (SetPaid) marks it paid.
+// replying {code, message, token, data, time} (code "0" is success) from the accounts, app objects,
+// purchases and the lists the client caches after a login that it holds. Licence answers always
+// refuse; a SaaS app counts as unpaid unless a test's own call (SetPaid) marks it paid.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +26,9 @@ namespace Stubs.Servers
         private readonly Dictionary<string, string> tokens = new Dictionary<string, string>();
         private readonly List<JObject> appObjs = new List<JObject>();
         private readonly HashSet<int> paidMaterials = new HashSet<int>();
+        // The lists the client caches after a login, per operation and per the key it is asked by
+        // (its serviceId / serviceID, or receiverName; "" for lists bound to neither).
+        private readonly Dictionary<string, List<JObject>> lists = new Dictionary<string, List<JObject>>();
 
         /// <summary>Servers.exe Backend [port]: serves until the process ends.</summary>
         public static int Run(string[] args)
@@ -68,6 +71,20 @@ namespace Stubs.Servers
             lock (accounts)
             {
                 appObjs.Add(new JObject { { "ObjId", objId }, { "FK_Commodity", commodityId } });
+            }
+        }
+
+        /// <summary>Adds an item to the list that an operation answers for a key (see lists).</summary>
+        public void AddListItem(string operation, string key, JObject item)
+        {
+            lock (accounts)
+            {
+                List<JObject> list;
+                if (!lists.TryGetValue(operation + "|" + key, out list))
+                {
+                    lists[operation + "|" + key] = list = new List<JObject>();
+                }
+                list.Add(item);
             }
         }
 
@@ -197,6 +214,18 @@ namespace Stubs.Servers
                     return Ok(new JArray(appObjs));
                 case "GetLicense":
                     return Fail("无授权");
+                case "GetAdvertisementByServiceId":
+                case "GetAdvertisement":
+                case "GetBusinessChannelByServiceId":
+                case "GetIconPositionByServiceId":
+                case "GetQQListByServiceID":
+                case "GetAllAppStoreCategory":
+                case "GetSystemInstantMsg":
+                    {
+                        List<JObject> list;
+                        string key = (string)(args["serviceId"] ?? args["serviceID"] ?? args["receiverName"]) ?? string.Empty;
+                        return Ok(lists.TryGetValue(operation + "|" + key, out list) ? new JArray(list) : new JArray());
+                    }
                 default:
                     return Fail("unknown operation " + operation);
             }
