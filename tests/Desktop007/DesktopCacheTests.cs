@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DBHelper;
+using DRASATRA.Client.Page.DAL;
+using DRASATRA.Client.Page.Model;
 using MyDesktop.BLL;
 using Xunit;
 
@@ -75,12 +77,11 @@ namespace Tests.Desktop007
         [Fact]
         public void AdPagesWrittenBy006AreReadBackInOrder()
         {
-            // rows as 006's AdvertisementPageDAl writes them
-            DataHelper.Instance.GetExecteQuery(new List<string>
+            new AdvertisementPageDAl().AddAdvertisementPageInfo("u1", new List<AdvertisementPageInfo>
             {
-                "INSERT INTO AdvertisementPage (UserId, description, type, url, sequence, keepTime, createTime, expireTime, flag, link, serverId, jumpObjId, id) VALUES ('u1','b',1,'http://127.0.0.1/b_316.png',2,5,'2026-01-02 00:00:00','2027-01-02 00:00:00',0,'http://127.0.0.1/b',3,0,2)",
-                "INSERT INTO AdvertisementPage (UserId, description, type, url, sequence, keepTime, createTime, expireTime, flag, link, serverId, jumpObjId, id) VALUES ('u1','a',1,'http://127.0.0.1/a.html',1,8,'2026-01-01 00:00:00','2027-01-01 00:00:00',0,'',3,8001,1)"
-            }, "MicroTaxU");
+                new AdvertisementPageInfo { UserId = "u1", id = 2, type = 1, url = "http://127.0.0.1/b_316.png", sequence = 2, keepTime = 5, link = "http://127.0.0.1/b", createTime = new DateTime(2026, 1, 2), expireTime = new DateTime(2027, 1, 2) },
+                new AdvertisementPageInfo { UserId = "u1", id = 1, type = 1, url = "http://127.0.0.1/a.html", sequence = 1, keepTime = 8, link = "", jumpObjId = 8001, createTime = new DateTime(2026, 1, 1), expireTime = new DateTime(2027, 1, 1) }
+            });
             var pages = new AdvertisementPageBll().GetAdvertisementPage("u1");
             Assert.Equal(new[] { 1, 2 }, pages.Select(p => p.id));
             Assert.Equal(8001, pages[0].jumpObjId);
