@@ -21,7 +21,7 @@ using System.Xml;
 using MyDesktop.BLL;
 using MyDesktop.Common;
 using MyDesktop.Model;
-using TemplatePlugin.Model;
+using DesktopCategory = TemplatePlugin.Model.DesktopCategory;
 using DRASATRA.Client.Page.Model;
 using ControlLibrary;
 using ButtonControl;

@@ -49,6 +49,7 @@ namespace MyDesktop
             // SelectedValuePath must be set before SelectedValue so the category string is matched
             // against DesktopCategory.Category.
             categoryName.SelectedValuePath = "Category";
+            categoryName.DisplayMemberPath = "Category";
             categoryName.ItemsSource = DesktopCategoryList;
             categoryName.SelectedValue = categoryNamestr;
 
@@ -69,6 +70,7 @@ namespace MyDesktop
             InitializeComponent();
             winctl = win;
             categoryName.SelectedValuePath = "Category";
+            categoryName.DisplayMemberPath = "Category";
             categoryName.ItemsSource = DesktopCategoryList;
             categoryName.SelectedValue = categoryNamestr;
         }
