@@ -73,9 +73,9 @@ namespace InvoiceUI.BLL
                     string message9999 = Encoding.UTF8.GetString(bytes);
                     if (!string.IsNullOrEmpty(message9999))
                     {
-                        if (message9999.Contains("鍙戠エ灏辩华:"))
+                        if (message9999.Contains("发票就绪:"))
                         {
-                            invoiceInfo.Message = message9999.Substring(message9999.IndexOf("鍙戠エ灏辩华:") + 3);
+                            invoiceInfo.Message = message9999.Substring(message9999.IndexOf("发票就绪:") + "发票就绪:".Length);
                         }
                         else
                         {
@@ -215,11 +215,10 @@ namespace InvoiceUI.BLL
             else
             {
                 // For a negative amount, the original invoice number is read from Notes between
-                // the two markers, and the code is the first 8 characters after the second marker,
-                // with full-width semicolons trimmed. Example:
-                // "贵红字发票号码：12345678；发票代码：044031900111" gives 12345678 and 04403190. Substring
-                // throws if fewer than 8 characters follow, or if the second marker comes before
-                // the first.
+                // the two markers, and the code is the text after the second marker, with full-width
+                // semicolons trimmed. Example:
+                // "贵红字发票号码：12345678；发票代码：044031900111" gives 12345678 and 044031900111. Substring
+                // throws if the second marker comes before the first.
                 int iStart = invoiceInfo.Notes.IndexOf("贵红字发票号码：");
                 int iEnd = invoiceInfo.Notes.IndexOf("发票代码：");
                 if (iStart < 0 || iEnd < 0)
@@ -229,13 +228,14 @@ namespace InvoiceUI.BLL
                 }
                 else
                 {
-                    sb.Append("<ORG_INV type=\"\">");
+                    sb.Append("<ORG_INV type=\"\"><SLVBS>");
                     sb.Append(EscapeXml(invoiceInfo.Notes.Substring(iStart + "贵红字发票号码：".Length, iEnd - iStart - "贵红字发票号码：".Length).Trim("；".ToCharArray())) + "</SLVBS>");
                     sb.Append("<YHSM>");
-                    sb.Append(EscapeXml(invoiceInfo.Notes.Substring(iEnd + "发票代码：".Length).Trim("；".ToCharArray()).Substring(0, 8)));
+                    sb.Append(EscapeXml(invoiceInfo.Notes.Substring(iEnd + "发票代码：".Length).Trim("；".ToCharArray())));
                     sb.Append("</YHSM>");
                 }
             }
+            sb.Append("</ORG_INV>");
             //⑧其他信息
             sb.Append(string.Concat("<head:jshj>", invoiceInfo.AmountWithTax, "</head:jshj>"));
             sb.Append(string.Concat("<head:hjje>", invoiceInfo.AmountWithoutTax, "</head:hjje>"));
@@ -250,7 +250,7 @@ namespace InvoiceUI.BLL
             sb.Append(string.Concat("<head:kprq>", DateTime.Parse(invoiceInfo.Date).ToString("yyyyMMdd"), "</head:kprq>"));
             sb.Append(string.Concat("<head:zsfs>", EscapeXml(invoiceInfo.Cipher.Replace("0", "0").Replace("1", "2")), "</head:zsfs>"));
             sb.Append(string.Concat("<head:jym>", EscapeXml(invoiceInfo.CheckCode), "</head:jym>"));
-            sb.Append("<YFPXX></YFPXX>");
+            sb.Append("<EXTEND_FIELD><YFPXX></YFPXX>");
             sb.Append("</EXTEND_FIELD>");
             //⑨商品明细
             sb.Append("<GOODS>");
@@ -275,8 +275,9 @@ namespace InvoiceUI.BLL
                 sb.Append(string.Concat("<head:ggxh>", invoiceInfo.InvoiceList[i].FPHXZ == 1 ? string.Empty : EscapeXml(invoiceInfo.InvoiceList[i].Standard), "</head:ggxh>"));
                 sb.Append(string.Concat("<head:dw>", invoiceInfo.InvoiceList[i].FPHXZ == 1 ? string.Empty : EscapeXml(invoiceInfo.InvoiceList[i].Unit), "</head:dw>"));
                 sb.Append(string.Concat("<head:spsl>", invoiceInfo.InvoiceList[i].FPHXZ == 1 ? string.Empty : invoiceInfo.InvoiceList[i].Number.ToString(), "</head:spsl>"));
-                // Unit price is derived as amount divided by quantity, for example 100 / 4 = 25.
-                sb.Append(string.Concat("<head:dj>", invoiceInfo.InvoiceList[i].FPHXZ == 1 ? string.Empty : (invoiceInfo.InvoiceList[i].Amount / invoiceInfo.InvoiceList[i].Number).ToString(), "</head:dj>"));
+                // Unit price is derived as amount divided by quantity, for example 100 / 4 = 25;
+                // with no quantity the line's price is sent.
+                sb.Append(string.Concat("<head:dj>", invoiceInfo.InvoiceList[i].FPHXZ == 1 ? string.Empty : (invoiceInfo.InvoiceList[i].Number == 0 ? invoiceInfo.InvoiceList[i].Price : invoiceInfo.InvoiceList[i].Amount / invoiceInfo.InvoiceList[i].Number).ToString(), "</head:dj>"));
                 sb.Append(string.Concat("<head:je>", invoiceInfo.InvoiceList[i].Amount, "</head:je>"));
                 // Rates of 1 or more are read as percentages: 13 becomes 0.13, while 0.13 is sent
                 // as is. A rate of exactly 1 becomes 0.01.
