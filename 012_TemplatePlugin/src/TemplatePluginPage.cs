@@ -1224,7 +1224,7 @@ namespace TemplatePlugin {
             if (buttonInfo.PluginType.Equals(2))
             {
                 //每次打开时，重置Session，这样才能确保cookie正确。
-                IEhelper.ResetSession();
+                MyDesktop.Common.IEhelper.ResetSession();
 
                 string Url = buttonInfo.Address;
                 string xmlData = string.Empty;
