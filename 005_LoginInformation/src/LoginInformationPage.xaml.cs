@@ -16,6 +16,9 @@ using LoginInformation.Ctl;
 using LoginInformation.Modle;
 using SELVONO.InvoiceSystem.GoldTax;
 using DRASATRA.Common.Model;
+using DRASATRA.Client.Page.Model;
+using DRASATRA.Client.Page.BLL;
+using MyDesktop.UserCtl;
 using DRASATRA.Toolkit.NetProxyHelper;
 using System.IO;
 using System.Xml;
@@ -279,15 +282,15 @@ namespace LoginInformation
             // A side with no ad takes the first position-matching entry from the general list.
             if (imagelistA.Count == 0)
             {
-                imagelistA.Add((from o in adverListsrc
+                imagelistA.AddRange((from o in adverListsrc
                                 where o.position == 1
-                                select o).ToList<AdvertisementInfo>()[0]);
+                                select o).Take(1));
             }
             if (imagelistB.Count == 0)
             {
-                imagelistB.Add((from o in adverListsrc
+                imagelistB.AddRange((from o in adverListsrc
                                 where o.position == 2
-                                select o).ToList<AdvertisementInfo>()[0]);
+                                select o).Take(1));
             }
 
 
@@ -318,10 +321,10 @@ namespace LoginInformation
             // Set through WpfAnimatedGif so that gif banners animate. The Tag keeps the ad record
             // for the click handler.
             ImageBehavior.SetAnimatedSource(AD1, imageSourceHost);
-            AD1.Tag = imagelistA[0];
+            AD1.Tag = imagelistA.FirstOrDefault();
             AD1.Visibility = System.Windows.Visibility.Visible;
 
-            string pathB = System.AppDomain.CurrentDomain.BaseDirectory + "Resource\\IMAGE\\AD" + "\\" + imagelistB[0].picture;
+            string pathB = System.AppDomain.CurrentDomain.BaseDirectory + "Resource\\IMAGE\\AD" + "\\" + imagelistB.FirstOrDefault()?.picture;
             if (!File.Exists(pathB))
             { 
                 pathB = System.AppDomain.CurrentDomain.BaseDirectory + "Resource\\IMAGE\\AD\\AD_B_001.gif"; //设置为默认的图片
@@ -330,7 +333,7 @@ namespace LoginInformation
             ImageSourceConverter sourceCoverterletter = new ImageSourceConverter();
             ImageSource imageSourceletter = (ImageSource)sourceCoverterletter.ConvertFrom(pathB);
             ImageBehavior.SetAnimatedSource(AD2, imageSourceletter);
-            AD2.Tag = imagelistB[0];
+            AD2.Tag = imagelistB.FirstOrDefault();
             AD2.Visibility = System.Windows.Visibility.Visible;
         }
 
@@ -616,7 +619,21 @@ namespace LoginInformation
                 gridlogin1.Visibility = Visibility.Visible;
                 gridlogin.Visibility = Visibility.Hidden;
                 UpdateUserData();
+                if (_isFirstLogin) ShowUpdataPwd();
             }
+        }
+
+        /// <summary>
+        /// 金税盘首次登录：设置账户密码
+        /// </summary>
+        private void ShowUpdataPwd()
+        {
+            var p = new MainWindow("设置密码");
+            p.ShowInTaskbar = false;
+            p.GetGrid().Children.Add(new UpdataPwd(p, _user.UserName));
+            p.Width = 400;
+            p.Height = 245;
+            p.ShowDialog();
         }
 
         //注销
@@ -787,6 +804,7 @@ namespace LoginInformation
                     UpdateUserInfoText();
                     gridlogin1.Visibility = Visibility.Visible;
                     gridlogin.Visibility = Visibility.Hidden;
+                    if (_isFirstLogin) ShowUpdataPwd();
                 }
             }
             return succeed;
@@ -802,60 +820,9 @@ namespace LoginInformation
         private void SaveLogin(string UName, string pwd,
             string outoLogin, string rememberPassword)
         {
-            //先删除文档中的相同用户名的用户信息
-            RemoveUser(UName);
-            XmlDocument xmlDoc = new XmlDocument();
-            // A null resolver stops external entities and DTDs from being fetched while loading.
-            xmlDoc.XmlResolver = null;
-            xmlDoc.Load(xmlPath);
-            XmlNodeList usernames = xmlDoc.SelectNodes("//UserName");
-            //得到根节点
-            XmlElement root = xmlDoc.DocumentElement;
-            //创建节点
-            XmlNode userInfo = xmlDoc.CreateNode(XmlNodeType.Element, "UserInfo", "");
-            XmlNode un = xmlDoc.CreateNode(XmlNodeType.Element, "UserName", "");
-            XmlNode up = xmlDoc.CreateNode(XmlNodeType.Element, "UserPassword", "");
-            XmlNode iAl = xmlDoc.CreateNode(XmlNodeType.Element, "IsAutoLogin", "");
-            XmlNode iRp = xmlDoc.CreateNode(XmlNodeType.Element, "IsRememberPassword", "");
-
-
-            un.InnerText = UName;
-            up.InnerText = pwd;
-            iAl.InnerText = outoLogin;
-            iRp.InnerText = rememberPassword;
-
-            userInfo.AppendChild(un);
-            userInfo.AppendChild(up);
-            userInfo.AppendChild(iAl);
-            userInfo.AppendChild(iRp);
-
-
-            root.AppendChild(userInfo);
-            xmlDoc.Save(xmlPath);
+            LoginRecord.SaveLogin(xmlPath, UName, pwd, outoLogin, rememberPassword);
         }
 
-        /// <summary>
-        /// 通过用户名删除文档里的用户结点信息
-        /// </summary>
-        /// <param name="Uname"></param>
-        private void RemoveUser(string Uname)
-        {
-            XmlDocument xmlDoc = new XmlDocument();
-            xmlDoc.XmlResolver = null;
-            xmlDoc.Load(xmlPath);
-            XmlNodeList nodes = xmlDoc.SelectNodes("//UserName");
-            if (nodes != null)
-            {
-                foreach (XmlNode node in nodes)
-                {
-                    if (node.InnerText.Equals(Uname))
-                    {
-                        node.ParentNode.ParentNode.RemoveChild(node.ParentNode);
-                    }
-                }
-            }
-            xmlDoc.Save(xmlPath);
-        }
         /// <summary>
         /// 登录到服务
         /// </summary>

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using LoginInformation.BLL;
+using DRASATRA.Client.Page.Common;
 
 namespace LoginInformation
 {
@@ -51,7 +52,8 @@ namespace LoginInformation
                 MessageBox.Show("两次密码输入不一致");
                 return;
             }
-            if (string.IsNullOrEmpty(pwd.Password))
+            string checkMsg;
+            if (PassWordHelper.JudgePasswordLevel(pwd.Password, out checkMsg) != PassWordHelper.PasswordLevel.Safe)
             {
                 MessageBox.Show("密码校验未通过,请更换为其它密码!");
                 return;

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.Linq;
+using DRASATRA.Client.Page.Common;
+using DRASATRA.Client.Page.DAL;
+using LoginInformation.Modle;
+using Channel = DRASATRA.Client.Page.Model.Channel;
+
+namespace LoginInformation.BLL
+{
+    /// <summary>
+    /// 重要通知（MicroTaxU 的 NOTIFICATION）与信息中心的频道标题
+    /// </summary>
+    public class ImportantInformationBll
+    {
+        private ChannelDal channelDal = new ChannelDal();
+
+        public List<NotificaTion> GetNotificaTionLiat(string userId)
+        {
+            DataTable dt = DBHelper.DataHelper.Instance.GetDataTable("select * from NOTIFICATION where UserId=@UserId", "MicroTaxU",
+                new SQLiteParameter("@UserId", userId));
+            return ReflectionClass<NotificaTion>.ConverToModel(dt).ToList();
+        }
+
+        /// <summary>
+        /// 该用户的通知全部标为已读
+        /// </summary>
+        public bool UpdateNotificaTionIsRead(string userId)
+        {
+            return UpdateIsRead("update NOTIFICATION set IsRead=1 where UserId=@UserId",
+                new SQLiteParameter("@UserId", userId));
+        }
+
+        /// <summary>
+        /// 一条通知标为已读
+        /// </summary>
+        public bool UpdateNotificaTionIsRead(string userId, int id)
+        {
+            return UpdateIsRead("update NOTIFICATION set IsRead=1 where UserId=@UserId and Id=@Id",
+                new SQLiteParameter("@UserId", userId), new SQLiteParameter("@Id", id));
+        }
+
+        public List<Channel> GetChannel(string userId, string channelId)
+        {
+            return channelDal.GetChannel(userId, channelId);
+        }
+
+        private static bool UpdateIsRead(string sql, params SQLiteParameter[] ps)
+        {
+            try
+            {
+                DBHelper.DataHelper.Instance.ExecuteSqlTran(new Dictionary<string, SQLiteParameter[]> { { sql, ps } }, "MicroTaxU");
+                return true;
+            }
+            catch (System.Exception ex)
+            {
+                LogHelper.ErrorLog(null, ex);
+                return false;
+            }
+        }
+    }
+}
