@@ -14,7 +14,7 @@ namespace DRASATRA.Client.Page.Model
         public DateTime sendTime { get; set; }
         public int isRead { get; set; }
         public string content { get; set; }
-        public int size { get; set; }
+        public string size { get; set; }
         public string richFileName { get; set; }
     }
 
