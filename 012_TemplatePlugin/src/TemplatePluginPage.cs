@@ -24,7 +24,7 @@ using ButtonControl;
 using TemplatePlugin.Model;
 using TemplatePlugin.BLL;
 using System.Net;
-using TemplatePlugin.UserCtl;
+using MyDesktop.UserCtl;
 using MISDA.InvoiceSystem.GoldTax;
 using BaseForm;
 using System.Diagnostics;
@@ -407,6 +407,7 @@ namespace TemplatePlugin {
                             itemAppObj.PluginVersion = appObj[0].PluginVersion;
                             itemAppObj.LocalPluginVersion = appObj[0].LocalPluginVersion;
                             itemAppObj.ClientMinVersion = appObj[0].ClientMinVersion;
+                            itemAppObj.DownloadAddress = appObj[0].DownloadAddress;
                             appObjDataList.Add(itemAppObj);
                         }
                         else
@@ -1183,14 +1184,14 @@ namespace TemplatePlugin {
             }
 
             //设置代理服务器
-            string currentnetProxyType = global::TemplatePlugin.Common.INIHelper.Read("agentType", "Value", this.networkSetpath);
+            string currentnetProxyType = INIHelper.Read("agentType", "Value", this.networkSetpath);
             // agentType "1" uses the proxy saved in the INI file; otherwise the browser's system
             // proxy is reused when one is set. Failures setting the proxy are ignored, and the app
             // opens anyway.
             if (currentnetProxyType.Equals("1"))
             {
-                string serverAddress = global::TemplatePlugin.Common.INIHelper.Read("serverAddress", "Value", this.networkSetpath);
-                string port = global::TemplatePlugin.Common.INIHelper.Read("port", "Value", this.networkSetpath);
+                string serverAddress = INIHelper.Read("serverAddress", "Value", this.networkSetpath);
+                string port = INIHelper.Read("port", "Value", this.networkSetpath);
                 try
                 {
                     WebBrowserProxy.SetProxy(serverAddress + ":" + port);
@@ -1733,7 +1734,7 @@ namespace TemplatePlugin {
             if (File.Exists(jsblink) == false)
             {
                 AlritecFileHelper alritecFile = new AlritecFileHelper();
-                alritecFile.SearchFirstFullPath("C:\\AlritecJsb\\AlritecMgr\\PaisinoMgr.exe", 0, ref jsblink);
+                alritecFile.SearchFirstFullPath("C:\\AlritecJsb\\AlritecMgr\\PaisinoMgr.exe", 0, out jsblink);
             }
             // jsblink is empty only when neither the shortcut nor the search found a target.
             if (jsblink == "")
@@ -1876,7 +1877,7 @@ namespace TemplatePlugin {
             try
             {
                 // The size is fetched with a separate request before the download starts.
-                long remoteFileSize = DownloadHelper.GetFtpFileSize(remoteFile);
+                long remoteFileSize = DRASATRA.Client.Page.Common.FTPHelper.GetFtpFileSize(remoteFile);
                 ftpRequest = (FtpWebRequest)WebRequest.Create(remoteFile);
                 ftpRequest.Method = WebRequestMethods.Ftp.DownloadFile;
 
@@ -1917,6 +1918,8 @@ namespace TemplatePlugin {
                 }
                 catch (Exception ex)
                 {
+                    // A failed read leaves this message as the result, so the caller sees the
+                    // download as failed.
                     strResult = ex.ToString();
                 }
                 fileStream.Close();
@@ -1924,7 +1927,10 @@ namespace TemplatePlugin {
                 ftpResponse.Close();
                 ftpRequest = null;
 
-                strResult = "1";
+                if (strResult == "")
+                {
+                    strResult = "1";
+                }
             }
             catch (Exception ex)
             {

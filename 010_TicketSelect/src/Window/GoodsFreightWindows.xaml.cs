@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using BaseForm;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
@@ -19,7 +20,7 @@ namespace TicketSelect.Window
         {
             InitializeComponent();
 
-            btnRefreshInvoice.Background = DRASATRA.Client.Invoice.Utils.GetThemeBrush();
+            btnRefreshInvoice.Background = OperatorDataTable.CreateRefreshBrush();
 
             // The two pickers get their dates from differently formatted strings; both start on
             // the current day.
@@ -35,7 +36,7 @@ namespace TicketSelect.Window
         {
             BaseForm.MainWindow w = new BaseForm.MainWindow("提货单位：发票");
             Grid g = w.GetGrid();
-            SelectWindow sw = new SelectWindow(w, "发票单位", "212");
+            SelectWindow sw = new SelectWindow(w, "select distinct RcvInvName from Hztong order by RcvInvName", "RcvInvName");
             g.Children.Add(sw);
             w.Width = 500;
             w.Height = 510;
@@ -44,14 +45,14 @@ namespace TicketSelect.Window
             {
                 this.RcvInvNameText.Text = sw.Result;
             }
-            if (sw.Result.Equals("全部"))
+            if (sw.Result.Equals("0.00"))
                 this.RcvInvNameText.Text = "212";
         }
         private void RcvNameMore_Click(object sender, RoutedEventArgs e)
         {
             BaseForm.MainWindow w = new BaseForm.MainWindow("提货单位：收票");
             Grid g = w.GetGrid();
-            SelectWindow sw = new SelectWindow(w, "收货单位", "213");
+            SelectWindow sw = new SelectWindow(w, "select distinct RcvName from Hztong order by RcvName", "RcvName");
             g.Children.Add(sw);
             w.Width = 500;
             w.Height = 510;
@@ -60,14 +61,14 @@ namespace TicketSelect.Window
             {
                 this.RcvNameText.Text = sw.Result;
             }
-            if (sw.Result.Equals("全部"))
+            if (sw.Result.Equals("0.00"))
                 this.RcvNameText.Text = "213";
         }
         private void ShipperNameMore_Click(object sender, RoutedEventArgs e)
         {
             BaseForm.MainWindow w = new BaseForm.MainWindow("提货单位：客户");
             Grid g = w.GetGrid();
-            SelectWindow sw = new SelectWindow(w, "客户单位", "214");
+            SelectWindow sw = new SelectWindow(w, "select distinct ShipperName from Hztong order by ShipperName", "ShipperName");
             g.Children.Add(sw);
             w.Width = 500;
             w.Height = 510;
@@ -76,7 +77,7 @@ namespace TicketSelect.Window
             {
                 this.ShipperNameText.Text = sw.Result;
             }
-            if (sw.Result.Equals("全部"))
+            if (sw.Result.Equals("0.00"))
                 this.ShipperNameText.Text = "214";
         }
 
@@ -103,11 +104,11 @@ namespace TicketSelect.Window
             string SQLStatement = "";
             if (DRASATRA.Client.Invoice.Utils.IsDetailMode())
             {
-                SQLStatement = String.Format("select OilManage.[Year],OilManage.[Month],(case OilManage.[Month] = 12 when 1 then OilManage.[Year] || '-' || RPAD(OilManage.[Month],5,'0') else OilManage.[Year] || '-' || OilManage.[Month] end ) as '开票月',Hztong.Code as '发票代码',Hztong.Voucher as '发票号码',Hztong.[QuantityInWords] as '大写金额',Hztong.[Quantity] as '小写金额',Hztong.DepotName as '仓库',OilManage.Name as '品名',Yusuan.BillNumber AS '单据编号',OrderNum as '订单号',(case LayOutType =0 when 1 then '案件' end ) as '排版方式',Hztong.AccountDate as '开票日期',Hztong.Tax as '增值税',Hztong.TaxPay as '价税合计',(case Hztong.PrintCount when 0 then '' else '是' end ) as '是否打印',Hztong.RcvInvName as '发票单位',Hztong.RcvName as '收货单位',Hztong.ShipperName as '客户单位',(case Hztong.IsCancel when 1 then '是' else '否' end ) as '是否作废' from Hztong inner join Yusuan on Yusuan.Id = Hztong.CostId inner join OilManage on OilManage.Code = Yusuan.KuWei where Date(Hztong.AccountDate) between '{0}' and '{1}' ", this.StartDate.SelectedDate.Value.ToString("d"), this.EndDate.SelectedDate.Value.ToString("d"));
+                SQLStatement = String.Format("select OilManage.[Year],OilManage.[Month],(case OilManage.[Month] = 12 when 1 then OilManage.[Year] || '-' || substr(OilManage.[Month] || '00000',1,5) else OilManage.[Year] || '-' || OilManage.[Month] end ) as '开票月',Hztong.Code as '发票代码',Hztong.Voucher as '发票号码',Hztong.[QuantityInWords] as '大写金额',Hztong.[Quantity] as '小写金额',Hztong.DepotName as '仓库',OilManage.Name as '品名',Yusuan.BillNumber AS '单据编号',OrderNum as '订单号',(case LayOutType =0 when 1 then '案件' end ) as '排版方式',Hztong.AccountDate as '开票日期',Hztong.Tax as '增值税',Hztong.TaxPay as '价税合计',(case Hztong.PrintCount when 0 then '' else '是' end ) as '是否打印',Hztong.RcvInvName as '发票单位',Hztong.RcvName as '收货单位',Hztong.ShipperName as '客户单位',(case Hztong.IsCancel when 1 then '是' else '否' end ) as '是否作废' from Hztong inner join Yusuan on Yusuan.Id = Hztong.CostId inner join OilManage on OilManage.Code = Yusuan.KuWei where Date(Hztong.AccountDate) between '{0}' and '{1}' ", this.StartDate.SelectedDate.Value.ToString("yyyy-MM-dd"), this.EndDate.SelectedDate.Value.ToString("yyyy-MM-dd"));
             }
             else 
             {
-                SQLStatement = String.Format("select OilManage.[Year],OilManage.[Month],(case OilManage.[Month] = 12 when 1 then OilManage.[Year] || '-' || RPAD(OilManage.[Month],5,'0') else OilManage.[Year] || '-' || OilManage.[Month] end ) as '开票月',Hztong.Code as '发票代码',Hztong.Voucher as '发票号码',Hztong.[QuantityInWords] as '大写金额',Hztong.[Quantity] as '小写金额',Hztong.DepotName as '仓库',OilManage.Name as '品名',Yusuan.BillNumber AS '单据编号',OrderNum as '订单号',(case LayOutType =0 when 1 then '案件' end ) as '排版方式',Hztong.AccountDate as '开票日期',Hztong.Tax as '增值税',Hztong.TaxPay as '价税合计',(case Hztong.PrintCount when 0 then '' else '是' end ) as '是否打印',Hztong.RcvInvName as '发票单位',Hztong.RcvName as '收货单位',Hztong.ShipperName as '客户单位',(case Hztong.IsCancel when 1 then '是' else '否' end ) as '是否作废' from Hztong inner join Yusuan on Yusuan.Id = Hztong.CostId inner join OilManage on OilManage.Code = Yusuan.KuWei where Date(Hztong.AccountDate) <= '{0}' ", this.StartDate.SelectedDate.Value.ToString("d"), this.EndDate.SelectedDate.Value.ToString("d"));
+                SQLStatement = String.Format("select OilManage.[Year],OilManage.[Month],(case OilManage.[Month] = 12 when 1 then OilManage.[Year] || '-' || substr(OilManage.[Month] || '00000',1,5) else OilManage.[Year] || '-' || OilManage.[Month] end ) as '开票月',Hztong.Code as '发票代码',Hztong.Voucher as '发票号码',Hztong.[QuantityInWords] as '大写金额',Hztong.[Quantity] as '小写金额',Hztong.DepotName as '仓库',OilManage.Name as '品名',Yusuan.BillNumber AS '单据编号',OrderNum as '订单号',(case LayOutType =0 when 1 then '案件' end ) as '排版方式',Hztong.AccountDate as '开票日期',Hztong.Tax as '增值税',Hztong.TaxPay as '价税合计',(case Hztong.PrintCount when 0 then '' else '是' end ) as '是否打印',Hztong.RcvInvName as '发票单位',Hztong.RcvName as '收货单位',Hztong.ShipperName as '客户单位',(case Hztong.IsCancel when 1 then '是' else '否' end ) as '是否作废' from Hztong inner join Yusuan on Yusuan.Id = Hztong.CostId inner join OilManage on OilManage.Code = Yusuan.KuWei where Date(Hztong.AccountDate) <= '{0}' ", this.StartDate.SelectedDate.Value.ToString("yyyy-MM-dd"), this.EndDate.SelectedDate.Value.ToString("yyyy-MM-dd"));
 
             }
             if (!string.IsNullOrEmpty(StartInvoiceCode.Text) && !string.IsNullOrEmpty(EndInvoiceCode.Text))
@@ -136,7 +137,7 @@ namespace TicketSelect.Window
             {
                 if (this.CancelInvoiceComboBox.Text.ToString().Equals("已作废"))
                 {
-                    SQLStatement += String.Format(" AND Hztong.IsCancel < 0 ");
+                    SQLStatement += String.Format(" AND Hztong.IsCancel = 1 ");
 
                 }
                 else if (this.CancelInvoiceComboBox.Text.ToString().Equals("未作废"))
@@ -163,7 +164,7 @@ namespace TicketSelect.Window
             }
 
             // "212", "213" and "214" act as the all-companies values for these boxes; the picker
-            // handlers write them back when "全部" is chosen, so any other text is taken as a comma
+            // handlers write them back when nothing is chosen, so any other text is taken as a comma
             // list of names.
             if (!this.RcvInvNameText.Text.ToString().Equals("212"))
             {
@@ -216,12 +217,12 @@ namespace TicketSelect.Window
             SQLStatement += @" order by OilManage.[Month];";
 
             dt = SqliteHelper.query(SQLStatement, DRASATRA.Client.Invoice.Utils.GetConnectionString());
-            DRASATRA.Client.Invoice.Utils.FormatFillDataTable(ref dt);
-            DRASATRA.Client.Invoice.Utils.InsertDataTableColumn(ref dt, 1, DRASATRA.Client.Invoice.Utils.IsDetailMode());
-            DRASATRA.Client.Invoice.Utils.FormatDataTableColumns(ref dt, 1);
+            OperatorDataTable.FormatDisplayColumns(ref dt);
+            OperatorDataTable.FormatTaxRateColumn(ref dt, 1, DRASATRA.Client.Invoice.Utils.IsDetailMode());
+            OperatorDataTable.HideColumns(ref dt, 1);
             huoyungrid.ItemsSource = dt.DefaultView;//绑定数据内容  
 
-            DRASATRA.Client.Invoice.Utils.FormatDataGridFrzenColumns(ref huoyungrid);
+            OperatorDataTable.SetGridColumnStyles(ref huoyungrid);
             double TotalAMT = 0;
             double TotalTax = 0;
             double TotalAMTTax = 0;
@@ -267,11 +268,11 @@ namespace TicketSelect.Window
         {
             // Both exports read the field set by the last query, so exporting before any query
             // passes a null table.
-            DRASATRA.Client.Invoice.Utils.ExportSelectedToExcel(dt, huoyungrid);
+            OperatorDataTable.ExportSelectedToExcel(dt, huoyungrid);
         }
         private void ExportAll_Click(object sender, RoutedEventArgs e)
         {
-            DRASATRA.Client.Invoice.Utils.ExportAllToExcel(dt);
+            OperatorDataTable.ExportAllToExcel(dt);
         }
 
         private void ExportToExcel_Click(object sender, RoutedEventArgs e)

@@ -4,9 +4,13 @@ using System.Windows;
 using System.Windows.Controls;
 using BaseForm;
 using DRASATRA.Common;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
+    using Common = DRASATRA.Common.Common;
+    using MainWindow = BaseForm.MainWindow;
+
     /// <summary>
     /// 货运发票查看
     /// </summary>
@@ -25,7 +29,7 @@ namespace TicketSelect.Window
         {
             Login.LogNow();
             InitializeComponent();
-            btnRefreshInvoice.Background = Common.GetRefreshBrush();
+            btnRefreshInvoice.Background = OperatorDataTable.CreateRefreshBrush();
             // The default range runs from the first day of the current month to today.
             StartDate.Text = System.DateTime.Now.ToString("yyyy-MM-01");
             EndDate.Text = DateTime.Today.ToLongDateString();
@@ -44,19 +48,19 @@ namespace TicketSelect.Window
             MainWindow win = new MainWindow("开票单位选择");
             Grid grid = win.GetGrid();
 
-            SelectWindow sw = new SelectWindow(win, "TicketingText", "开票单位选择");
+            SelectWindow sw = new SelectWindow(win, "select distinct ZTMC from T_FP_FreightXX order by ZTMC", "ZTMC");
             grid.Children.Add(sw);
             win.Width = 500;
             win.Height = 510;
             win.ShowDialog();
             // An empty result means the dialog closed without a choice, so the text is left as it
-            // was; the 【清空】 result is first copied in and then replaced by the placeholder, which
+            // was; the "0.00" result (nothing chosen) is first copied in and then replaced by the placeholder, which
             // the search treats as "no filter".
             if (!(sw.Result.Equals("")))
             {
                 TicketingText.Text = (string)sw.Result;
             }
-            if (sw.Result.Equals("【清空】"))
+            if (sw.Result.Equals("0.00"))
             {
                 TicketingText.Text = "开票单位选择";
             }
@@ -67,7 +71,7 @@ namespace TicketSelect.Window
             MainWindow win = new MainWindow("收票单位选择");
             Grid grid = win.GetGrid();
 
-            SelectWindow sw = new SelectWindow(win, "ConsigneeText", "收票单位选择");
+            SelectWindow sw = new SelectWindow(win, "select distinct GFMC from T_FP_FreightXX order by GFMC", "GFMC");
             grid.Children.Add(sw);
             win.Width = 500;
             win.Height = 510;
@@ -76,7 +80,7 @@ namespace TicketSelect.Window
             {
                 ConsigneeText.Text = (string)sw.Result;
             }
-            if (sw.Result.Equals("【清空】"))
+            if (sw.Result.Equals("0.00"))
             {
                 ConsigneeText.Text = "收票单位选择";
             }
@@ -87,7 +91,7 @@ namespace TicketSelect.Window
             MainWindow win = new MainWindow("托运单位选择");
             Grid grid = win.GetGrid();
 
-            SelectWindow sw = new SelectWindow(win, "ConsignorText", "托运单位选择");
+            SelectWindow sw = new SelectWindow(win, "select distinct XFMC from T_FP_FreightXX order by XFMC", "XFMC");
             grid.Children.Add(sw);
             win.Width = 500;
             win.Height = 510;
@@ -96,7 +100,7 @@ namespace TicketSelect.Window
             {
                 ConsignorText.Text = (string)sw.Result;
             }
-            if (sw.Result.Equals("【清空】"))
+            if (sw.Result.Equals("0.00"))
             {
                 ConsignorText.Text = "托运单位选择";
             }
@@ -107,7 +111,7 @@ namespace TicketSelect.Window
             MainWindow win = new MainWindow("货物类型选择");
             Grid grid = win.GetGrid();
 
-            SelectWindow sw = new SelectWindow(win, "CargoinformationText", "货物类型选择");
+            SelectWindow sw = new SelectWindow(win, "select distinct MarkName from T_FP_FreightXX order by MarkName", "MarkName");
             grid.Children.Add(sw);
             win.Width = 500;
             win.Height = 510;
@@ -116,7 +120,7 @@ namespace TicketSelect.Window
             {
                 CargoinformationText.Text = (string)sw.Result;
             }
-            if (sw.Result.Equals("【清空】"))
+            if (sw.Result.Equals("0.00"))
             {
                 CargoinformationText.Text = "货物类型选择";
             }
@@ -154,7 +158,7 @@ namespace TicketSelect.Window
                 // The range filter applies only when both boxes are filled, and FPHM is compared
                 // as text, so both ends must be padded to eight digits to order correctly; for
                 // example "00000123" sorts below "00001000", while "123" would sort above "1000".
-                Sql += string.Format(" AND ( FPHM >= '{0}' AND FPHM <= '{1}' ) ", Common.ToSqlString(StartInvoiceCode.Text), Common.ToSqlString(EndInvoiceCode.Text));
+                Sql += string.Format(" AND ( FPHM >= '{0}' AND FPHM <= '{1}' ) ", InvoiceDBHelper.EscapeSql(StartInvoiceCode.Text), InvoiceDBHelper.EscapeSql(EndInvoiceCode.Text));
             }
 
             //传入发票状态
@@ -194,7 +198,7 @@ namespace TicketSelect.Window
                 Sql += " AND  (";
                 for (int i = 0; i < Ticketing.Length; i++)
                 {
-                    Sql += string.Format(" ZTMC = '{0}' OR  ", Common.ToSqlString(Ticketing[i]));
+                    Sql += string.Format(" ZTMC = '{0}' OR  ", InvoiceDBHelper.EscapeSql(Ticketing[i]));
                 }
                 // Each name adds " OR  " (four characters), so cutting the last four leaves a
                 // closed list of alternatives; for example "a,b" becomes " ZTMC = 'a' OR   ZTMC =
@@ -210,7 +214,7 @@ namespace TicketSelect.Window
                 Sql += " AND  (";
                 for (int i = 0; i < Consignee.Length; i++)
                 {
-                    Sql += string.Format(" GFMC = '{0}' OR  ", Common.ToSqlString(Consignee[i]));
+                    Sql += string.Format(" GFMC = '{0}' OR  ", InvoiceDBHelper.EscapeSql(Consignee[i]));
                 }
                 Sql = Sql.Substring(0, Sql.Length - 4);
                 Sql += " )";
@@ -223,7 +227,7 @@ namespace TicketSelect.Window
                 Sql += " AND  (";
                 for (int i = 0; i < Consignor.Length; i++)
                 {
-                    Sql += string.Format(" XFMC = '{0}' OR  ", Common.ToSqlString(Consignor[i]));
+                    Sql += string.Format(" XFMC = '{0}' OR  ", InvoiceDBHelper.EscapeSql(Consignor[i]));
                 }
                 Sql = Sql.Substring(0, Sql.Length - 4);
                 Sql += " )";
@@ -236,7 +240,7 @@ namespace TicketSelect.Window
                 Sql += " AND  (";
                 for (int i = 0; i < Cargoinformation.Length; i++)
                 {
-                    Sql += string.Format(" MarkName = '{0}' OR  ", Common.ToSqlString(Cargoinformation[i]));
+                    Sql += string.Format(" MarkName = '{0}' OR  ", InvoiceDBHelper.EscapeSql(Cargoinformation[i]));
                 }
                 Sql = Sql.Substring(0, Sql.Length - 4);
                 Sql += " )";
@@ -245,22 +249,21 @@ namespace TicketSelect.Window
             //传入备注信息
             if (!RemarkText.Text.Trim().Equals(""))
             {
-                Sql += string.Format(" AND   ( BZ LIKE '%{0}%' ) ", Common.ToSqlString(RemarkText.Text.Trim()));
+                Sql += string.Format(" AND   ( BZ LIKE '%{0}%' ) ", InvoiceDBHelper.EscapeSql(RemarkText.Text.Trim()));
             }
 
             Sql += " ORDER BY FPHM,KPRQ ";
 
             // The filters are spliced into the SQL text, so every user-entered value above passes
-            // through Common.ToSqlString first; the date bounds are formatted as yyyyMMdd strings,
+            // through InvoiceDBHelper.EscapeSql first; the date bounds are formatted as yyyyMMdd strings,
             // so KPRQ comparisons are string comparisons and rely on the same fixed-width format.
             queryData = SqliteHelper.query(Sql, Common.GetDataBasePath());
-            // The column added here must come before the totals loop, which reads the
-            // Chinese-named columns 合计金额, 合计税额 and 价税合计 from this table.
-            Common.AddPosNegColumn(ref queryData);
-            Common.AddRowNumber(ref queryData, 1, Common.IsFlatMoudle());
+            // The totals loop below reads the amount columns HJJE, SE and JSHJ from this table.
+            OperatorDataTable.FormatDisplayColumns(ref queryData);
+            OperatorDataTable.FormatTaxRateColumn(ref queryData, 1, Common.IsFlatMoudle());
 
             huoyun.ItemsSource = queryData.DefaultView;
-            Common.DataGridAutoSet(ref huoyun);
+            OperatorDataTable.SetGridColumnStyles(ref huoyun);
             double totalNum = 0.0;
             double totalAmt = 0.0;
             double totalTax = 0.0;
@@ -271,11 +274,11 @@ namespace TicketSelect.Window
                 // A row counts toward the sums only if all three values parse; if any one fails,
                 // the row adds nothing to any of the three totals, yet it is still counted in the
                 // row total below.
-                if (double.TryParse(p["合计金额"].ToString(), out tmpAmt) &&
-                    double.TryParse(p["合计税额"].ToString(), out tmpTax) &&
-                    double.TryParse(p["价税合计"].ToString(), out total))
+                if (double.TryParse(p["HJJE"].ToString(), out tmpAmt) &&
+                    double.TryParse(p["SE"].ToString(), out tmpTax) &&
+                    double.TryParse(p["JSHJ"].ToString(), out total))
                 {
-                    // totalNum holds 合计金额, totalAmt holds 合计税额 and totalTax holds 价税合计; the labels
+                    // totalNum holds HJJE (合计金额), totalAmt SE (合计税额) and totalTax JSHJ (价税合计); the labels
                     // below follow those contents, not the variable names.
                     totalNum += tmpAmt;
                     totalAmt += tmpTax;
@@ -303,7 +306,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void ExportSelectedToExcel_OnClick(object sender, RoutedEventArgs e)
         {
-            Common.ExportSelectedToExcel(queryData, huoyun);
+            OperatorDataTable.ExportSelectedToExcel(queryData, huoyun);
         }
         /// <summary>
         /// 导出选全部    
@@ -313,7 +316,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param> 
         private void ExportAllToExcel_OnClick(object sender, RoutedEventArgs e)
         {
-            Common.ExportAllToExcel(queryData);
+            OperatorDataTable.ExportAllToExcel(queryData);
         }
         /// <summary>
         /// 导出    

@@ -9,9 +9,12 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using TicketSelect.Window;
+using InvoiceToolsA.OperatorsDD;
 
 namespace TicketSelect.Window
 {
+    using MainWindow = BaseForm.MainWindow;
+
     /// <summary>
     /// SalesInvoiceStatisticWindows.xaml 的交互逻辑
     /// </summary>
@@ -27,7 +30,7 @@ namespace TicketSelect.Window
             // 此调用是设计器所必需的。
             InitializeComponent();
 
-            btnRefreshInvoice.Background = PublicClass.GetMenuimgBrushFromPngBytes();
+            btnRefreshInvoice.Background = OperatorDataTable.CreateRefreshBrush();
 
             // The start date defaults to January 1 of the current year and the end date to today.
             StartDate1.Text = DateTime.Now.ToString("yyyy-01-01");
@@ -49,9 +52,9 @@ namespace TicketSelect.Window
             CancelInvoiceComboBox3.SelectedIndex = 1;
 
             // Applied again after every query, because each query rebinds the grid.
-            PublicClass.ResetDataGridRowHeader(ref grid1);
-            PublicClass.ResetDataGridRowHeader(ref grid2);
-            PublicClass.ResetDataGridRowHeader(ref grid3);
+            OperatorDataTable.SetGridColumnStyles(ref grid1);
+            OperatorDataTable.SetGridColumnStyles(ref grid2);
+            OperatorDataTable.SetGridColumnStyles(ref grid3);
         }
 
         /// <summary>
@@ -242,7 +245,7 @@ namespace TicketSelect.Window
             // Sorts by date ascending and, within a date, by invoice code descending.
             sql += " order by InvoiceDate,InvoiceCode desc";
 
-            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetCurrentPasswordHash());
+            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetDataBaseFile());
             // Clone copies only the schema, so the table bound to the grid holds just the four
             // summary rows built below.
             DataTable fillTempDt = tempDt.Clone();
@@ -251,8 +254,8 @@ namespace TicketSelect.Window
             {
                 DataRow dataRow = fillTempDt.NewRow();
                 // Text columns get a single space instead of DBNull, so rows with no match still
-                // show a visible value.
-                dataRow["id"] = " ";
+                // show a visible value; id is numeric and stays empty.
+                dataRow["id"] = DBNull.Value;
                 dataRow["InvoiceCode"] = " ";
                 dataRow["CustomerName"] = " ";
                 dataRow["OtherRemark"] = " ";
@@ -283,35 +286,35 @@ namespace TicketSelect.Window
                 }
             }
 
-            PublicClass.XmlTran(ref fillTempDt);
+            OperatorDataTable.FormatDisplayColumns(ref fillTempDt);
             grid1.ItemsSource = fillTempDt.DefaultView;
             // Kept so the export handlers write the same table the grid shows.
             dt1 = fillTempDt;
-            PublicClass.ResetDataGridRowHeader(ref grid1);
+            OperatorDataTable.SetGridColumnStyles(ref grid1);
         }
 
         /// <summary>
         /// Opens the picker dialog modally and copies its result into the customer-name filter. The
-        /// dialog is given this control's name and the target box name as strings.
+        /// dialog is given the query of the customer names and its column.
         /// </summary>
         private void CustomerNameMore_Click(object sender, RoutedEventArgs e)
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("开票单位");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "CustomerNameText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct CustomerName from SalesInvoiceInfo order by CustomerName", "CustomerName");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
             SelectCommonTaxNameWindow.ShowDialog();
-            // Any non-empty result is copied first. The refresh marker is then cleared below, so
+            // Any non-empty result is copied first. The nothing-chosen result is then cleared below, so
             // it never stays in the filter.
             if (!selectWindow.Result.Equals(""))
             {
                 CustomerNameText.Text = selectWindow.Result;
             }
 
-            // The "【刷新】" result means clear the filter rather than use it as text.
-            if (selectWindow.Result.Equals("【刷新】"))
+            // The "0.00" result (nothing chosen) means clear the filter rather than use it as text.
+            if (selectWindow.Result.Equals("0.00"))
             {
                 CustomerNameText.Text = "";
             }
@@ -321,7 +324,7 @@ namespace TicketSelect.Window
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("商品名称");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "GoodsNameText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct CommonGoodsJson from SalesInvoiceInfo order by CommonGoodsJson", "CommonGoodsJson");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
@@ -331,7 +334,7 @@ namespace TicketSelect.Window
                 GoodsNameText.Text = selectWindow.Result;
             }
 
-            if (selectWindow.Result.Equals("【刷新】"))
+            if (selectWindow.Result.Equals("0.00"))
             {
                 GoodsNameText.Text = "";
             }
@@ -445,13 +448,13 @@ namespace TicketSelect.Window
 
             sql += " order by InvoiceDate,InvoiceCode desc";
             
-            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetCurrentPasswordHash());
+            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetDataBaseFile());
             DataTable fillTempDt = tempDt.Clone();
 
             for (int i = 0; i < 4; i++)
             {
                 DataRow dataRow = fillTempDt.NewRow();
-                dataRow["id"] = " ";
+                dataRow["id"] = DBNull.Value;
                 dataRow["InvoiceCode"] = " ";
                 dataRow["GoodsListJson"] = " ";
                 dataRow["OtherRemark"] = " ";
@@ -478,17 +481,17 @@ namespace TicketSelect.Window
                 }
             }
 
-            PublicClass.XmlTran(ref fillTempDt);
+            OperatorDataTable.FormatDisplayColumns(ref fillTempDt);
             grid2.ItemsSource = fillTempDt.DefaultView;
             dt2 = fillTempDt;
-            PublicClass.ResetDataGridRowHeader(ref grid2);
+            OperatorDataTable.SetGridColumnStyles(ref grid2);
         }
 
         private void RcvInvNameMore_Click(object sender, RoutedEventArgs e)
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("受票单位");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "RcvInvNameText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct RcvInvName from ExpenseReceiptInfo order by RcvInvName", "RcvInvName");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
@@ -498,7 +501,7 @@ namespace TicketSelect.Window
                 RcvInvNameText.Text = selectWindow.Result;
             }
 
-            if (selectWindow.Result.Equals("【刷新】"))
+            if (selectWindow.Result.Equals("0.00"))
             {
                 RcvInvNameText.Text = "";
             }
@@ -508,7 +511,7 @@ namespace TicketSelect.Window
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("收款人");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "RcvNameText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct RcvName from ExpenseReceiptInfo order by RcvName", "RcvName");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
@@ -518,7 +521,7 @@ namespace TicketSelect.Window
                 RcvNameText.Text = selectWindow.Result;
             }
 
-            if (selectWindow.Result.Equals("【刷新】"))
+            if (selectWindow.Result.Equals("0.00"))
             {
                 RcvNameText.Text = "";
             }
@@ -528,7 +531,7 @@ namespace TicketSelect.Window
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("付款人");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "ShipperNameText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct ShipperName from ExpenseReceiptInfo order by ShipperName", "ShipperName");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
@@ -538,7 +541,7 @@ namespace TicketSelect.Window
                 ShipperNameText.Text = selectWindow.Result;
             }
 
-            if (selectWindow.Result.Equals("【刷新】"))
+            if (selectWindow.Result.Equals("0.00"))
             {
                 ShipperNameText.Text = "";
             }
@@ -652,13 +655,13 @@ namespace TicketSelect.Window
 
             sql += " order by InvoiceDate,InvoiceCode desc";
             
-            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetCurrentPasswordHash());
+            DataTable tempDt = SqliteHelper.query(sql, PublicClass.GetDataBaseFile());
             DataTable fillTempDt = tempDt.Clone();
 
             for (int i = 0; i < 4; i++)
             {
                 DataRow dataRow = fillTempDt.NewRow();
-                dataRow["id"] = " ";
+                dataRow["id"] = DBNull.Value;
                 dataRow["InvoiceCode"] = " ";
                 dataRow["GoodsListJson"] = " ";
                 dataRow["OtherRemark"] = " ";
@@ -685,17 +688,17 @@ namespace TicketSelect.Window
                 }
             }
 
-            PublicClass.XmlTran(ref fillTempDt);
+            OperatorDataTable.FormatDisplayColumns(ref fillTempDt);
             grid3.ItemsSource = fillTempDt.DefaultView;
             dt3 = fillTempDt;
-            PublicClass.ResetDataGridRowHeader(ref grid3);
+            OperatorDataTable.SetGridColumnStyles(ref grid3);
         }
 
         private void PurchaseBtn_Click(object sender, RoutedEventArgs e)
         {
             MainWindow SelectCommonTaxNameWindow = new MainWindow("购买方信息");
             Grid SelectGrid = SelectCommonTaxNameWindow.GetGrid();
-            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "SalesInvoiceStatisticWindows", "PurchaseText");
+            SelectWindow selectWindow = new SelectWindow(SelectCommonTaxNameWindow, "select distinct GoodsListJson from JdcPurchaseInvoiceDataInfo order by GoodsListJson", "GoodsListJson");
             SelectGrid.Children.Add(selectWindow);
             SelectCommonTaxNameWindow.Width = 500;
             SelectCommonTaxNameWindow.Height = 510;
@@ -705,7 +708,7 @@ namespace TicketSelect.Window
                 PurchaseText.Text = selectWindow.Result;
             }
 
-            if (selectWindow.Result.Equals("【刷新】"))
+            if (selectWindow.Result.Equals("0.00"))
             {
                 PurchaseText.Text = "";
             }
@@ -809,13 +812,13 @@ namespace TicketSelect.Window
             switch (TabControl1.SelectedIndex)
             {
                 case 0:
-                    PublicClass.ExportSelectedToExcel(dt1, grid1);
+                    OperatorDataTable.ExportSelectedToExcel(dt1, grid1);
                     break;
                 case 1:
-                    PublicClass.ExportSelectedToExcel(dt2, grid2);
+                    OperatorDataTable.ExportSelectedToExcel(dt2, grid2);
                     break;
                 case 2:
-                    PublicClass.ExportSelectedToExcel(dt3, grid3);
+                    OperatorDataTable.ExportSelectedToExcel(dt3, grid3);
                     break;
             }
         }
@@ -829,13 +832,13 @@ namespace TicketSelect.Window
             switch (TabControl1.SelectedIndex)
             {
                 case 0:
-                    PublicClass.ExportAllToExcel(dt1);
+                    OperatorDataTable.ExportAllToExcel(dt1);
                     break;
                 case 1:
-                    PublicClass.ExportAllToExcel(dt2);
+                    OperatorDataTable.ExportAllToExcel(dt2);
                     break;
                 case 2:
-                    PublicClass.ExportAllToExcel(dt3);
+                    OperatorDataTable.ExportAllToExcel(dt3);
                     break;
             }
         }
