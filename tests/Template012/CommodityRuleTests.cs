@@ -7,7 +7,7 @@ namespace Tests.Template012
 {
     // The purchase, trial and expiry decision of CommodityBLL, taken against the server's time.
     [Collection("Linker")]
-    public class CommodityRuleTests
+    public class CommodityRuleTests : IDisposable
     {
         private static readonly DateTime Server = new DateTime(2030, 6, 1, 12, 0, 0);
         private readonly CommodityBLL bll = new CommodityBLL();
@@ -15,6 +15,11 @@ namespace Tests.Template012
         public CommodityRuleTests()
         {
             Linker.Linker.Instance.SetServerTime(Server);
+        }
+
+        public void Dispose()
+        {
+            Linker.Linker.Instance.SetServerTime(DateTime.Now);
         }
 
         private static Commodity Row(int isBuy, int isSupportTrial, double startDays, double endDays)
