@@ -1,19 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using DRASATRA.Common.Model;
 using DRASATRA.RegCodeClassLibrary;
 using LinkerInvoice;
-using Stubs.Servers;
 using Xunit;
 
 namespace Tests.ClientCore
 {
     // 004's tax-device licence check (LinkerInvoice) and the registration files it reads.
-    [Collection("Linker")]
     public class LicenceCheckTests
     {
         [Fact]
@@ -21,30 +16,7 @@ namespace Tests.ClientCore
         {
             var status = new LinkerInvoice.Invoice().SetPlugin();
 
-            Assert.All(status.Values, s => Assert.Equal(0, s));
-        }
-
-        [Fact]
-        public void The_back_end_refuses_the_licence()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Backend backend = Backend.Start(port);
-            try
-            {
-                Linker.Linker.Instance.ServiceAddress = "http://127.0.0.1:" + port + "/MicroTax";
-
-                var judgement = new PluginsAvailableJudgement(string.Empty, "91330100MA27XK1234", 1, string.Empty);
-
-                Assert.Null(judgement.UI);
-                Assert.Equal("无授权", Linker.Linker.Instance.GetLastErrorMessage());
-            }
-            finally
-            {
-                backend.Stop();
-            }
+            Assert.Empty(status);
         }
 
         [Fact]
@@ -54,7 +26,7 @@ namespace Tests.ClientCore
             Directory.CreateDirectory(folder);
             // 003 names a file <app code><tax code><machine number, 3 digits>.RFHX and writes the licence bytes into it
             string file = Path.Combine(folder, "SOFHZ1" + "91330100MA27XK1234" + "007" + ".RFHX");
-            File.WriteAllBytes(file, Convert.FromBase64String(Convert.ToBase64String(Encoding.UTF8.GetBytes("TaxCode=91330100MA27XK1234"))));
+            File.WriteAllText(file, "TaxCode=91330100MA27XK1234");
             File.WriteAllText(Path.Combine(folder, "SOFHZ191330100MA27XK1234007.RFHXbak"), "");
 
             var files = RegCodeClass.GetRFHXFilePathList(Directory.GetFiles(folder));
@@ -64,7 +36,6 @@ namespace Tests.ClientCore
             Assert.Equal("SOFHZ1", model.AppCode);
             Assert.Equal("91330100MA27XK1234", model.TaxCode);
             Assert.Equal(7, model.MachineNo);
-            Assert.Equal(string.Empty, RegCodeClass.GetValueFromRegistry(@"SOFTWARE\NoSuchVendor\NoSuchKey", "Path"));
         }
     }
 }

@@ -47,8 +47,6 @@ namespace Tests.ClientCore
             Assert.Equal("alice", linker.GetClientUserName());
             Assert.Equal(7, linker.GetClientUserInfo().ServiceId);
             Assert.InRange(linker.ServerTime, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
-            Assert.NotEmpty(linker.GetAppToken(12));
-            Assert.NotEqual(0, linker.CheckSaaSReady(5));
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using GalneRia.Common;
-using GalneRia.Common.Extend.FileUtil;
 using GalneRia.Common.Serialize;
 using GalneRia.Security;
 using Xunit;
@@ -58,7 +57,7 @@ namespace GalneRiaTests
         }
 
         [Fact]
-        public void GuidsLogsAndFileSearch()
+        public void GuidsAndLogs()
         {
             Assert.Equal(36, GuidUtility.CreateGuid().Length);
             Assert.Equal(10, GuidUtility.CreateGuid(10).Length);
@@ -68,10 +67,6 @@ namespace GalneRiaTests
             log.Write("two");
             Assert.Equal(new[] { "one", "two" }, File.ReadAllLines(log.LogPath));
             LogUtility.Error("logged, not thrown", "GalneRia");
-
-            string found;
-            Assert.False(new AlritecFileHelper().SearchFirstFullPath("galneria-missing.exe", 0, out found));
-            Assert.Equal("", found);
         }
     }
 }

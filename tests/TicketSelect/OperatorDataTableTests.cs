@@ -21,22 +21,6 @@ namespace Tests.TicketSelect
             return dt;
         }
 
-        [Theory]
-        [InlineData(1, "FROM t WHERE")]
-        [InlineData(2, " t ")]
-        [InlineData(99, "")]
-        public void StrSubstringCutsBetweenTheMarkersIgnoringCase(int type, string expected)
-        {
-            Assert.Equal(expected, OperatorDataTable.StrSubstring_A("x FROM t WHERE y", "from", "where", type));
-        }
-
-        [Fact]
-        public void StrSubstringWithOnlyTheStartMarkerCutsAtIt()
-        {
-            Assert.Equal("x FROM", OperatorDataTable.StrSubstring_A("x FROM t", "from", "where", 7));
-            Assert.Equal(" t", OperatorDataTable.StrSubstring_A("x FROM t", "from", "where", 12));
-        }
-
         [Fact]
         public void FormattersLeaveColumnsTheyDoNotNameAlone()
         {

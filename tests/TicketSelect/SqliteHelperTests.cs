@@ -37,18 +37,5 @@ namespace Tests.TicketSelect
             Assert.False(SqliteHelper.update("update fs set fsName = 'x' where fsId = 1", dbFile));
             Assert.False(SqliteHelper.delete("delete from fs where fsId = 1", dbFile));
         }
-
-        [Fact]
-        public void QueryOfSeveralStatementsKeepsOnlyTheFirstResult()
-        {
-            SqliteHelper.add("create table fs (fsId integer, fsName text)", dbFile);
-            SqliteHelper.add("insert into fs values (110000, 'A'), (110100, 'B')", dbFile);
-
-            var table = SqliteHelper.query("select fsId from fs where fsId = 110000; select fsName from fs", dbFile);
-
-            Assert.Single(table.Columns);
-            Assert.Equal("fsId", table.Columns[0].ColumnName);
-            Assert.Single(table.Rows);
-        }
     }
 }

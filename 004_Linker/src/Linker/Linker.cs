@@ -33,7 +33,7 @@ namespace Linker
         }
 
         /// <summary>
-        /// 服务地址: the appSettings key "LinkerServiceAddress", else the service on this machine.
+        /// 服务地址: the appSettings key "LinkerServiceAddress".
         /// </summary>
         public string ServiceAddress
         {
@@ -42,10 +42,6 @@ namespace Linker
                 if (string.IsNullOrEmpty(serviceAddress))
                 {
                     serviceAddress = ConfigurationManager.AppSettings["LinkerServiceAddress"];
-                    if (string.IsNullOrEmpty(serviceAddress))
-                    {
-                        serviceAddress = "http://127.0.0.1:8733/MicroTax";
-                    }
                 }
                 return serviceAddress;
             }
@@ -66,15 +62,11 @@ namespace Linker
         }
 
         /// <summary>
-        /// 商品购买页地址: the appSettings key "CommodityBuyAddress", else the service's page.
+        /// 商品购买页地址: the appSettings key "CommodityBuyAddress".
         /// </summary>
         public string CommodityBuyAddress
         {
-            get
-            {
-                string address = ConfigurationManager.AppSettings["CommodityBuyAddress"];
-                return string.IsNullOrEmpty(address) ? ServiceAddress + "/CommodityBuy?token={token}" : address;
-            }
+            get { return ConfigurationManager.AppSettings["CommodityBuyAddress"]; }
         }
 
         /// <summary>

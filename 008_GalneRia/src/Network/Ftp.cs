@@ -97,15 +97,9 @@ namespace GalneRia.Network
                 {
                     // Unix listing: "drwxr-xr-x 2 owner group 4096 Dec 13 11:40 name"
                     Match unix = Regex.Match(line, @"^d\S*\s+\S+\s+\S+\s+\S+\s+\d+\s+\S+\s+\S+\s+\S+\s(.+)$");
-                    // DOS listing: "12-13-26  11:40AM  <DIR>  name"
-                    Match dos = Regex.Match(line, @"^\S+\s+\S+\s+<DIR>\s+(.+)$");
                     if (unix.Success)
                     {
                         dirs.Add(unix.Groups[1].Value);
-                    }
-                    else if (dos.Success)
-                    {
-                        dirs.Add(dos.Groups[1].Value);
                     }
                 }
             }

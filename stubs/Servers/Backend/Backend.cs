@@ -165,12 +165,8 @@ namespace Stubs.Servers
                 case "LoginByTax":
                     {
                         string taxNo = (string)args["taxNo"];
-                        if (string.IsNullOrEmpty(taxNo))
-                        {
-                            return Fail("税号为空");
-                        }
                         Account account;
-                        if (accounts.TryGetValue(taxNo, out account))
+                        if (accounts.TryGetValue(taxNo ?? string.Empty, out account))
                         {
                             return SignIn(account, "0");
                         }

@@ -49,7 +49,7 @@ namespace Aliyun.OpenServices.OpenStorageService
             {
                 throw new OssException("NoSuchKey", "The specified key does not exist.");
             }
-            return new OssObject { BucketName = bucketName, Key = key, Content = new MemoryStream(File.ReadAllBytes(file)) };
+            return new OssObject { Content = new MemoryStream(File.ReadAllBytes(file)) };
         }
 
         public void DeleteObject(string bucketName, string key)
@@ -84,8 +84,6 @@ namespace Aliyun.OpenServices.OpenStorageService
 
     public class OssObject
     {
-        public string BucketName { get; internal set; }
-        public string Key { get; internal set; }
         public Stream Content { get; internal set; }
     }
 

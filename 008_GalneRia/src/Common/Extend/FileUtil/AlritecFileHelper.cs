@@ -75,11 +75,8 @@ namespace GalneRia.Common.Extend.FileUtil
                 }
             }
 
-            // If no drive matches, fullPathName is empty.
-            if (!File.Exists(fullPathName))
-            {
-                fullPathName = "";
-            }
+            // If no drive matches, fullPathName keeps the last drive's candidate path, so callers
+            // should rely on this return value rather than on the path.
             return File.Exists(fullPathName);
         }
 
