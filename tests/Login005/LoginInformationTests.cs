@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using DRASATRA.Client.Page.DAL;
+using DRASATRA.Client.Page.Model;
 using DRASATRA.Common.Model;
 using LoginInformation.BLL;
 using LoginInformation.Common;
@@ -19,6 +22,69 @@ namespace Login005
         public LoginInformationCacheTests()
         {
             DBHelper.DataHelper.Instance.DataFolder = Path.Combine(Path.GetTempPath(), "login005-" + Guid.NewGuid().ToString("N"));
+        }
+
+        private static void AddNotice(string userId, int id, int isRead, string sendTime)
+        {
+            DBHelper.DataHelper.Instance.ExecuteSqlTran(new Dictionary<string, SQLiteParameter[]> {
+                { "insert into NOTIFICATION (Id, UserId, Title, IsRead, SendTime) values (@Id, @UserId, @Title, @IsRead, @SendTime)",
+                  new[] { new SQLiteParameter("@Id", id), new SQLiteParameter("@UserId", userId), new SQLiteParameter("@Title", "通知" + id),
+                          new SQLiteParameter("@IsRead", isRead), new SQLiteParameter("@SendTime", sendTime) } } }, "MicroTaxU");
+        }
+
+        [Fact]
+        public void NoticesCountUnreadAndMarkOneOrAllRead()
+        {
+            AddNotice("u1", 1, 0, "2024-01-01 08:00:00");
+            AddNotice("u1", 2, 0, "2024-01-02 08:00:00");
+            AddNotice("u1", 3, 1, "2024-01-03 08:00:00");
+            AddNotice("u2", 4, 0, "2024-01-04 08:00:00");
+            var bll = new ImportantInformationBll();
+
+            List<LoginInformation.Modle.NotificaTion> list = bll.GetNotificaTionLiat("u1");
+            Assert.Equal(3, list.Count);
+            Assert.Equal(2, list.Count(o => o.IsRead.Equals(0)));
+            Assert.Equal(new DateTime(2024, 1, 3, 8, 0, 0), list.Single(o => o.Id == 3).SendTime);
+
+            Assert.True(bll.UpdateNotificaTionIsRead("u1", 1));
+            Assert.Equal(new[] { 2 }, bll.GetNotificaTionLiat("u1").Where(o => o.IsRead == 0).Select(o => o.Id));
+            Assert.True(bll.UpdateNotificaTionIsRead("u1"));
+            Assert.DoesNotContain(bll.GetNotificaTionLiat("u1"), o => o.IsRead == 0);
+            Assert.Equal(0, bll.GetNotificaTionLiat("u2").Single().IsRead);
+        }
+
+        [Fact]
+        public void MessagesCountUnreadAndMarkOneOrAllRead()
+        {
+            new InstantMsgDal().AddInstanrMsgInfoList("u1", new List<InstanrMsgInfo> {
+                new InstanrMsgInfo { id = 1, UserId = "u1", content = "a", isRead = 0, sendTime = new DateTime(2024, 1, 1) },
+                new InstanrMsgInfo { id = 2, UserId = "u1", content = "b", isRead = 0, sendTime = new DateTime(2024, 1, 2) },
+                new InstanrMsgInfo { id = 3, UserId = "u1", content = "c", isRead = 1, sendTime = new DateTime(2024, 1, 3) } });
+            var bll = new InstantMsgBLL();
+
+            Assert.Equal(2, bll.GetInstantMsg("u1").Count(o => o.isRead.Equals(0)));
+            Assert.True(bll.UpdateInstantMsgIsRead("u1", 2));
+            Assert.Equal(new[] { 1 }, bll.GetInstantMsg("u1").Where(o => o.isRead == 0).Select(o => o.id));
+            Assert.True(bll.UpdateInstantMsgIsRead("u1"));
+            Assert.DoesNotContain(bll.GetInstantMsg("u1"), o => o.isRead == 0);
+            Assert.Empty(bll.GetInstantMsg("u2"));
+        }
+
+        [Fact]
+        public void AdsAreReadPerUserWithPositionsAndTheGeneralListUnderUser0()
+        {
+            var dal = new AdvertisementDAl();
+            dal.AddAdvertisementInfo("0", new List<AdvertisementInfo> {
+                new AdvertisementInfo { UserId = "0", id = 1, picture = "a.gif", position = 1 },
+                new AdvertisementInfo { UserId = "0", id = 2, picture = "b.gif", position = 2 } });
+            dal.AddAdvertisementInfo("u1", new List<AdvertisementInfo> {
+                new AdvertisementInfo { UserId = "u1", id = 3, picture = "c.gif", position = 1 } });
+            var bll = new AdvertisementInfoBLL();
+
+            Assert.Equal(new[] { 3 }, bll.GetAdvertisementInlist("u1").Where(o => o.position == 1).Select(o => o.id));
+            Assert.DoesNotContain(bll.GetAdvertisementInlist("u1"), o => o.position == 2);
+            Assert.Equal(new[] { 2 }, bll.GetAdvertisementInlist("0").Where(o => o.position == 2).Select(o => o.id));
+            Assert.Empty(bll.GetAdvertisementInlist("u9"));
         }
 
         [Fact]
