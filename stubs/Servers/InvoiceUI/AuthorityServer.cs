@@ -71,7 +71,15 @@ namespace Stubs.Servers
             if (path.EndsWith("/GetRegCode"))
             {
                 string taxCode = context.Request.QueryString["taxCode"];
-                bool matches = DESEncrypt.Instance.DecryptString(context.Request.QueryString["encryptTaxCode"]) == taxCode;
+                bool matches;
+                try
+                {
+                    matches = DESEncrypt.Instance.DecryptString(context.Request.QueryString["encryptTaxCode"]) == taxCode;
+                }
+                catch (Exception)
+                {
+                    matches = false;
+                }
                 print(path + " " + taxCode + " " + context.Request.QueryString["machineNumber"]);
                 answer = new JObject
                 {

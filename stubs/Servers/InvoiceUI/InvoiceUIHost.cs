@@ -3,22 +3,20 @@
 // then the UTF-8 JSON. When InvoiceUI reports STATUS it answers {"Message":"STATUS"} and sends
 // START_REQ whose Data is the request JSON it was given, DES-encrypted (key = IV = 21 43 65 87 A9 CB
 // ED 0F, Base64). It prints every response, decrypted, and every CLOSED and RESEND, and answers the
-// first CLOSED with OVER.
+// first CLOSED with OVER. The DES is InvoiceUI's own DESEncrypt (the scheme both ends share).
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using InvoiceUI.Common;
 using Newtonsoft.Json.Linq;
 
 namespace Stubs.Servers
 {
     public static class InvoiceUIHost
     {
-        private static readonly byte[] Key = { 0x21, 0x43, 0x65, 0x87, 0xA9, 0xCB, 0xED, 0x0F };
-
         /// <summary>Servers.exe InvoiceUIHost request.json [port] [role]: serves one InvoiceUI until it disconnects.</summary>
         public static int Run(string[] args)
         {
@@ -84,7 +82,7 @@ namespace Stubs.Servers
                     if (command == "STATUS")
                     {
                         Send(stream, new JObject { ["RequestId"] = requestId, ["Code"] = 0, ["Message"] = "STATUS", ["Data"] = null });
-                        Send(stream, new JObject { ["Role"] = role, ["RequestId"] = Guid.NewGuid().ToString(), ["Command"] = "START_REQ", ["Data"] = Des(requestJson, true) });
+                        Send(stream, new JObject { ["Role"] = role, ["RequestId"] = Guid.NewGuid().ToString(), ["Command"] = "START_REQ", ["Data"] = DESEncrypt.Instance.Encrypt(requestJson) });
                     }
                     else if (command != null)
                     {
@@ -97,7 +95,7 @@ namespace Stubs.Servers
                     }
                     else
                     {
-                        print("RESPONSE " + requestId + " " + Des((string)message["Data"], false));
+                        print("RESPONSE " + requestId + " " + DESEncrypt.Instance.Decrypt((string)message["Data"]));
                     }
                 }
             }
@@ -127,17 +125,6 @@ namespace Stubs.Servers
                 read += n;
             }
             return buffer;
-        }
-
-        private static string Des(string text, bool encrypt)
-        {
-            using (DESCryptoServiceProvider des = new DESCryptoServiceProvider())
-            {
-                ICryptoTransform transform = encrypt ? des.CreateEncryptor(Key, Key) : des.CreateDecryptor(Key, Key);
-                byte[] input = encrypt ? Encoding.UTF8.GetBytes(text) : Convert.FromBase64String(text);
-                byte[] output = transform.TransformFinalBlock(input, 0, input.Length);
-                return encrypt ? Convert.ToBase64String(output) : Encoding.UTF8.GetString(output);
-            }
         }
     }
 }
