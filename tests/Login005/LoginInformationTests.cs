@@ -24,22 +24,16 @@ namespace Login005
             DBHelper.DataHelper.Instance.DataFolder = Path.Combine(Path.GetTempPath(), "login005-" + Guid.NewGuid().ToString("N"));
         }
 
-        private static void AddNotice(string userId, int id, int isRead, string sendTime)
-        {
-            DBHelper.DataHelper.Instance.ExecuteSqlTran(new Dictionary<string, SQLiteParameter[]> {
-                { "insert into NOTIFICATION (Id, UserId, Title, IsRead, SendTime) values (@Id, @UserId, @Title, @IsRead, @SendTime)",
-                  new[] { new SQLiteParameter("@Id", id), new SQLiteParameter("@UserId", userId), new SQLiteParameter("@Title", "通知" + id),
-                          new SQLiteParameter("@IsRead", isRead), new SQLiteParameter("@SendTime", sendTime) } } }, "MicroTaxU");
-        }
-
         [Fact]
         public void NoticesCountUnreadAndMarkOneOrAllRead()
         {
-            AddNotice("u1", 1, 0, "2024-01-01 08:00:00");
-            AddNotice("u1", 2, 0, "2024-01-02 08:00:00");
-            AddNotice("u1", 3, 1, "2024-01-03 08:00:00");
-            AddNotice("u2", 4, 0, "2024-01-04 08:00:00");
             var bll = new ImportantInformationBll();
+            Func<int, int, LoginInformation.Modle.NotificaTion> notice = (id, day) => new LoginInformation.Modle.NotificaTion { Id = id, Title = "通知" + id, SendTime = new DateTime(2024, 1, day, 8, 0, 0) };
+            Assert.True(bll.UpdateNotificaTion("u1", new List<LoginInformation.Modle.NotificaTion> { notice(1, 1), notice(2, 2), notice(3, 3) }));
+            Assert.True(bll.UpdateNotificaTion("u2", new List<LoginInformation.Modle.NotificaTion> { notice(4, 4) }));
+            Assert.True(bll.UpdateNotificaTionIsRead("u1", 3));
+            // A new sync from the service keeps what was read here.
+            Assert.True(bll.UpdateNotificaTion("u1", new List<LoginInformation.Modle.NotificaTion> { notice(1, 1), notice(2, 2), notice(3, 3) }));
 
             List<LoginInformation.Modle.NotificaTion> list = bll.GetNotificaTionLiat("u1");
             Assert.Equal(3, list.Count);

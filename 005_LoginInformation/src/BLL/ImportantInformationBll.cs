@@ -41,6 +41,34 @@ namespace LoginInformation.BLL
                 new SQLiteParameter("@UserId", userId), new SQLiteParameter("@Id", id));
         }
 
+        /// <summary>
+        /// 服务端的通知存入缓存（先删后插，一个事务）；已读标记沿用本地的
+        /// </summary>
+        public bool UpdateNotificaTion(string userId, List<NotificaTion> notices)
+        {
+            List<int> read = GetNotificaTionLiat(userId).Where(o => o.IsRead != 0).Select(o => o.Id).ToList();
+            Dictionary<string, SQLiteParameter[]> listSql = new Dictionary<string, SQLiteParameter[]>();
+            listSql.Add("delete from NOTIFICATION where UserId=@UserId", new[] { new SQLiteParameter("@UserId", userId) });
+            for (int i = 0; i < notices.Count; i++)
+            {
+                NotificaTion n = notices[i];
+                listSql.Add(string.Format("insert into NOTIFICATION (Id, UserId, Title, IsRead, SendTime, size, richFileName) values (@Id, @UserId, @Title, @IsRead, @SendTime, @size, @richFileName) /*{0}*/", i),
+                    new[] { new SQLiteParameter("@Id", n.Id), new SQLiteParameter("@UserId", userId), new SQLiteParameter("@Title", n.Title),
+                            new SQLiteParameter("@IsRead", read.Contains(n.Id) ? 1 : n.IsRead), new SQLiteParameter("@SendTime", n.SendTime),
+                            new SQLiteParameter("@size", n.size), new SQLiteParameter("@richFileName", n.richFileName) });
+            }
+            try
+            {
+                DBHelper.DataHelper.Instance.ExecuteSqlTran(listSql, "MicroTaxU");
+                return true;
+            }
+            catch (System.Exception ex)
+            {
+                LogHelper.ErrorLog(null, ex);
+                return false;
+            }
+        }
+
         public List<Channel> GetChannel(string userId, string channelId)
         {
             return channelDal.GetChannel(userId, channelId);

@@ -79,6 +79,12 @@ namespace DRASATRA.Client.Page.BLL
                 }
                 result &= instantMsgDal.AddInstanrMsgInfoList(userId, messages);
             }
+            // 重要通知（005 的登录面板）
+            List<LoginInformation.Modle.NotificaTion> notices = linker.GetData<List<LoginInformation.Modle.NotificaTion>>("GetNotifications", new JObject { { "sendTime", System.DateTime.MinValue }, { "receiverName", user.UserName ?? string.Empty }, { "serviceId", user.ServiceId } });
+            if (notices != null)
+            {
+                result &= new LoginInformation.BLL.ImportantInformationBll().UpdateNotificaTion(userId, notices);
+            }
             return result;
         }
     }

@@ -217,6 +217,7 @@ namespace Stubs.Servers
                 case "GetQQListByServiceID":
                 case "GetAllAppStoreCategory":
                 case "GetSystemInstantMsg":
+                case "GetNotifications":
                     {
                         List<JObject> list;
                         string key = (string)(args["serviceId"] ?? args["serviceID"] ?? args["receiverName"]) ?? string.Empty;
