@@ -5,6 +5,5 @@ namespace DRASATRA.Common.Model
     /// </summary>
     public class GetAppstoreInfo_Param_In
     {
-        public string UserName { get; set; }
     }
 }

@@ -5,7 +5,5 @@ namespace DRASATRA.Common.Model
     /// </summary>
     public class GetServiceWebsite_Param_In
     {
-        public string UserName { get; set; }
-        public string Password { get; set; }
     }
 }

@@ -8,11 +8,6 @@ namespace DRASATRA.Client.Plugin.Core
     public interface IModule
     {
         string PluginName { get; set; }
-        int PluginID { get; set; }
-        string Version { get; set; }
-        string NeedMinVersion { get; set; }
-        string Manufacture { get; set; }
-        bool NeedLogin { get; set; }
         bool IsMax { get; set; }
         UserControl GetPluginWindow(object[] param);
     }
