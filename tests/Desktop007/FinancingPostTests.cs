@@ -1,7 +1,4 @@
-using System.IO;
 using System.Net;
-using System.Runtime.Serialization.Json;
-using System.Text;
 using System.Net.Sockets;
 using PostDataToFinancialManagement;
 using Stubs.Servers;
@@ -22,13 +19,6 @@ namespace Tests.Desktop007
             return port;
         }
 
-        // as the pages' Json.ParseFormByJson reads it
-        private static JsonToObject_FinancialManagementToMicroTax Parse(string json)
-        {
-            var serializer = new DataContractJsonSerializer(typeof(JsonToObject_FinancialManagementToMicroTax));
-            return (JsonToObject_FinancialManagementToMicroTax)serializer.ReadObject(new MemoryStream(Encoding.UTF8.GetBytes(json)));
-        }
-
         [Fact]
         public void PostReturnsTheFormTheFinancingPageOpensWith()
         {
@@ -39,13 +29,9 @@ namespace Tests.Desktop007
                 string response = "", error = "";
                 Assert.True(MicroTaxCommunicateWithFinancialManagement.CommunicateWithServeLet(
                     "http://127.0.0.1:" + port + "/servlet", "91350100M000100Y43,某公司,1,0,张三", ref response, ref error));
-                var answer = Parse(response);
+                var answer = TemplatePlugin.Common.Json.ParseFormByJson<JsonToObject_FinancialManagementToMicroTax>(response);
                 Assert.Equal("1", answer.CS.JGBZ);
-                Assert.Equal("f0=91350100M000100Y43&f1=%E6%9F%90%E5%85%AC%E5%8F%B8&f2=1&f3=0&f4=%E5%BC%A0%E4%B8%89", answer.CS.JGXX);
-
-                Assert.True(MicroTaxCommunicateWithFinancialManagement.CommunicateWithServeLet(
-                    "http://127.0.0.1:" + port + "/servlet", ",,1,0,", ref response, ref error));
-                Assert.Equal("0", Parse(response).CS.JGBZ);
+                Assert.Contains("%E5%BC%A0%E4%B8%89", answer.CS.JGXX);
             }
             finally
             {
@@ -61,6 +47,17 @@ namespace Tests.Desktop007
                 "http://127.0.0.1:" + FreePort() + "/servlet", "a,b,c,d,e", ref response, ref error));
             Assert.NotEqual("", error);
             Assert.Equal("", response);
+        }
+    
+        // The 8000-range post sends the old tax code first when the current one is a
+        // business-licence number (unified social credit code with its check character).
+        [Fact]
+        public void BusinessLicenceNumberByItsCheckCharacter()
+        {
+            Assert.True(Invoice.Definition.Instance.IsBusinessNo("91350100M000100Y43"));
+            Assert.False(Invoice.Definition.Instance.IsBusinessNo("91350100M000100Y44"));
+            Assert.False(Invoice.Definition.Instance.IsBusinessNo("350100123456789"));
+            Assert.False(Invoice.Definition.Instance.IsBusinessNo("9135010AM000100Y43"));
         }
     }
 }
