@@ -82,6 +82,14 @@ namespace Login005
         }
 
         [Fact]
+        public void RegisterAndInformationCentrePagesAreFoundOnANewCache()
+        {
+            var bll = new DRASATRA.Client.Page.BLL.SystemParametersBLL();
+            Assert.Equal("http://127.0.0.1:8733/MicroTax/Register", bll.GetSystemParameters("RegisterUrl").Single().Value);
+            Assert.Equal("http://127.0.0.1:8733/MicroTax/InformationCenter", bll.GetSystemParameters("InformationCenter").Single().Value);
+        }
+
+        [Fact]
         public void LocalUserIsAddedThenUpdated()
         {
             var bll = new UserBll();

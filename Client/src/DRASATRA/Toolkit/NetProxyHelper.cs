@@ -13,7 +13,7 @@ namespace DRASATRA.Toolkit.NetProxyHelper
     {
         private static string NetworkSetPath
         {
-            get { return AppDomain.CurrentDomain.BaseDirectory + "\\Config\\sys\\NetworkSet.ini"; }
+            get { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "sys", "NetworkSet.ini"); }
         }
 
         /// <summary>
