@@ -1,8 +1,8 @@
 // Stand-in for the client's back-end service behind Linker.Linker (004). It binds to 127.0.0.1 on
 // the port it is given and answers POST /<prefix>/<operation> with a JSON body of named arguments,
-// replying {code, message, token, data, time} (code "0" is success) from the accounts, app objects,
-// purchases and the lists the client caches after a login that it holds. Licence answers always
-// refuse; a SaaS app counts as unpaid unless a test's own call (SetPaid) marks it paid.
+// replying {code, message, token, data, time} (code "0" is success) from the accounts and the lists
+// (app objects, and what the client caches after a login) that it holds. Licence answers always
+// refuse, and every SaaS app counts as unpaid.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,9 +24,7 @@ namespace Stubs.Servers
         private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, string> tokens = new Dictionary<string, string>();
-        private readonly List<JObject> appObjs = new List<JObject>();
-        private readonly HashSet<int> paidMaterials = new HashSet<int>();
-        // The lists the client caches after a login, per operation and per the key it is asked by
+        // The app objects and the lists the client caches after a login, per operation and per the key it is asked by
         // (its serviceId / serviceID, or receiverName; "" for lists bound to neither).
         private readonly Dictionary<string, List<JObject>> lists = new Dictionary<string, List<JObject>>();
 
@@ -66,14 +64,6 @@ namespace Stubs.Servers
             }
         }
 
-        public void AddAppObj(int objId, int commodityId)
-        {
-            lock (accounts)
-            {
-                appObjs.Add(new JObject { { "ObjId", objId }, { "FK_Commodity", commodityId } });
-            }
-        }
-
         /// <summary>Adds an item to the list that an operation answers for a key (see lists).</summary>
         public void AddListItem(string operation, string key, JObject item)
         {
@@ -85,15 +75,6 @@ namespace Stubs.Servers
                     lists[operation + "|" + key] = list = new List<JObject>();
                 }
                 list.Add(item);
-            }
-        }
-
-        /// <summary>Marks the SaaS app of a material as paid for.</summary>
-        public void SetPaid(int materialId)
-        {
-            lock (accounts)
-            {
-                paidMaterials.Add(materialId);
             }
         }
 
@@ -205,11 +186,10 @@ namespace Stubs.Servers
                     {
                         return Fail("未登录");
                     }
-                    return paidMaterials.Contains((int)args["materialId"]) ? Ok(null) : Fail("未购买");
-                case "GetAppObjByServiceId":
-                    return Ok(new JArray(appObjs));
+                    return Fail("未购买");
                 case "GetLicense":
                     return Fail("无授权");
+                case "GetAppObjByServiceId":
                 case "GetAdvertisementByServiceId":
                 case "GetAdvertisement":
                 case "GetBusinessChannelByServiceId":
