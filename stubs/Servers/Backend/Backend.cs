@@ -197,6 +197,7 @@ namespace Stubs.Servers
                 case "GetQQListByServiceID":
                 case "GetAllAppStoreCategory":
                 case "GetSystemInstantMsg":
+                case "GetNotifications":
                     {
                         List<JObject> list;
                         string key = (string)(args["serviceId"] ?? args["serviceID"] ?? args["receiverName"]) ?? string.Empty;
