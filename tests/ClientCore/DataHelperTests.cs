@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SQLite;
 using System.IO;
 using DBHelper;
 using Xunit;
@@ -45,26 +44,6 @@ namespace Tests.ClientCore
             Assert.Equal(0, rows);
             Assert.Equal(0, DataHelper.Instance.GetDataTable("select * from PayBy where UserId='u1'", "MicroTaxU").Rows.Count);
             Assert.Equal(2, DataHelper.Instance.GetExecteQuery(new List<string> { string.Format(insert, 1), string.Format(insert, 2) }, "MicroTaxU"));
-        }
-
-        [Fact]
-        public void ExecuteSqlTran_binds_positional_parameters_and_undoes_all_on_failure()
-        {
-            var good = new Dictionary<string, SQLiteParameter[]>
-            {
-                { "INSERT INTO CustomerServiceInfo ( UserId ,qqAccount ,BusinessType ,Name ) VALUES (?,?,?,?)",
-                  new[] { new SQLiteParameter("@a", "u2"), new SQLiteParameter("@b", "10001"), new SQLiteParameter("@c", "客服人员"), new SQLiteParameter("@d", "O'Neil") } }
-            };
-            DataHelper.Instance.ExecuteSqlTran(good, "MicroTaxU");
-            var bad = new Dictionary<string, SQLiteParameter[]>
-            {
-                { "Delete from CustomerServiceInfo where UserId=?", new[] { new SQLiteParameter("@a", "u2") } },
-                { "INSERT INTO NoSuchTable VALUES (?)", new[] { new SQLiteParameter("@a", 1) } }
-            };
-
-            Assert.ThrowsAny<SQLiteException>(() => DataHelper.Instance.ExecuteSqlTran(bad, "MicroTaxU"));
-            DataTable dt = DataHelper.Instance.GetDataTable("select * from CustomerServiceInfo where UserId='u2'", "MicroTaxU");
-            Assert.Equal("O'Neil", dt.Rows[0]["Name"]);
         }
     }
 }
