@@ -44,7 +44,7 @@ namespace IWshRuntimeLibrary
         public string TargetPath { get; set; }
 
         /// <summary>The target of a shell link, or "" when the file holds no local path.</summary>
-        public static string ReadTarget(byte[] link)
+        private static string ReadTarget(byte[] link)
         {
             if (link.Length < 0x4C || BitConverter.ToInt32(link, 0) != 0x4C)
             {
