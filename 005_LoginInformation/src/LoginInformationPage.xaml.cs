@@ -804,6 +804,7 @@ namespace LoginInformation
                     UpdateUserInfoText();
                     gridlogin1.Visibility = Visibility.Visible;
                     gridlogin.Visibility = Visibility.Hidden;
+                    UpdateUserData();
                     if (_isFirstLogin) ShowUpdataPwd();
                 }
             }
@@ -919,7 +920,6 @@ namespace LoginInformation
                     _loginType = string.Empty;
                     INIHelper.Write("ServiceId", "Value", user.ServiceId.ToString(), sysConfigpath);
                     INIHelper.Write("ServiceCompany", "Value", user.ServiceCompany, sysConfigpath);
-                    UpdateUserData();
                 }
                 else if (strErr.Contains("需升级"))
                 {
