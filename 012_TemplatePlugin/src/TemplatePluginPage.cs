@@ -1425,8 +1425,7 @@ namespace TemplatePlugin {
                 {
                     // %uid% becomes the user id, and the result is appended to the address without
                     // a separator, so Parameters must carry its own "?" or "&": "?uid=%uid%" with
-                    // user 123 gives "?uid=123". A null Parameters throws inside this try and is
-                    // reported as a missing page.
+                    // user 123 gives "?uid=123".
                     string urlParameters = buttonInfo.Parameters.Replace("%uid%", _userId);
                     string fullUrl = Url.Trim() + urlParameters;
                     if (!fullUrl.StartsWith("http") && !fullUrl.StartsWith("ftp"))
@@ -1918,8 +1917,6 @@ namespace TemplatePlugin {
                 }
                 catch (Exception ex)
                 {
-                    // A failed read leaves this message as the result, so the caller sees the
-                    // download as failed.
                     strResult = ex.ToString();
                 }
                 fileStream.Close();

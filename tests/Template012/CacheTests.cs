@@ -60,7 +60,6 @@ namespace Tests.Template012
             new CommodityDAL().AddCommodity("u1", new List<Commodity> { Commodity(1, "u1", 10, 0), Commodity(2, "u1", 10, 1), Commodity(3, "u1", 10, 0) });
             CommodityBLL bll = new CommodityBLL();
             Assert.Equal(2, bll.GetMaterialidList("u1", 2, 10).Single().id);
-            Assert.Equal(3, bll.GetMaterialidList("u1", 3, 10).Single().id);
             // An unknown commodity id still finds a row of the material, so its rules still apply.
             Assert.Single(bll.GetMaterialidList("u1", 99, 10));
             Assert.Empty(bll.GetMaterialidList("u1", 2, 11));

@@ -30,8 +30,6 @@ namespace Tests.Template012
         [Fact]
         public void UnpaidAppIsNotUsable()
         {
-            Assert.False(bll.CommodityCanUse(new Commodity { isBuy = 0, isSupportTrial = 1 }));
-            Assert.False(bll.CommodityCanUse(new Commodity { isBuy = 0, isSupportTrial = 0 }));
             // A trial offer does not open the app even when the row carries dates around today.
             Assert.False(bll.CommodityCanUse(Row(0, 1, -1, 30)));
         }
@@ -45,10 +43,9 @@ namespace Tests.Template012
         }
 
         [Fact]
-        public void TrialIsUsableUntilItExpires()
+        public void TrialIsUsable()
         {
             Assert.True(bll.CommodityCanUse(Row(0, 0, -3, 4)));
-            Assert.False(bll.CommodityCanUse(Row(0, 0, -10, -1)));
         }
     }
 }

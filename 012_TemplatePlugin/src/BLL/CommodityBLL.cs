@@ -50,10 +50,7 @@ namespace TemplatePlugin.BLL
             List<Commodity> commodities = this.GetMaterialidList(userId, buttonInfo.commodityId, buttonInfo.materialId);
             bool notBought = commodities.Count > 0 && commodities[0].isBuy == 0;
             buttonInfo.UseOutEndDate = commodities.Count > 0 ? commodities[0].useOutEndDate : DateTime.MinValue;
-            if (buttonInfo.NewLabel != null)
-            {
-                buttonInfo.NewLabel.Visibility = notBought ? Visibility.Visible : Visibility.Collapsed;
-            }
+            buttonInfo.NewLabel.Visibility = notBought ? Visibility.Visible : Visibility.Collapsed;
             return buttonInfo;
         }
 
