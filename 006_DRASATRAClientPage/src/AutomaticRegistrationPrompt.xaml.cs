@@ -32,7 +32,7 @@ namespace DRASATRA.Client.Page
         private void btnUpdataPwd_Click(object sender, RoutedEventArgs e)
         {
             _win.Close();
-            BaseForm baseForms = new BaseForm("密码修改");
+            BaseForm.MainWindow baseForms = new BaseForm.MainWindow("密码修改");
             Grid grd = baseForms.GetGrid();
             ChangePasswordDialogForJSPUser pwdform = new ChangePasswordDialogForJSPUser(_userName);
             baseForms.Owner = (Window)_mainWindow;

@@ -39,6 +39,8 @@ namespace DRASATRA.Client.Page
             InitializeComponent();
             loginPage.setLoginInformationPageGrid(grid1, grid2, grid3, this);
             loginArea.Children.Add(loginPage);
+            // 未登录用户（"0"）的数据，登录后 UpdateUserData 再取该用户的
+            userDataBLL.UpdateUserData(loginPage._user);
             LoadChannels();
         }
 
@@ -85,7 +87,7 @@ namespace DRASATRA.Client.Page
                 return new WebPageTemplate.WebPageTemplate().GetChannelWindow(new object[] { Linker.Linker.Instance.GetToken(), channel.targetURL, this, userInfo });
             }
             return new TemplatePluginPage(this, userId, userInfo, loginPage._user.Password,
-                new DesktopCategoryDAL().GetDesktopCategory(channel.id, userId),
+                new MyDesktop.BLL.DesktopCategoryBLL().GetDesktopCategory(channel.id, userId),
                 new IconPositionBLL().GetIconPositionList(userId),
                 new DesktopCategoryDAL().GetAppObjList(userId),
                 channel.id, channel.title, grid1, grid2, grid3);
