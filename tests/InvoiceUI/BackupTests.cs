@@ -82,13 +82,13 @@ namespace Tests.InvoiceUITests
             try
             {
                 InvoiceBackupBLL seed = new InvoiceBackupBLL();
-                foreach (var row in new[] { ("OLD", "00000004", -370), ("NEW", "00000005", -300) })
+                foreach (var row in new[] { ("OLD", "00000004"), ("NEW", "00000005") })
                 {
                     InvoiceInfo invoice = Issued(row.Item1, row.Item2);
                     seed.BackupInvoiceFile(invoice.TypeCode, invoice.Number, invoice.InvoiceFile);
                     seed.BackupInvoiceInfo("TAXPAYER", invoice);
-                    SQLiteHelper.Instance.SqlOperation("UPDATE InvoiceBackup SET BackupTime = '" + DateTime.Now.AddDays(row.Item3).ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE ID = '" + row.Item1 + "'", Db, PublicInfo.DBPASS);
                 }
+                SQLiteHelper.Instance.SqlOperation("UPDATE InvoiceBackup SET BackupTime = datetime('now', 'localtime', CASE ID WHEN 'OLD' THEN '-370 days' ELSE '-300 days' END)", Db, PublicInfo.DBPASS);
 
                 // a new run's first backup cleans up
                 new InvoiceBackupBLL().BackupInvoiceInfo("TAXPAYER", Issued("A3", "00000006"));

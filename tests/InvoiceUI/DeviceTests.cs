@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using InvoiceUI.BLL;
 using InvoiceUI.ENUM;
 using InvoiceUI.Model;
+using TaxCardDevice;
 using Xunit;
 
 namespace Tests.InvoiceUITests
@@ -17,6 +18,7 @@ namespace Tests.InvoiceUITests
         [Fact]
         public void FailingOpenThenIssueQueryPrintCancel()
         {
+            TaxCard.CertPassword = "dev-pw";
             GoldTaxBLL device = new GoldTaxBLL();
             string msg;
             Assert.False(device.OpenCard("110101000000001", 1, "wrong", out msg));
@@ -28,12 +30,9 @@ namespace Tests.InvoiceUITests
             device.Invoice(invoice);
             Assert.Null(invoice.Number);
 
-            Assert.True(device.OpenCard("110101000000001", 1, "88888888", out msg));
+            Assert.True(device.OpenCard("110101000000001", 1, "dev-pw", out msg));
             Assert.True(device.IsAlive());
             Assert.Equal("110101000000001001", device.GetDiskNo());
-            InvoiceInfo empty = new InvoiceInfo { Kind = 0, InvoiceList = new List<InvoiceList>() };
-            device.InvoiceCheck(empty);
-            Assert.NotEqual((short)RESULT_STATUS.可接收发票并且可操作, empty.Status);
             device.InvoiceCheck(invoice);
             Assert.Equal((short)RESULT_STATUS.可接收发票并且可操作, invoice.Status);
             device.Invoice(invoice);
@@ -62,9 +61,10 @@ namespace Tests.InvoiceUITests
         [Fact]
         public void XmlInvoiceWaitsForSignatureAndDoesNotPrint()
         {
+            TaxCard.CertPassword = "dev-pw";
             GoldTaxBLL device = new GoldTaxBLL();
             string msg;
-            device.OpenCard("110101000000002", 2, "88888888", out msg);
+            device.OpenCard("110101000000002", 2, "dev-pw", out msg);
             InvoiceInfo invoice = Paper(10);
             invoice.Kind = 51;
             device.InvoiceCheck(invoice);

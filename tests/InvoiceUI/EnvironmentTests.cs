@@ -42,7 +42,13 @@ namespace Tests.InvoiceUITests
             string addr = AppDomain.CurrentDomain.BaseDirectory + "rpttools/addr0/addr.db";
             Directory.CreateDirectory(Path.GetDirectoryName(addr));
             File.Delete(addr);
-            SQLiteHelper.Instance.SqlOperation("CREATE TABLE T_BASEINFO (ADDR TEXT); INSERT INTO T_BASEINFO VALUES ('http://127.0.0.1:" + port + "')", addr, string.Empty);
+            using (var db = new System.Data.SQLite.SQLiteConnection("Data Source=" + addr))
+            {
+                db.Open();
+                var command = new System.Data.SQLite.SQLiteCommand("CREATE TABLE T_BASEINFO (ADDR TEXT); INSERT INTO T_BASEINFO VALUES (@addr)", db);
+                command.Parameters.AddWithValue("@addr", "http://127.0.0.1:" + port);
+                command.ExecuteNonQuery();
+            }
             var seen = new BlockingCollection<string>();
             HttpListener server = AuthorityServer.Start(port, seen.Add);
             try

@@ -127,7 +127,8 @@ namespace Tests.InvoiceUITests
         {
             InvoiceInfo invoice = JsonHelper.Instance.Deserialize<InvoiceInfo>(json);
             string msg;
-            GoldTaxBLL.Instance.OpenCard(p[0], 1, "88888888", out msg);
+            TaxCardDevice.TaxCard.CertPassword = "dev-pw";
+            GoldTaxBLL.Instance.OpenCard(p[0], 1, "dev-pw", out msg);
             GoldTaxBLL.Instance.InvoiceCheck(invoice);
             invoice.DiskNo = GoldTaxBLL.Instance.GetDiskNo();
             GoldTaxBLL.Instance.Invoice(invoice);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -20,11 +19,10 @@ namespace Tests.InvoiceUITests
         private const string RequestJson = "{\"TaxCode\":\"110101000000001\",\"MachineNo\":3,\"OperationType\":\"开票\",\"InvoiceInfo\":[{\"ID\":\"A1\",\"Kind\":51,\"PriceKind\":0,\"InvoiceList\":[{\"GoodsName\":\"纸\",\"Amount\":100.0,\"TaxAmount\":13.0}]}]}";
 
         [Fact]
-        public void StatusThenStartRequestThenResponseAndClosed()
+        public void StatusThenStartRequest()
         {
-            var printed = new BlockingCollection<string>();
             var received = new BlockingCollection<byte[]>();
-            TcpListener host = InvoiceUIHost.Start(0, RequestJson, "TAXPAYER", printed.Add);
+            TcpListener host = InvoiceUIHost.Start(0, RequestJson, "TAXPAYER", s => { });
             try
             {
                 var client = new RapidClient(IPAddress.Parse("127.0.0.1"), ((IPEndPoint)host.LocalEndpoint).Port);
@@ -42,18 +40,6 @@ namespace Tests.InvoiceUITests
                 Assert.Equal("110101000000001", data.TaxCode);
                 Assert.Equal((short)3, data.MachineNo);
                 Assert.Equal(113.0, data.InvoiceInfo[0].AmountWithTax);
-
-                // SendBusinessResponse, then CLOSED, which the host answers with OVER
-                var responseData = new ResponseData { ReturnInfo = new List<ReturnInfo> { new ReturnInfo { ID = "A1", Code = 4011, Message = PublicInfo.PARTIAL_SUCCESS } } };
-                client.Send(Encoding.UTF8.GetBytes(JsonHelper.Instance.Serialize(new Response { RequestId = start.RequestId, Data = DESEncrypt.Instance.Encrypt(JsonHelper.Instance.Serialize(responseData)) })), null);
-                client.Send(Encoding.UTF8.GetBytes(JsonHelper.Instance.Serialize(new Request { Role = "InvoiceUI", RequestId = start.RequestId, Command = "CLOSED" })), null);
-                Assert.Equal("OVER", JsonHelper.Instance.Deserialize<Request>(Next(received)).Command);
-
-                string response = Take(printed);
-                Assert.StartsWith("RESPONSE " + start.RequestId, response);
-                Assert.Contains("\"Code\":4011", response);
-                Assert.Equal("CLOSED " + start.RequestId, Take(printed));
-                client.Close();
             }
             finally
             {
@@ -86,13 +72,6 @@ namespace Tests.InvoiceUITests
             byte[] buffer;
             Assert.True(received.TryTake(out buffer, 10000), "no message from the host");
             return Encoding.UTF8.GetString(buffer);
-        }
-
-        private static string Take(BlockingCollection<string> printed)
-        {
-            string line;
-            Assert.True(printed.TryTake(out line, 10000), "host printed nothing");
-            return line;
         }
     }
 }

@@ -73,7 +73,6 @@ namespace InvoiceUI.BLL
                 return;
             }
             Fill(invoiceInfo, issued);
-            invoiceInfo.BMBBBH = card.CodeVersion;
             invoiceInfo.Code = 4011;
             invoiceInfo.Message = null;
             invoiceInfo.Status = (short)(invoiceInfo.Kind == (int)InvoiceType.XML发票 ? RESULT_STATUS.开票发票待签名 : RESULT_STATUS.发票开具成功_有发票号码);

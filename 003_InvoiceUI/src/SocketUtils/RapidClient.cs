@@ -52,11 +52,6 @@ namespace SocketUtils
             }
         }
 
-        public void Close()
-        {
-            tcpClient?.Close();
-        }
-
         private void ReceiveLoop(Action<string, byte[], Exception> receive)
         {
             string endPoint = remote.ToString();

@@ -1,7 +1,7 @@
 // Stand-in for the tax-control card (tax disk) API that 003_InvoiceUI's GoldTaxBLL drives: open and
-// close the card, check, issue, query, cancel and print invoices. A plain device: it opens with the
-// certificate password DefaultCertPassword, numbers the invoices it issues per invoice code and keeps
-// them in memory for the life of the process.
+// close the card, check, issue, query, cancel and print invoices. A plain device: it opens with its
+// certificate password CertPassword (the device's data: env TAXCARD_CERT_PASSWORD), numbers the
+// invoices it issues per invoice code and keeps them in memory for the life of the process.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -15,19 +15,15 @@ namespace TaxCardDevice
         public string TypeCode;
         public string Number;
         public string Date;
-        public double AmountWithTax;
         public string Cipher;
         public string CheckCode;
         public string CancelDate;
-        public int PrintCount;
     }
 
     public class TaxCard
     {
-        public const string DefaultCertPassword = "88888888";
+        public static string CertPassword = Environment.GetEnvironmentVariable("TAXCARD_CERT_PASSWORD");
 
-        /// <summary>Invoice kinds the card holds blank stock for.</summary>
-        private static readonly int[] Kinds = { 0, 2, 12, 51 };
         private static readonly Dictionary<string, TaxCardInvoice> issued = new Dictionary<string, TaxCardInvoice>();
         private static readonly Dictionary<string, int> lastNumber = new Dictionary<string, int>();
         private static readonly object sync = new object();
@@ -39,7 +35,6 @@ namespace TaxCardDevice
         public string RetMsg { get; private set; }
         public bool IsOpen { get; private set; }
         public string DiskNo => IsOpen ? taxCode + machineNo.ToString("000") : string.Empty;
-        public string CodeVersion => "1.0";
 
         public void Open(string taxCode, short machineNo, string certPassword)
         {
@@ -49,7 +44,7 @@ namespace TaxCardDevice
                 Fail(1, "未找到税盘");
                 return;
             }
-            if (certPassword != DefaultCertPassword)
+            if (certPassword != CertPassword)
             {
                 Fail(2, "证书口令错误");
                 return;
@@ -69,7 +64,6 @@ namespace TaxCardDevice
         public bool Check(int kind, double amountWithTax, int lineCount)
         {
             if (!IsOpen) return Fail(3, "税盘未打开");
-            if (Array.IndexOf(Kinds, kind) < 0) return Fail(4, "税盘没有此票种：" + kind);
             if (lineCount == 0) return Fail(5, "发票没有商品明细");
             if (amountWithTax == 0) return Fail(6, "价税合计为零");
             return Ok();
@@ -89,8 +83,7 @@ namespace TaxCardDevice
                     Kind = kind,
                     TypeCode = typeCode,
                     Number = number.ToString("00000000"),
-                    Date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
-                    AmountWithTax = amountWithTax
+                    Date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")
                 };
                 string digest = Digest(invoice.TypeCode + invoice.Number + invoice.Date + amountWithTax);
                 invoice.Cipher = digest.Substring(0, 40);
@@ -132,7 +125,6 @@ namespace TaxCardDevice
             TaxCardInvoice invoice = Query(typeCode, number);
             if (invoice == null) return false;
             if (invoice.Kind == 51) return Fail(9, "电子发票不能打印");
-            invoice.PrintCount++;
             return Ok();
         }
 
