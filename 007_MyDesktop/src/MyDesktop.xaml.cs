@@ -322,7 +322,7 @@ namespace MyDesktop
 
 		private string GetSpecifiedValue(string source, string keyName)
 		{
-			string pattern = "(?<=" + keyName + "=)([^,]*)(?=,|$)";
+			string pattern = "(?<=<" + keyName + ">).+?(?=</" + keyName + ">)";
 			string keyValue = Regex.Match(source, pattern).Value;
 			return keyValue;
 		}
@@ -370,7 +370,7 @@ namespace MyDesktop
 		/// <param name="buttonInfo"></param>
 		public void OpenPlugin(ControlLibrary.ButtonControl buttonInfo)
 		{
-			DataCollection.Instance.GetClientUserBehaviorData(GetSpecifiedValue(_userInfo, "UserName"), OperationType.Click, BusinessType.Popular, buttonInfo.ObjId, buttonInfo.PluginName);
+			DataCollection.Instance.GetClientUserBehaviorData(GalneRia.Common.StringUtility.GetSpecifiedValue(_userInfo, "UserName"), OperationType.Click, BusinessType.Popular, buttonInfo.ObjId, buttonInfo.PluginName);
 
 			_grid2.Children.Clear();
 			TextBlock textBlock = new TextBlock();
@@ -516,7 +516,7 @@ namespace MyDesktop
 
 
 					//将用户信息一起传入，辅助展示，如用户不予配合，可融入模块中
-					string _name = GetSpecifiedValue(_userInfo, "UserName");
+					string _name = GalneRia.Common.StringUtility.GetSpecifiedValue(_userInfo, "UserName");
 					string _version = DRASATRA.Toolkit.WsptSdkA.GetSysVersion("") + ".1"; // 解决2018-11-1 OA 用户中心提示 客户端版本14位数字的问题
 					string _Token = Linker.Linker.Instance.GetToken();
 					address = address.Replace("{token}", _Token);
@@ -1143,8 +1143,8 @@ namespace MyDesktop
 			AddControl addcntrol = new AddControl(window, desktopCategoryList, items.Header.ToString());
 
 			grid.Children.Add(addcntrol);
-			window.Closing += new CancelEventHandler(main_Closing);
 			window.ShowDialog();
+			window.Closing += new CancelEventHandler(main_Closing);
 			curpage = Totalpage;
 			LoadXml(items);
 
@@ -1173,8 +1173,8 @@ namespace MyDesktop
 				TabItem items = (TabItem)tab.SelectedItem;
 				AddControl addcntrol = new AddControl(window, desktopCategoryList, items.Header.ToString(), btn.PluginName, _userId, btn.ObjId.ToString());
 				grid.Children.Add(addcntrol);
-				window.Closing += new CancelEventHandler(main_Closing);
 				window.ShowDialog();
+				window.Closing += new CancelEventHandler(main_Closing);
 				btn.Address = addcntrol.txtboxaddress.Text;
 				LoadXml(items);
 			}
@@ -1281,8 +1281,8 @@ namespace MyDesktop
 					TabItem items = (TabItem)tab.SelectedItem;
 					AddControl addcntrol = new AddControl(window, desktopCategoryList, items.Header.ToString(), mid.MenuItemName, _userId, mid.ObjId.ToString());
 					grid.Children.Add(addcntrol);
-					window.Closing += new CancelEventHandler(main_Closing);
 					window.ShowDialog();
+					window.Closing += new CancelEventHandler(main_Closing);
 					LoadXml(items);
 				}
 
@@ -1510,7 +1510,7 @@ namespace MyDesktop
 		{
 			Image img = (Image)sender;
 			PageAdPlugin p = (PageAdPlugin)img.Tag;
-			DataCollection.Instance.GetClientUserBehaviorData(GetSpecifiedValue(_userInfo, "UserName"), OperationType.Click, BusinessType.Activity, p.id, p.description);
+			DataCollection.Instance.GetClientUserBehaviorData(GalneRia.Common.StringUtility.GetSpecifiedValue(_userInfo, "UserName"), OperationType.Click, BusinessType.Activity, p.id, p.description);
 			if (!string.IsNullOrEmpty(img.Uid))
 			{
 				int iData = int.Parse(img.Uid);//图片ID

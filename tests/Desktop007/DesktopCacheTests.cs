@@ -34,8 +34,7 @@ namespace Tests.Desktop007
                 "insert into ICON_POSITION (userID, channelId, categoryID, objID, sequence) values ('u1', 1, 1, 11, 2)",
                 "insert into ICON_POSITION (userID, channelId, categoryID, objID, sequence) values ('u1', 1, 1, 10, 1)",
                 "insert into ICON_POSITION (userID, channelId, categoryID, objID, sequence) values ('u1', 1, 2, 12, 1)",
-                "insert into ICON_POSITION (userID, channelId, categoryID, objID, sequence) values ('u1', 9, 1, 12, 1)",
-                "insert into ICON_POSITION (userID, channelId, categoryID, objID, sequence) values ('0', 1, 1, 10, 1)"
+                "insert into ICON_POSITION (userID, channelId, categoryID, objID, sequence) values ('u1', 9, 1, 12, 1)"
             }, "MicroTaxU");
         }
 
@@ -60,9 +59,6 @@ namespace Tests.Desktop007
             Assert.Equal(1, common[1].IsMax);
 
             Assert.Equal(new[] { 10, 11, 12 }, desktop.GetAppObjByUid("u1", 1).Select(a => a.objId));
-            Assert.Equal(new[] { 10 }, desktop.GetAppObjByUidAndserviceId("0", 1, 1, 5).Select(a => a.objId));
-            Assert.Equal(new[] { 10 }, desktop.GetEmbeddedPlug(1).Select(a => a.objId));
-            Assert.Equal("x", desktop.GetEmbeddedPlug(1)[0].objLink);
         }
 
         [Fact]

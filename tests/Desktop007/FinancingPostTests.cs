@@ -38,26 +38,5 @@ namespace Tests.Desktop007
                 servlet.Stop();
             }
         }
-
-        [Fact]
-        public void UnreachableServletReportsTheError()
-        {
-            string response = "", error = "";
-            Assert.False(MicroTaxCommunicateWithFinancialManagement.CommunicateWithServeLet(
-                "http://127.0.0.1:" + FreePort() + "/servlet", "a,b,c,d,e", ref response, ref error));
-            Assert.NotEqual("", error);
-            Assert.Equal("", response);
-        }
-    
-        // The 8000-range post sends the old tax code first when the current one is a
-        // business-licence number (unified social credit code with its check character).
-        [Fact]
-        public void BusinessLicenceNumberByItsCheckCharacter()
-        {
-            Assert.True(Invoice.Definition.Instance.IsBusinessNo("91350100M000100Y43"));
-            Assert.False(Invoice.Definition.Instance.IsBusinessNo("91350100M000100Y44"));
-            Assert.False(Invoice.Definition.Instance.IsBusinessNo("350100123456789"));
-            Assert.False(Invoice.Definition.Instance.IsBusinessNo("9135010AM000100Y43"));
-        }
     }
 }

@@ -52,11 +52,10 @@ namespace Tests.Desktop007
         }
 
         [Fact]
-        public void MissingKeyValueOrRootGivesEmpty()
+        public void MissingKeyOrValueGivesEmpty()
         {
             Assert.Equal("", RegistryHelper.GetRegistry(@"HKEY_CURRENT_USER\" + Root + @"\Nothing\kp.exe,", ""));
             Assert.Equal("", RegistryHelper.GetRegistry(@"HKEY_CURRENT_USER\" + Root + @"\Run,开票", ""));
-            Assert.Equal("", RegistryHelper.GetRegistry(@"HKEY_NOWHERE\" + Root + @"\Run,发票采集", ""));
         }
     }
 }

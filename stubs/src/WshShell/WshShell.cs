@@ -34,7 +34,7 @@ namespace IWshRuntimeLibrary
         }
     }
 
-    public class WshShortcut : IWshShortcut
+    internal class WshShortcut : IWshShortcut
     {
         public WshShortcut(string path)
         {

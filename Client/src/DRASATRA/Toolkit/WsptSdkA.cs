@@ -1,6 +1,3 @@
-using System.Diagnostics;
-using System.IO;
-
 namespace DRASATRA.Toolkit
 {
     /// <summary>
@@ -9,20 +6,11 @@ namespace DRASATRA.Toolkit
     public static class WsptSdkA
     {
         /// <summary>
-        /// The file version of the program at path; an empty path means this client (MicroTax).
-        /// A missing file gives "".
+        /// The version of this client (MicroTax); every caller passes "".
         /// </summary>
         public static string GetSysVersion(string path)
         {
-            if (string.IsNullOrEmpty(path))
-            {
-                return typeof(WsptSdkA).Assembly.GetName().Version.ToString();
-            }
-            if (!File.Exists(path))
-            {
-                return "";
-            }
-            return FileVersionInfo.GetVersionInfo(path).FileVersion ?? "";
+            return typeof(WsptSdkA).Assembly.GetName().Version.ToString();
         }
     }
 }
