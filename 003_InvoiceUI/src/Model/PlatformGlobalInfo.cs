@@ -164,7 +164,7 @@ namespace InvoiceUI.Model
 				for (int i = 0; i < 10; i++)
 				{
 					rng.GetBytes(buffer);
-					stringBuilder.Append((buffer[0] % 10).ToString());
+					stringBuilder.Append((buffer[0] % 9).ToString());
 				}
 			}
 			return stringBuilder.ToString();
