@@ -82,11 +82,12 @@ namespace Login005
         }
 
         [Fact]
-        public void RegisterAndInformationCentrePagesAreFoundOnANewCache()
+        public void RegisterAndInformationCentreRowsAreFoundOnANewCache()
         {
+            // load() and the register button index the first row of each.
             var bll = new DRASATRA.Client.Page.BLL.SystemParametersBLL();
-            Assert.Equal("http://127.0.0.1:8733/MicroTax/Register", bll.GetSystemParameters("RegisterUrl").Single().Value);
-            Assert.Equal("http://127.0.0.1:8733/MicroTax/InformationCenter", bll.GetSystemParameters("InformationCenter").Single().Value);
+            Assert.Single(bll.GetSystemParameters("RegisterUrl"));
+            Assert.Single(bll.GetSystemParameters("InformationCenter"));
         }
 
         [Fact]

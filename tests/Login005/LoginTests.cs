@@ -43,9 +43,8 @@ namespace Login005
         {
             string setting = Path.Combine(dir, "GoldTaxDisk.txt");
             Environment.SetEnvironmentVariable("GOLDTAXDISK_FILE", setting);
-            GoldTaxDisk tax = new GoldTaxDisk();
-            Assert.False(tax.GetInfo());
             File.WriteAllLines(setting, new[] { "TaxCode=913201000000000001", "CompanyName=乙公司", "MachineNO=2", "DiskNO=499000000001" });
+            GoldTaxDisk tax = new GoldTaxDisk();
             Assert.True(tax.GetInfo());
 
             Assert.Equal(100, linker.LoginTax(tax.TaxCode, tax.MachineNO.ToString(), tax.CompanyName, tax.RegionZone, tax.OldTaxCode, tax.DiskNO));

@@ -29,12 +29,6 @@ namespace LoginInformation.Ctl
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // The last account login is offered again; disk records are not accounts.
-            string userName = INIHelper.Read("UserName", "Value", sysConfigpath);
-            if (!userName.Contains("(金税盘)"))
-            {
-                txtUserName.Text = userName;
-            }
             txtUserName.Focus();
         }
 

@@ -6,7 +6,7 @@ CREATE TABLE IF NOT EXISTS AdvertisementInfo (UserId TEXT, id INTEGER, descripti
 CREATE TABLE IF NOT EXISTS Channel (userId TEXT, id INTEGER, iconName TEXT, isMax INTEGER, title TEXT, isVisible BOOLEAN, sequence INTEGER, sidebarMode INTEGER, targetURL TEXT, parameters TEXT, isNewest BOOLEAN);
 CREATE TABLE IF NOT EXISTS CustomerServiceInfo (UserId TEXT, qqAccount TEXT, BusinessType TEXT, Name TEXT);
 CREATE TABLE IF NOT EXISTS INSTANT_MSG (id INTEGER, UserId TEXT, msgType INTEGER, sender TEXT, sendTime DATETIME, isRead INTEGER, content TEXT, size TEXT, richFileName TEXT);
-CREATE TABLE IF NOT EXISTS NOTIFICATION (Id INTEGER, UserId TEXT, Title TEXT, Content TEXT, IsRead INTEGER, SendTime DATETIME, size TEXT, richFileName TEXT);
+CREATE TABLE IF NOT EXISTS NOTIFICATION (Id INTEGER, UserId TEXT, Title TEXT, IsRead INTEGER, SendTime DATETIME, size TEXT, richFileName TEXT);
 CREATE TABLE IF NOT EXISTS USERS (id TEXT PRIMARY KEY, UserName TEXT, Password TEXT, TaxCode TEXT, CompanyShortName TEXT, CompanyFullName TEXT, ServiceCompany TEXT, ServiceId INTEGER, IstaxCard INTEGER);
 CREATE TABLE IF NOT EXISTS DESKTOP_CATEGORY (userId TEXT, channelId INTEGER, categoryID INTEGER, category TEXT, sequence INTEGER);
 CREATE TABLE IF NOT EXISTS APP_OBJ (userId TEXT, objId INTEGER, title TEXT, summary TEXT, type INTEGER, objLink TEXT, iconName TEXT, parameters TEXT, DLLFileName TEXT, LabelIndex INTEGER, isMax INTEGER, DownloadAddress TEXT, Authority TEXT, level INTEGER, CommodityId INTEGER, fk_material INTEGER, PluginVersion TEXT, LocalPluginVersion TEXT, ClientMinVersion TEXT);

@@ -1,8 +1,7 @@
 // Stand-in for the client telemetry library (ClientDataCollectionLibrary), which no registry
-// serves. It uploads nothing: it records each user-behaviour call in Records, and appends it to
-// the file named by the environment variable CLIENTDATACOLLECTION_FILE when that is set.
+// serves. It uploads nothing: it records each user-behaviour call by appending it to the file
+// named by the environment variable CLIENTDATACOLLECTION_FILE when that is set.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace ClientDataCollectionLibrary
@@ -32,12 +31,9 @@ namespace ClientDataCollectionLibrary
         private static readonly DataCollection instance = new DataCollection();
         public static DataCollection Instance { get { return instance; } }
 
-        public readonly List<string> Records = new List<string>();
-
         public void GetClientUserBehaviorData(string userName, OperationType operationType, BusinessType businessType, int objId, params string[] extra)
         {
             string record = string.Join("\t", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), userName, operationType, businessType, objId, string.Join(",", extra ?? new string[0]));
-            lock (Records) Records.Add(record);
             string file = Environment.GetEnvironmentVariable("CLIENTDATACOLLECTION_FILE");
             if (!string.IsNullOrEmpty(file)) File.AppendAllText(file, record + Environment.NewLine);
         }
