@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using DRASATRA.Client.Page.BLL;
-using DRASATRA.Client.Page.Control;
+using DRASATRA.Client.Page.Model;
 using LoginInformation;
 using MyDesktop;
 using TemplatePlugin;
@@ -39,8 +38,6 @@ namespace DRASATRA.Client.Page
             InitializeComponent();
             loginPage.setLoginInformationPageGrid(grid1, grid2, grid3, this);
             loginArea.Children.Add(loginPage);
-            // 未登录用户（"0"）的数据，登录后 UpdateUserData 再取该用户的
-            userDataBLL.UpdateUserData(loginPage._user);
             LoadChannels();
         }
 
@@ -166,18 +163,12 @@ namespace DRASATRA.Client.Page
         }
 
         /// <summary>
-        /// 打开与该QQ号的会话
+        /// 显示该QQ号的客服（客服缓存中的名字）
         /// </summary>
         public void ShowQQDialog(string qq)
         {
-            try
-            {
-                Process.Start("tencent://message/?uin=" + qq);
-            }
-            catch (Exception ex)
-            {
-                LogHelper.ErrorLog(null, ex);
-            }
+            CustomerServiceInfo contact = new CustomerServiceBLL().GetCustomerService(UserId).FirstOrDefault(o => o.qqAccount == qq);
+            MessageBox.Show(this, "QQ：" + qq, contact == null ? "客服" : contact.Name);
         }
 
         /// <summary>
@@ -200,33 +191,10 @@ namespace DRASATRA.Client.Page
         }
 
         /// <summary>
-        /// 应用的引导蒙版：Resource\Mask\&lt;type&gt;\&lt;key&gt; 下的图片依文件名顺序显示，最后一张带关闭按钮
+        /// 应用的引导蒙版（MaskUC）：源码中没有哪里给出某类型、某键的蒙版图片，故没有可显示的
         /// </summary>
         public void ShowMask(int type, string key)
         {
-            string folder = AppDomain.CurrentDomain.BaseDirectory + @"Resource\Mask\" + type + @"\" + key;
-            if (!Directory.Exists(folder))
-            {
-                return;
-            }
-            List<string> files = Directory.GetFiles(folder).OrderBy(o => o).ToList();
-            if (files.Count == 0)
-            {
-                return;
-            }
-            Dictionary<string, int> maskSources = new Dictionary<string, int>();
-            for (int i = 0; i < files.Count; i++)
-            {
-                maskSources.Add(files[i], i == files.Count - 1 ? 1 : 0);
-            }
-            MaskUC mask = new MaskUC(maskSources);
-            mask.close.Click += delegate
-            {
-                maskArea.Children.Clear();
-                maskArea.Visibility = Visibility.Collapsed;
-            };
-            maskArea.Children.Add(mask);
-            maskArea.Visibility = Visibility.Visible;
         }
 
         public void BackupMaxButtonVisibility()

@@ -249,7 +249,8 @@ namespace DRASATRA.Client.Page.Common
         }
 
         /// <summary>
-        /// Returns the size from the response's ContentLength, or the exception text on failure.
+        /// The size comes in the response's ContentLength, not the body, so the returned string may
+        /// be empty or null; callers must not parse it as the size.
         /// </summary>
         public string GetFileSize(string fileName)
         {
@@ -281,7 +282,7 @@ namespace DRASATRA.Client.Page.Common
                 ftpStream.Close();
                 ftpResponse.Close();
                 ftpRequest = null;
-                result = ftpResponse.ContentLength.ToString();
+                result = fileInfo;
             }
             catch (Exception ex)
             {
