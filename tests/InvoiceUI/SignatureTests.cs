@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using InvoiceUI.BLL;
@@ -21,37 +20,23 @@ using Xunit;
 
 namespace Tests.InvoiceUITests
 {
-    // The issue button's path for an XML invoice: device issue, SignatureBLL against the e-invoice
-    // platform stand-in, then the backup of the result. It runs in an AppDomain whose config file is
-    // InvoiceUI.exe.config pointed at the stand-in's port, as EInvWebServiceClient reads its endpoint
-    // from the config. The certificates are made here.
-    [Collection("InvoiceBackup")]
-    public class SignatureTests : IDisposable
+    // The platform stand-in and its certificates, made once for the class: the client keeps its
+    // connection to the endpoint between calls.
+    public class SigningPlatform : IDisposable
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "invoiceui-sign-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-        private readonly AppDomain domain;
+        public readonly string dir = Path.Combine(Path.GetTempPath(), "invoiceui-sign-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
         private readonly HttpListener platform;
-        private readonly List<string> seen = new List<string>();
 
-        public SignatureTests()
+        public SigningPlatform()
         {
             Directory.CreateDirectory(dir);
             MakeCertificate("platform", 1);
             MakeCertificate("enterprise", 2);
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            platform = EInvoicePlatformServer.Start(port, new X509Certificate2(dir + "platform.pfx", "pfx-pw", X509KeyStorageFlags.Exportable), new X509Certificate2(dir + "enterprise.cer"), "REG-1", s => { lock (seen) seen.Add(s); });
-
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            File.WriteAllText(dir + "InvoiceUI.exe.config", File.ReadAllText(Path.Combine(bin, "InvoiceUI.exe.config")).Replace("127.0.0.1:9779", "127.0.0.1:" + port));
-            domain = AppDomain.CreateDomain("signing", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = dir + "InvoiceUI.exe.config" });
+            platform = EInvoicePlatformServer.Start(9779, new X509Certificate2(dir + "platform.pfx", "pfx-pw", X509KeyStorageFlags.Exportable), new X509Certificate2(dir + "enterprise.cer"), "REG-1", s => { });
         }
 
         public void Dispose()
         {
-            AppDomain.Unload(domain);
             platform.Stop();
             Directory.Delete(dir, true);
         }
@@ -78,11 +63,25 @@ namespace Tests.InvoiceUITests
                 store.Save(pfx, "pfx-pw".ToCharArray(), random);
             }
         }
+    }
+
+    // The issue button's path for an XML invoice: device issue, SignatureBLL against the e-invoice
+    // platform stand-in, then the backup of the result. EInvWebServiceClient reads its endpoint from
+    // the config: the tests' App.config holds InvoiceUI's, at the stand-in's port 9779. The
+    // certificates are made here.
+    [Collection("InvoiceBackup")]
+    public class SignatureTests : IClassFixture<SigningPlatform>
+    {
+        private readonly string dir;
+
+        public SignatureTests(SigningPlatform platform)
+        {
+            dir = platform.dir;
+        }
 
         private InvoiceInfo Issue(InvoiceInfo invoice, string regCode)
         {
-            var runner = (SigningRunner)domain.CreateInstanceAndUnwrap(typeof(SigningRunner).Assembly.FullName, typeof(SigningRunner).FullName);
-            return JsonHelper.Instance.Deserialize<InvoiceInfo>(runner.IssueSignAndBackup(JsonHelper.Instance.Serialize(invoice), new[] { "110101000000005", "user", regCode, "auth", dir + "platform.cer", dir + "enterprise.pfx", "pfx-pw" }));
+            return JsonHelper.Instance.Deserialize<InvoiceInfo>(new SigningRunner().IssueSignAndBackup(JsonHelper.Instance.Serialize(invoice), new[] { "110101000000005", "user", regCode, "auth", dir + "platform.cer", dir + "enterprise.pfx", "pfx-pw" }));
         }
 
         private static InvoiceInfo Xml(string id, double amount, string notes)
@@ -120,8 +119,8 @@ namespace Tests.InvoiceUITests
         }
     }
 
-    // Runs inside the signing AppDomain: what MainWindow's issue button does for one invoice.
-    public class SigningRunner : MarshalByRefObject
+    // What MainWindow's issue button does for one invoice.
+    public class SigningRunner
     {
         public string IssueSignAndBackup(string json, string[] p)
         {

@@ -40,6 +40,10 @@ namespace Tests.InvoiceUITests
                 Assert.Equal("110101000000001", data.TaxCode);
                 Assert.Equal((short)3, data.MachineNo);
                 Assert.Equal(113.0, data.InvoiceInfo[0].AmountWithTax);
+
+                // the session ends: CLOSED is answered with OVER
+                client.Send(Encoding.UTF8.GetBytes(JsonHelper.Instance.Serialize(new Request { Role = "InvoiceUI", RequestId = start.RequestId, Command = "CLOSED" })), null);
+                Assert.Equal("OVER", JsonHelper.Instance.Deserialize<Request>(Next(received)).Command);
             }
             finally
             {
