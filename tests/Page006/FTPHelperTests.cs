@@ -7,8 +7,7 @@ using Xunit;
 namespace Tests.Page006
 {
     /// <summary>
-    /// 006's FTPHelper against the FTP server on 127.0.0.1:2121 that .ci/run starts. The size
-    /// lookup is left out: Mono sends SIZE without TYPE I and that server refuses it in ASCII mode.
+    /// 006's FTPHelper against the FTP server on 127.0.0.1:2121 that .ci/run starts.
     /// </summary>
     public class FTPHelperTests
     {
@@ -24,6 +23,7 @@ namespace Tests.Page006
 
             Assert.Equal("1", ftp.UploadFile(name, local));
             Assert.Contains(name, ftp.DirectoryListSimple(""));
+            Assert.Equal(18L, FTPHelper.GetFtpFileSize(Host + "/" + name));
 
             string back = Path.GetTempFileName();
             Assert.Equal("1", ftp.DownloadFile("ftp://enterprise:enterprise@127.0.0.1:2121/" + name, back));
