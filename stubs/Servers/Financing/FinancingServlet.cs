@@ -26,28 +26,7 @@ namespace Stubs.Servers
         /// <summary>Starts serving on 127.0.0.1:port in the background; Stop() the listener to end.</summary>
         public static HttpListener Start(int port)
         {
-            HttpListener listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            Thread thread = new Thread(() =>
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = listener.GetContext();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
-                    Answer(context);
-                }
-            });
-            thread.IsBackground = true;
-            thread.Start();
-            return listener;
+            return HttpStandIn.Serve(port, Answer);
         }
 
         private static void Answer(HttpListenerContext context)

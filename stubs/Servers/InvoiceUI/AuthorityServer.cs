@@ -31,37 +31,19 @@ namespace Stubs.Servers
         /// <summary>Starts serving on 127.0.0.1:port in the background; each request is printed as "path plain-text".</summary>
         public static HttpListener Start(int port, Action<string> print)
         {
-            HttpListener listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            Thread thread = new Thread(() =>
+            return HttpStandIn.Serve(port, context =>
             {
-                while (listener.IsListening)
+                try
                 {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = listener.GetContext();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
-                    try
-                    {
-                        Answer(context, print);
-                    }
-                    catch (Exception e)
-                    {
-                        print("ERROR " + e.Message);
-                        context.Response.StatusCode = 400;
-                        context.Response.Close();
-                    }
+                    Answer(context, print);
+                }
+                catch (Exception e)
+                {
+                    print("ERROR " + e.Message);
+                    context.Response.StatusCode = 400;
+                    context.Response.Close();
                 }
             });
-            thread.IsBackground = true;
-            thread.Start();
-            return listener;
         }
 
         private static void Answer(HttpListenerContext context, Action<string> print)

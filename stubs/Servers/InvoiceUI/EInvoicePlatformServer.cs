@@ -44,37 +44,19 @@ namespace Stubs.Servers
         /// <summary>Starts serving on 127.0.0.1:port in the background; each invoice XML received is printed.</summary>
         public static HttpListener Start(int port, X509Certificate2 platformKey, X509Certificate2 enterpriseCert, string regCode, Action<string> print)
         {
-            HttpListener listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            Thread thread = new Thread(() =>
+            return HttpStandIn.Serve(port, context =>
             {
-                while (listener.IsListening)
+                try
                 {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = listener.GetContext();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
-                    try
-                    {
-                        Answer(context, port, platformKey, enterpriseCert, regCode, print);
-                    }
-                    catch (Exception e)
-                    {
-                        print("ERROR " + e.Message);
-                        context.Response.StatusCode = 500;
-                        context.Response.Close();
-                    }
+                    Answer(context, port, platformKey, enterpriseCert, regCode, print);
+                }
+                catch (Exception e)
+                {
+                    print("ERROR " + e.Message);
+                    context.Response.StatusCode = 500;
+                    context.Response.Close();
                 }
             });
-            thread.IsBackground = true;
-            thread.Start();
-            return listener;
         }
 
         private static void Answer(HttpListenerContext context, int port, X509Certificate2 platformKey, X509Certificate2 enterpriseCert, string regCode, Action<string> print)
