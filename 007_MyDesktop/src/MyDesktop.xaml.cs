@@ -22,7 +22,6 @@ using MyDesktop.BLL;
 using MyDesktop.Common;
 using MyDesktop.Model;
 using DesktopCategory = TemplatePlugin.Model.DesktopCategory;
-using DRASATRA.Client.Page.Model;
 using ControlLibrary;
 using ButtonControl;
 using HomeControl;

@@ -224,9 +224,9 @@ namespace LinkerInvoice
                             {
                                 if (MachineNumber.ToString().Equals(checkedMachineNum) && AppCode.ToLower().Equals(checkedRegTypeCode.ToLower()))
                                 {
-                                    // Expiry is inclusive: a file whose end date is the server's
-                                    // date still counts as valid.
-                                    if (Convert.ToDateTime(registerCode.ValidEndDate) >= serverTime.Date)
+                                    // Expiry is inclusive: a file whose end date equals serverTime
+                                    // still counts as valid.
+                                    if (Convert.ToDateTime(registerCode.ValidEndDate) >= serverTime)
                                     {
                                         //稅務系統維模塊注冊碼
                                         if (AppCode.ToLower().StartsWith(StringTable.Get(688)) || AppCode.ToLower().StartsWith(StringTable.Get(598))) //>>>>>开票软件

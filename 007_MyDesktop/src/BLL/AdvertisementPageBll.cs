@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DRASATRA.Client.Page.Model;
+using MyDesktop.Common;
 using MyDesktop.DAL;
 namespace MyDesktop.BLL
 {

@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.Linq;
 using DBHelper;
-using DRASATRA.Client.Page.Model;
+using MyDesktop.Common;
 
 namespace MyDesktop.DAL
 {

@@ -1,12 +1,7 @@
 // Stand-in for the registration checker COM server (TaxCheckRegInfo.CheckRegInfo) that 004's
 // licence check creates by CLSID; no registry serves it. The real one decrypts a .RFHX
-// registration file; this one reads the file's fields as text lines "Name=Value" (TaxCode,
-// MachineNum, RegTypeCode, ExpireDate as yyyyMMdd). A file that is missing or lacks a field gives
-// empty values, as an unreadable file does to the real checker.
-using System;
-using System.IO;
-using System.Text;
-
+// registration file and reports its fields. This is a licence component, so the stand-in always
+// refuses: whatever file it is given, it reports no valid registration (every field empty).
 namespace TaxCheckRegInfo
 {
     public class CheckRegInfo
@@ -19,29 +14,12 @@ namespace TaxCheckRegInfo
 
         public CheckRegInfo()
         {
-            TaxCode = MachineNum = RegTypeCode = ExpireDate = string.Empty;
+            ExeCheckReg();
         }
 
         public void ExeCheckReg()
         {
             TaxCode = MachineNum = RegTypeCode = ExpireDate = string.Empty;
-            if (string.IsNullOrEmpty(RegFilePath) || !File.Exists(RegFilePath))
-            {
-                return;
-            }
-            foreach (string line in File.ReadAllLines(RegFilePath, Encoding.UTF8))
-            {
-                int eq = line.IndexOf('=');
-                if (eq <= 0) continue;
-                string value = line.Substring(eq + 1).Trim();
-                switch (line.Substring(0, eq).Trim())
-                {
-                    case "TaxCode": TaxCode = value; break;
-                    case "MachineNum": MachineNum = value; break;
-                    case "RegTypeCode": RegTypeCode = value; break;
-                    case "ExpireDate": ExpireDate = value; break;
-                }
-            }
         }
     }
 }
