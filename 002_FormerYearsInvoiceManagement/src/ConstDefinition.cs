@@ -21,7 +21,7 @@ namespace FormerYearsInvoiceManagement
         /// Set only here because it is readonly.
         /// </summary>
         private static readonly string fwkpDatabasePassword = "<fwkp-db-password>";
-        private static string dbNameValue = "";
+        private static string dbNameValue = System.Configuration.ConfigurationManager.AppSettings["TicketSelect.ConstDefinition"] ?? "";
 
         /// <summary>
         /// 用户税号

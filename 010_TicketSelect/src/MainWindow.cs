@@ -21,6 +21,7 @@ namespace TicketSelect
         public MainWindow(object[] param)
         {
             this.param = param;
+            FormerYearsInvoiceManagement.StartForm.FormatLoginUser = GalneRia.Common.StringUtility.GetSpecifiedValue(Convert.ToString(param[0]), "UserName");
             AddTab("时间统计", () => new TimeStatisticsWindows());
             AddTab("客户统计", () => new CustomerStatisticsWindows());
             AddTab("货运商品统计", () => new GoodsFreightWindows());

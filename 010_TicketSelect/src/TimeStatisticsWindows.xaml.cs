@@ -140,19 +140,19 @@ namespace TicketSelect
             {
                 if (InvoiceTypeComboBox.Text.Trim().Equals("专票"))
                 {
-                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4=\"01\")";
+                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4='01')";
                 }
                 else if (InvoiceTypeComboBox.Text.Trim().Equals("普票"))
                 {
-                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4=\"02\")";
+                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4='02')";
                 }
                 else if (InvoiceTypeComboBox.Text.Trim().Equals("区块链"))
                 {
-                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4=\"25\")";
+                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4='25')";
                 }
                 else if (InvoiceTypeComboBox.Text.Trim().Equals("统一"))
                 {
-                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4=\"12\")";
+                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4='12')";
                 }
             }
 
@@ -373,19 +373,19 @@ namespace TicketSelect
             {
                 if (InvoiceTypeComboBox.Text.Trim().Equals("专票"))
                 {
-                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4=\"01\")";
+                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4='01')";
                 }
                 else if (InvoiceTypeComboBox.Text.Trim().Equals("普票"))
                 {
-                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4=\"02\")";
+                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4='02')";
                 }
                 else if (InvoiceTypeComboBox.Text.Trim().Equals("区块链"))
                 {
-                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4=\"25\")";
+                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4='25')";
                 }
                 else if (InvoiceTypeComboBox.Text.Trim().Equals("统一"))
                 {
-                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4=\"12\")";
+                    sql += " and rowid in (select a.rowid from invoice a left join invoice_base b where a.MainColumn0=b.MainColumn0 and a.MainColumn1=b.MainColumn1 and b.MainColumn4='12')";
                 }
             }
 
