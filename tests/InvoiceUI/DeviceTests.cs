@@ -48,6 +48,10 @@ namespace Tests.InvoiceUITests
             Assert.Equal(invoice.Cipher, query.Cipher);
             device.PrintInv(query, 0);
             Assert.Equal(5001, query.Code);
+            InvoiceInfo missing = new InvoiceInfo { TypeCode = invoice.TypeCode, Number = "99999999" };
+            device.QryInv(missing);
+            device.PrintInv(missing, 0);
+            Assert.Equal("税盘中没有此发票：" + invoice.TypeCode + "-99999999", missing.Message);
 
             device.CancelInv(invoice);
             Assert.Equal(6011, invoice.Code);
@@ -72,6 +76,7 @@ namespace Tests.InvoiceUITests
             Assert.Equal((short)RESULT_STATUS.开票发票待签名, invoice.Status);
             device.PrintInv(invoice, 0);
             Assert.Equal(5011, invoice.Code);
+            Assert.Equal("电子发票不能打印", invoice.Message);
         }
     }
 }

@@ -108,12 +108,12 @@ namespace InvoiceUI.BLL
         }
 
         /// <summary>
-        /// 打印：billType 0 发票，1 清单；失败 Code 为 5011
+        /// 打印：billType 0 发票，1 清单；失败 Code 为 5011，Message 为设备的说明
         /// </summary>
         public void PrintInv(InvoiceInfo invoiceInfo, short billType)
         {
             invoiceInfo.Code = (short)(card.Print(invoiceInfo.TypeCode, invoiceInfo.Number, billType) ? 5001 : 5011);
-            invoiceInfo.Message = null;
+            invoiceInfo.Message = invoiceInfo.Code == 5011 ? card.RetMsg : null;
         }
 
         private static void Fill(InvoiceInfo invoiceInfo, TaxCardInvoice issued)
