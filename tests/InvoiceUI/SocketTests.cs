@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using InvoiceUI.Common;
@@ -23,9 +24,9 @@ namespace Tests.InvoiceUITests
         {
             var received = new BlockingCollection<byte[]>();
             TcpListener host = InvoiceUIHost.Start(0, RequestJson, "TAXPAYER", s => { });
+            var client = new RapidClient(IPAddress.Parse("127.0.0.1"), ((IPEndPoint)host.LocalEndpoint).Port);
             try
             {
-                var client = new RapidClient(IPAddress.Parse("127.0.0.1"), ((IPEndPoint)host.LocalEndpoint).Port);
                 client.Connection((endPoint, buffer, e) => { if (buffer != null) received.Add(buffer); }, null);
 
                 // SendStatusRequest
@@ -47,6 +48,8 @@ namespace Tests.InvoiceUITests
             }
             finally
             {
+                // InvoiceUI disconnects (its process ends): the host keeps the connection until then
+                ((TcpClient)typeof(RapidClient).GetField("tcpClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client)).Close();
                 host.Stop();
             }
         }

@@ -3,8 +3,8 @@
 // then the UTF-8 JSON. When InvoiceUI reports STATUS it answers {"Message":"STATUS"} and sends
 // START_REQ whose Data is the request JSON it was given, DES-encrypted (key = IV = 21 43 65 87 A9 CB
 // ED 0F, Base64). It prints every response, decrypted, and every CLOSED and RESEND, and answers the
-// first CLOSED with OVER, which ends the session. The DES is InvoiceUI's own DESEncrypt (the scheme
-// both ends share).
+// first CLOSED with OVER; like a host program it keeps the connection until InvoiceUI disconnects (a
+// CLOSED after OVER gets no answer). The DES is InvoiceUI's own DESEncrypt (the scheme both ends share).
 using System;
 using System.IO;
 using System.Net;
@@ -92,7 +92,6 @@ namespace Stubs.Servers
                         {
                             overSent = true;
                             Send(stream, new JObject { ["Role"] = role, ["RequestId"] = requestId, ["Command"] = "OVER", ["Data"] = null });
-                            return;
                         }
                     }
                     else
