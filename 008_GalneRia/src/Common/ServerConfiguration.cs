@@ -318,6 +318,11 @@ namespace GalneRia.Common
                 }
 
                 string getRawXml = configSection.SectionInformation.GetRawXml();
+                // So does a section that is declared but has no element in the file.
+                if (getRawXml == null)
+                {
+                    return string.Empty;
+                }
                 XmlDocument xml = new XmlDocument();
                 xml.XmlResolver = null;
                 xml.LoadXml(getRawXml);

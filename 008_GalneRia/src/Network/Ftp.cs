@@ -95,11 +95,12 @@ namespace GalneRia.Network
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
-                    // Unix listing: "drwxr-xr-x 2 owner group 4096 Dec 13 11:40 name"
-                    Match unix = Regex.Match(line, @"^d\S*\s+\S+\s+\S+\s+\S+\s+\d+\s+\S+\s+\S+\s+\S+\s(.+)$");
-                    if (unix.Success)
+                    // Unix listing: "drwxr-xr-x 2 owner group 4096 Dec 13 11:40 name";
+                    // MS-DOS listing (IIS): "12-13-20  11:40AM       <DIR>          name"
+                    Match dir = Regex.Match(line, @"^d\S*\s+\S+\s+\S+\s+\S+\s+\d+\s+\S+\s+\S+\s+\S+\s(?<name>.+)$|^\S+\s+\S+\s+<DIR>\s+(?<name>.+)$");
+                    if (dir.Success)
                     {
-                        dirs.Add(unix.Groups[1].Value);
+                        dirs.Add(dir.Groups["name"].Value);
                     }
                 }
             }

@@ -172,6 +172,9 @@ namespace GalneRia.Network
       // With no buffered items, no body is written.
       if (postStream == null || postStream.Length == 0)
         return;
+      // A multipart body ends with the closing boundary, after its last file.
+      if (_PostMode == PostMode.MultiForm)
+        PostItemWriter.Write(Encoding.UTF8.GetBytes("--MyBoUnDaRyKeY--\r\n"));
       // ContentLength has to be set before GetRequestStream is called.
       request.ContentLength = postStream.Length;
       Stream sw = request.GetRequestStream();
@@ -242,7 +245,7 @@ namespace GalneRia.Network
       switch (_PostMode)
       {
         case PostMode.MultiForm:
-          request.ContentType = "application/x-www-form-urlencoded";
+          request.ContentType = "multipart/form-data; boundary=MyBoUnDaRyKeY";
           break;
         case PostMode.Xml:
           request.ContentType = "text/xml";
@@ -335,12 +338,12 @@ namespace GalneRia.Network
         return false;
       }
       // ContentDisposition
-      PostItemWriter.Write(Encoding.UTF8.GetBytes(@"----MyBoUnDaRyKeY$
-Content-Disposition: form-data; name=""" + key + @"""; filename=""" + new FileInfo(fileName).Name + @"""" + "\r\n\r\n"));
+      PostItemWriter.Write(Encoding.UTF8.GetBytes("--MyBoUnDaRyKeY\r\n" +
+@"Content-Disposition: form-data; name=""" + key + @"""; filename=""" + new FileInfo(fileName).Name + @"""" + "\r\n\r\n"));
       // 写实体数据
       PostItemWriter.Write(FileContents);
       // 尾部数据
-      PostItemWriter.Write(Encoding.UTF8.GetBytes("\r\n--MyBoUnDaRyKeY$\r\n"));
+      PostItemWriter.Write(Encoding.UTF8.GetBytes("\r\n"));
       return true;
     }
 
