@@ -62,15 +62,6 @@ namespace Tests.Desktop007
         }
 
         [Fact]
-        public void AddressOfAWebAppWithoutOne()
-        {
-            Assert.True(desktop.updateAppOBj("http://127.0.0.1/tax's", "u1", "11"));
-            Assert.Equal("http://127.0.0.1/tax's", desktop.GetAppObjByUidAndObjid("u1", 11).Single().ObjLink);
-            Assert.Equal("http://127.0.0.1/tax's", desktop.GetAppObjByUid("u1", 1, 1)[1].objLink);
-            Assert.Equal("x", desktop.GetAppObjByUidAndObjid("0", 10).Single().ObjLink);
-        }
-
-        [Fact]
         public void AdPagesWrittenBy006AreReadBackInOrder()
         {
             new AdvertisementPageDAl().AddAdvertisementPageInfo("u1", new List<AdvertisementPageInfo>

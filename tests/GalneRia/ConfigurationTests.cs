@@ -19,5 +19,16 @@ namespace GalneRiaTests
             Assert.Empty(ServerConfiguration.GetItemCollection("Missing"));
             File.Delete(config);
         }
+
+        [Fact]
+        public void DeclaredSectionWithNoElementGivesEmpty()
+        {
+            // The WebProxy section that HttpManage reads is declared in the file but not written.
+            string config = TestConfig.Write("");
+            ServerConfiguration.SetPath(config);
+
+            Assert.Equal("", ServerConfiguration.GetItem("WebProxy", "Address"));
+            File.Delete(config);
+        }
     }
 }

@@ -62,6 +62,68 @@ namespace GalneRiaTests
             }
         }
 
+        /// <summary>
+        /// An FTP server that lists a folder "in" in MS-DOS style (the default of IIS) wherever it is
+        /// asked, and refuses to make a folder, as the folder exists.
+        /// </summary>
+        static void ServeDosListing(TcpListener server)
+        {
+            while (true)
+            {
+                TcpClient client;
+                try { client = server.AcceptTcpClient(); } catch (Exception) { return; }
+                using (client)
+                {
+                    StreamReader reader = new StreamReader(client.GetStream(), Encoding.ASCII);
+                    StreamWriter writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
+                    TcpListener data = null;
+                    writer.WriteLine("220 ready");
+                    string line;
+                    while ((line = reader.ReadLine()) != null && !line.StartsWith("QUIT"))
+                    {
+                        string command = line.Split(' ')[0];
+                        if (command == "PASV")
+                        {
+                            data = new TcpListener(IPAddress.Loopback, 0);
+                            data.Start();
+                            int port = ((IPEndPoint)data.LocalEndpoint).Port;
+                            writer.WriteLine("227 Entering Passive Mode (127,0,0,1," + port / 256 + "," + port % 256 + ")");
+                            continue;
+                        }
+                        if (command != "LIST" && command != "NLST")
+                        {
+                            writer.WriteLine(command == "USER" ? "331 password" : command == "PASS" ? "230 in" : command == "PWD" ? "257 \"/\"" : command == "CWD" ? "250 ok" : command == "MKD" ? "550 exists" : "200 ok");
+                            continue;
+                        }
+                        writer.WriteLine("150 listing");
+                        using (TcpClient listing = data.AcceptTcpClient())
+                        {
+                            byte[] text = Encoding.ASCII.GetBytes(command == "LIST" ? "12-13-20  11:40AM       <DIR>          in\r\n12-13-20  11:41AM                  512 a.xml\r\n" : "in\r\na.xml\r\n");
+                            listing.GetStream().Write(text, 0, text.Length);
+                        }
+                        data.Stop();
+                        writer.WriteLine("226 done");
+                    }
+                    writer.WriteLine("221 bye");
+                }
+            }
+        }
+
+        [Fact]
+        public void FtpManageEntersAFolderListedInMsDosStyle()
+        {
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            Task.Run(() => ServeDosListing(server));
+            using (FtpManage ftp = new FtpManage())
+            {
+                Assert.True(ftp.Connect("127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port, "enterprise", "enterprise"), ftp.LastError);
+                ftp.ChangDir("in");
+                Assert.Equal("in", ftp.Path);
+            }
+            server.Stop();
+        }
+
         [Fact]
         public void FtpManageCreatesFoldersUploadsAndDownloads()
         {

@@ -3,6 +3,9 @@ using System.IO;
 using GalneRia.Common;
 using GalneRia.Common.Serialize;
 using GalneRia.Security;
+using NLog;
+using NLog.Config;
+using NLog.Targets;
 using Xunit;
 
 namespace GalneRiaTests
@@ -66,7 +69,10 @@ namespace GalneRiaTests
             log.Write("one");
             log.Write("two");
             Assert.Equal(new[] { "one", "two" }, File.ReadAllLines(log.LogPath));
+            MemoryTarget logged = new MemoryTarget { Layout = "${level}|${logger}|${message}" };
+            SimpleConfigurator.ConfigureForTargetLogging(logged, LogLevel.Info);
             LogUtility.Error("logged, not thrown", "GalneRia");
+            Assert.Contains("Error|GalneRia|logged, not thrown", logged.Logs);
         }
     }
 }

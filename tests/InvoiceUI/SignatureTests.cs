@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Configuration;
 using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
+using System.ServiceModel.Configuration;
 using System.Text;
 using InvoiceUI.BLL;
 using InvoiceUI.Common;
@@ -32,7 +35,13 @@ namespace Tests.InvoiceUITests
             Directory.CreateDirectory(dir);
             MakeCertificate("platform", 1);
             MakeCertificate("enterprise", 2);
-            platform = EInvoicePlatformServer.Start(9779, new X509Certificate2(dir + "platform.pfx", "pfx-pw", X509KeyStorageFlags.Exportable), new X509Certificate2(dir + "enterprise.cer"), "REG-1", s => { });
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            // EInvWebServiceClient takes its endpoint from the tests' App.config: the stand-in's port.
+            ((ClientSection)ConfigurationManager.GetSection("system.serviceModel/client")).Endpoints[0].Address = new Uri("http://127.0.0.1:" + port + "/EInvWebService");
+            platform = EInvoicePlatformServer.Start(port, new X509Certificate2(dir + "platform.pfx", "pfx-pw", X509KeyStorageFlags.Exportable), new X509Certificate2(dir + "enterprise.cer"), "REG-1", s => { });
         }
 
         public void Dispose()
@@ -67,7 +76,7 @@ namespace Tests.InvoiceUITests
 
     // The issue button's path for an XML invoice: device issue, SignatureBLL against the e-invoice
     // platform stand-in, then the backup of the result. EInvWebServiceClient reads its endpoint from
-    // the config: the tests' App.config holds InvoiceUI's, at the stand-in's port 9779. The
+    // the config: the tests' App.config holds InvoiceUI's, set to the stand-in's free port. The
     // certificates are made here.
     [Collection("InvoiceBackup")]
     public class SignatureTests : IClassFixture<SigningPlatform>

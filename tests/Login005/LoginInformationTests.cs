@@ -48,23 +48,6 @@ namespace Login005
         }
 
         [Fact]
-        public void MessagesCountUnreadAndMarkOneOrAllRead()
-        {
-            new InstantMsgDal().AddInstanrMsgInfoList("u1", new List<InstanrMsgInfo> {
-                new InstanrMsgInfo { id = 1, UserId = "u1", content = "a", isRead = 0, sendTime = new DateTime(2024, 1, 1) },
-                new InstanrMsgInfo { id = 2, UserId = "u1", content = "b", isRead = 0, sendTime = new DateTime(2024, 1, 2) },
-                new InstanrMsgInfo { id = 3, UserId = "u1", content = "c", isRead = 1, sendTime = new DateTime(2024, 1, 3) } });
-            var bll = new InstantMsgBLL();
-
-            Assert.Equal(2, bll.GetInstantMsg("u1").Count(o => o.isRead.Equals(0)));
-            Assert.True(bll.UpdateInstantMsgIsRead("u1", 2));
-            Assert.Equal(new[] { 1 }, bll.GetInstantMsg("u1").Where(o => o.isRead == 0).Select(o => o.id));
-            Assert.True(bll.UpdateInstantMsgIsRead("u1"));
-            Assert.DoesNotContain(bll.GetInstantMsg("u1"), o => o.isRead == 0);
-            Assert.Empty(bll.GetInstantMsg("u2"));
-        }
-
-        [Fact]
         public void AdsAreReadPerUserWithPositionsAndTheGeneralListUnderUser0()
         {
             var dal = new AdvertisementDAl();

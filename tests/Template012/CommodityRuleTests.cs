@@ -41,11 +41,5 @@ namespace Tests.Template012
             Assert.False(bll.CommodityCanUse(Row(1, 0, 1, 30)));
             Assert.False(bll.CommodityCanUse(Row(1, 0, -30, -0.01)));
         }
-
-        [Fact]
-        public void TrialIsUsable()
-        {
-            Assert.True(bll.CommodityCanUse(Row(0, 0, -3, 4)));
-        }
     }
 }

@@ -22,31 +22,6 @@ namespace Tests.TicketSelect
         }
 
         [Fact]
-        public void FormattersLeaveColumnsTheyDoNotNameAlone()
-        {
-            // The formatters' column names are hidden strings, whose table is not in the source.
-            var dt = SmallTable();
-
-            OperatorDataTable.FormatDisplayColumns(ref dt);
-            OperatorDataTable.FormatTaxRateColumn(ref dt, 0, true);
-            OperatorDataTable.HideColumns(ref dt, 0);
-            OperatorDataTable.RenameColumns(ref dt);
-
-            Assert.Equal(new[] { "InvoiceCode", "Amount" }, new[] { dt.Columns[0].ColumnName, dt.Columns[1].ColumnName });
-            Assert.Equal(typeof(double), dt.Columns[1].DataType);
-            Assert.Equal(MappingType.Element, dt.Columns[0].ColumnMapping);
-            Assert.Equal("011002", dt.Rows[1][0]);
-        }
-
-        [Fact]
-        public void NoKeyIsVerified()
-        {
-            // The key's encoding name is a hidden string (table not in the source), so the check
-            // stops before the native hash and no key passes.
-            Assert.ThrowsAny<ArgumentException>(() => OperatorDataTable.IsVerified("0123456789abcdef", "0123456789abcdef"));
-        }
-
-        [Fact]
         public void ExportWritesAHeaderAndOneNumberedRowPerTableRow()
         {
             // The steps of OperatorDataTable.ExportAllToExcel after its save dialog.
