@@ -23,7 +23,8 @@ namespace DRASATRA.Client.Page
     /// </summary>
     public partial class MainWindow : Window
     {
-        public static string Version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+        // 1.0.0.<build date yyyyMMdd> (Client.csproj), as AboutDialog reads it
+        public static string Version = Assembly.GetExecutingAssembly().GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion;
 
         private LoginInformationPage loginPage = new LoginInformationPage();
         private ChannelBLL channelBLL = new ChannelBLL();
@@ -126,15 +127,20 @@ namespace DRASATRA.Client.Page
             form.ShowDialog();
         }
 
-        public void JumpToChannel(int[] channelIds)
+        /// <summary>
+        /// 011 的 ShowPlugin 链接：选中应用频道（10000，否则第一个应用频道），在其页面上显示这些物料的引导
+        /// </summary>
+        public void JumpToChannel(int[] lstMaterialId)
         {
-            foreach (int channelId in channelIds)
+            TabItem tab = channelTabs.Items.Cast<TabItem>().Where(o => o.Content is TemplatePluginPage).OrderBy(o => o.Tag.Equals(10000) ? 0 : 1).FirstOrDefault();
+            if (tab == null)
             {
-                if (JumpToChannelById(channelId))
-                {
-                    return;
-                }
+                return;
             }
+            channelTabs.SelectedItem = tab;
+            string userId = UserId;
+            ((TemplatePluginPage)tab.Content).ShowGuide(lstMaterialId, new MyDesktop.BLL.DesktopCategoryBLL().GetDesktopCategory((int)tab.Tag, userId),
+                new IconPositionBLL().GetIconPositionList(userId), new DesktopCategoryDAL().GetAppObjList(userId));
         }
 
         public bool JumpToChannelById(int channelId)

@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 
 namespace DBHelper
 {
@@ -144,6 +145,33 @@ namespace DBHelper
                     tran.Rollback();
                     throw;
                 }
+            }
+        }
+
+        /// <summary>
+        /// 先删除该用户的行再插入新行（一个事务，值为参数）: each row gives the values of columns, in
+        /// their order; false (and nothing changed) when a statement fails
+        /// </summary>
+        public bool ReplaceUserRows(string table, string userColumn, string userId, string[] columns, IEnumerable<object[]> rows, string db)
+        {
+            Dictionary<string, SQLiteParameter[]> sqls = new Dictionary<string, SQLiteParameter[]>();
+            sqls.Add("delete from " + table + " where " + userColumn + "=@p0", new[] { new SQLiteParameter("@p0", userId) });
+            string insert = "insert into " + table + " (" + userColumn + ", " + string.Join(", ", columns) + ") values (@p0"
+                + string.Concat(columns.Select((c, i) => ", @p" + (i + 1))) + ") /*{0}*/";
+            foreach (object[] row in rows)
+            {
+                sqls.Add(string.Format(insert, sqls.Count), new[] { new SQLiteParameter("@p0", userId) }
+                    .Concat(row.Select((v, i) => new SQLiteParameter("@p" + (i + 1), v))).ToArray());
+            }
+            try
+            {
+                ExecuteSqlTran(sqls, db);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.ErrorLog(db, ex);
+                return false;
             }
         }
 

@@ -29,7 +29,7 @@ namespace Tests.ClientCore
         {
             Assert.True(DataHelper.Instance.Update("INSERT INTO System_Parameters (id, Name, Value) VALUES (100, 'AppDownloadAddress', 'ftp://127.0.0.1/apps')", "MicroTaxS"));
 
-            DataTable dt = DataHelper.Instance.GetDataTable("select * from System_Parameters where Name='AppDownloadAddress'", "MicroTaxS");
+            DataTable dt = DataHelper.Instance.GetDataTable("select * from System_Parameters where id=100", "MicroTaxS");
             Assert.Equal("ftp://127.0.0.1/apps", dt.Rows[0]["Value"]);
             Assert.True(File.Exists(Path.Combine(folder, "MicroTaxS.db")));
             Assert.False(DataHelper.Instance.Update("update NoSuchTable set a=1", "MicroTaxS"));

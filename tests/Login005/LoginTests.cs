@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using DRASATRA.Client.Page.BLL;
+using GalneRia.Common;
 using LoginInformation.Common;
 using SELVONO.InvoiceSystem.GoldTax;
 using Stubs.Servers;
@@ -43,7 +45,7 @@ namespace Login005
         {
             string setting = Path.Combine(dir, "GoldTaxDisk.txt");
             Environment.SetEnvironmentVariable("GOLDTAXDISK_FILE", setting);
-            File.WriteAllLines(setting, new[] { "TaxCode=913201000000000001", "CompanyName=乙公司", "MachineNO=2", "DiskNO=499000000001" });
+            File.WriteAllLines(setting, new[] { "TaxCode=913201000000000001", "CompanyName=乙公司", "MachineNO=2", "DiskNO=499000000001", "OldTaxCode=320100000000001", "RegionZone=3201" });
             GoldTaxDisk tax = new GoldTaxDisk();
             Assert.True(tax.GetInfo());
 
@@ -54,6 +56,11 @@ namespace Login005
             linker.Logout();
 
             Assert.Equal(0, linker.LoginTax(tax.TaxCode, tax.MachineNO.ToString(), tax.CompanyName, tax.RegionZone, tax.OldTaxCode, tax.DiskNO));
+            // LoginTax stores the user's password as given (SysConfig.ini, UserInfoList.xml, USERS): the form AutoLogin decrypts
+            Assert.Equal("Kp7#mz2q", linker.GetDecryptedPassword(linker.GetClientUserInfo().Password));
+            // the host's user info carries the disk's old tax code and region for the pages
+            string userInfo = new UserDataBLL().GetUserInfo(linker.GetClientUserInfo());
+            Assert.Equal(new[] { "320100000000001", "3201" }, new[] { StringUtility.GetSpecifiedValue(userInfo, "OldTaxCode"), StringUtility.GetSpecifiedValue(userInfo, "CountyCode") });
             linker.Logout();
             Assert.Equal(0, linker.Login(tax.TaxCode, "Kp7#mz2q", "", ""));
         }

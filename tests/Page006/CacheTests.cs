@@ -121,7 +121,7 @@ namespace Tests.Page006
         [Fact]
         public void Channels_get_icons_and_the_new_hint_when_the_server_has_more_icons()
         {
-            DataHelper.Instance.Update("INSERT INTO System_Parameters (id, Name, Value) VALUES (1, 'AppDownloadAddress', '" + server.Address + "')", "MicroTaxS");
+            DataHelper.Instance.Update("UPDATE System_Parameters SET Value='" + server.Address + "' WHERE Name='AppDownloadAddress'", "MicroTaxS");
             string icon = Guid.NewGuid().ToString("N") + ".png";
             server.Files["/Resource/Pictures/channelicon/" + icon] = new byte[] { 9 };
             DataHelper.Instance.Update("INSERT INTO ICON_POSITION (userID, channelId, categoryID, objID, sequence, LabelIndex) VALUES ('u1', 5, 1, 100, 1, 0)", "MicroTaxU");
@@ -146,7 +146,8 @@ namespace Tests.Page006
         [Fact]
         public void A_failing_update_reports_false()
         {
-            // no AppDownloadAddress in System_Parameters: the icon address cannot be built
+            // no AppDownloadAddress in System_Parameters (a file older than its seeded row): the icon address cannot be built
+            DataHelper.Instance.Update("DELETE FROM System_Parameters WHERE Name='AppDownloadAddress'", "MicroTaxS");
             Assert.False(new ChannelBLL().UpdateChannel("u1", new List<BusinessChannel> { new BusinessChannel { Id = 5, IconName = "a.png" } }, new List<IconPosition>()));
             Assert.Empty(new ChannelBLL().GetChannel("u1"));
         }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -7,17 +9,37 @@ using DBHelper;
 using DRASATRA.Client.Page.BLL;
 using DRASATRA.Client.Page.DAL;
 using DRASATRA.Client.Page.Model;
-using Newtonsoft.Json.Linq;
+using MyDesktop.Model;
 using Stubs.Servers;
 using Xunit;
 
 namespace Tests.Page006
 {
-    // The sync that the host window's UpdateUserData runs, against the back-end stand-in.
+    // The sync that the host window's UpdateUserData runs, on a fresh data folder, against the
+    // back-end stand-in started from a data file.
     [Collection("Linker")]
     public class SyncTests : IDisposable
     {
+        private const string Data = @"{
+  ""accounts"": [ { ""id"": ""1001"", ""UserName"": ""alice"", ""Password"": ""secret"", ""TaxCode"": ""91330100MA27XK"", ""ServiceId"": 7 } ],
+  ""lists"": {
+    ""GetBusinessChannelByServiceId"": { ""7"": [ { ""Id"": 1, ""Title"": ""桌面"", ""IsVisible"": true, ""Sequence"": 1, ""IconName"": ""ICON"" },
+                                            { ""Id"": 5, ""Title"": ""企业服务"", ""IsVisible"": true, ""Sequence"": 2, ""IconName"": ""ICON"" } ] },
+    ""GetIconPositionByServiceId"": { ""7"": [ { ""ChannelId"": 5, ""CategoryID"": 2, ""ObjID"": 100, ""Sequence"": 1 } ] },
+    ""GetDesktopIconCategoryByServiceId"": { ""7"": [ { ""ChannelId"": 5, ""CategoryID"": 2, ""Category"": ""财税"", ""Sequence"": 1 } ] },
+    ""GetAppObjByServiceId"": { ""7"": [ { ""ObjId"": 100, ""Title"": ""发票查询"", ""Type"": 2, ""ObjLink"": ""http://127.0.0.1/q"", ""FK_Commodity"": 3 } ] },
+    ""GetAdvertisementByServiceId"": { ""7"": [ { ""Id"": 3, ""Type"": 1, ""Text"": ""通知"", ""Position"": 2 } ] },
+    ""GetAdvertisement"": { ""7"": [ { ""ID"": 8, ""ServiceID"": 7, ""URL"": ""http://127.0.0.1/p.png"", ""KeepTime"": 5 } ] },
+    ""GetQQListByServiceID"": { ""7"": [ { ""Type"": ""开票"", ""CustomerServiceName"": ""甲"", ""QQNumber"": ""1001"" } ] },
+    ""GetAllAppStoreCategory"": { """": [ { ""id"": 1, ""name"": ""财税"" } ] },
+    ""GetSystemInstantMsg"": { ""alice"": [ { ""id"": 1, ""content"": ""已读过"", ""sendTime"": ""2026-01-01T00:00:00"" },
+                                       { ""id"": 2, ""content"": ""新消息"", ""sendTime"": ""2026-02-01T00:00:00"" } ] }
+  },
+  ""files"": ""files""
+}";
         private readonly string folder = Path.Combine(Path.GetTempPath(), "page006-sync-" + Guid.NewGuid().ToString("N"));
+        private readonly string icon = Guid.NewGuid().ToString("N") + ".png";
+        private readonly int port;
         private readonly Backend backend;
         private readonly Linker.Linker linker = Linker.Linker.Instance;
 
@@ -25,11 +47,15 @@ namespace Tests.Page006
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            backend = Backend.Start(port);
+            string icons = Path.Combine(folder, "files", "Resource", "Pictures", "channelicon");
+            Directory.CreateDirectory(icons);
+            File.WriteAllBytes(Path.Combine(icons, icon), new byte[] { 9 });
+            File.WriteAllText(Path.Combine(folder, "data.json"), Data.Replace("ICON", icon));
+            backend = Backend.Start(port, Path.Combine(folder, "data.json"));
             linker.ServiceAddress = "http://127.0.0.1:" + port + "/MicroTax";
-            DataHelper.Instance.DataFolder = folder;
+            DataHelper.Instance.DataFolder = Path.Combine(folder, "Data");
         }
 
         public void Dispose()
@@ -42,23 +68,23 @@ namespace Tests.Page006
         [Fact]
         public void After_a_login_the_users_lists_reach_the_cache()
         {
-            backend.AddUser("1001", "alice", "secret", "91330100MA27XK", "测试公司", 7);
-            backend.AddListItem("GetBusinessChannelByServiceId", "7", new JObject { { "Id", 1 }, { "Title", "桌面" }, { "IsVisible", true }, { "Sequence", 1 }, { "IconName", "desk.png" } });
-            backend.AddListItem("GetBusinessChannelByServiceId", "7", new JObject { { "Id", 5 }, { "Title", "企业服务" }, { "IsVisible", true }, { "Sequence", 2 }, { "IconName", "svc.png" } });
-            backend.AddListItem("GetIconPositionByServiceId", "7", new JObject { { "ChannelId", 5 }, { "ObjID", 100 } });
-            backend.AddListItem("GetAdvertisementByServiceId", "7", new JObject { { "Id", 3 }, { "Type", 1 }, { "Text", "通知" }, { "Position", 2 } });
-            backend.AddListItem("GetAdvertisement", "7", new JObject { { "ID", 8 }, { "ServiceID", 7 }, { "URL", "http://127.0.0.1/p.png" }, { "KeepTime", 5 } });
-            backend.AddListItem("GetQQListByServiceID", "7", new JObject { { "Type", "开票" }, { "CustomerServiceName", "甲" }, { "QQNumber", "1001" } });
-            backend.AddListItem("GetAllAppStoreCategory", "", new JObject { { "id", 1 }, { "name", "财税" } });
-            backend.AddListItem("GetSystemInstantMsg", "alice", new JObject { { "id", 1 }, { "content", "已读过" }, { "sendTime", "2026-01-01T00:00:00" } });
-            backend.AddListItem("GetSystemInstantMsg", "alice", new JObject { { "id", 2 }, { "content", "新消息" }, { "sendTime", "2026-02-01T00:00:00" } });
-            DataHelper.Instance.Update("INSERT INTO System_Parameters (id, Name, Value) VALUES (1, 'AppDownloadAddress', 'http://127.0.0.1:9')", "MicroTaxS");
+            // the seeded download address, on the port this stand-in was given
+            DataHelper.Instance.ExecuteSqlTran(new Dictionary<string, SQLiteParameter[]> { { "UPDATE System_Parameters SET Value=replace(Value, ':8733/', @port) WHERE Name='AppDownloadAddress'",
+                new[] { new SQLiteParameter("@port", ":" + port + "/") } } }, "MicroTaxS");
+            // what the client holds already: a message read here, a plug-in installed here
             DataHelper.Instance.Update("INSERT INTO INSTANT_MSG (id, UserId, content, isRead) VALUES (1, '1001', '已读过', 1)", "MicroTaxU");
+            DataHelper.Instance.Update("INSERT INTO APP_OBJ (userId, objId, LocalPluginVersion) VALUES ('1001', 100, '1.2')", "MicroTaxU");
             Assert.Equal(0, linker.Login("alice", "secret", "", ""));
 
             Assert.True(new UserDataBLL().UpdateUserData(linker.GetClientUserInfo()));
 
             Assert.Equal(new[] { "桌面", "企业服务" }, new ChannelBLL().GetChannel("1001").Select(o => o.title));
+            Assert.Equal(new byte[] { 9 }, File.ReadAllBytes(AppDomain.CurrentDomain.BaseDirectory + @"Resource\ICONS\Channel\" + icon));
+            // the desktop channel's read of DESKTOP_CATEGORY, ICON_POSITION and APP_OBJ
+            EmbeddedPlug app = new MyDesktop.DAL.DesktopCategoryDAL().GetAppObjByUid("1001", 5).Single();
+            Assert.Equal(new[] { "财税", "发票查询" }, new[] { app.category, app.title });
+            TemplatePlugin.Model.AppObj row = new TemplatePlugin.DAL.DesktopCategoryDAL().GetAppObjList("1001").Single();
+            Assert.Equal(new object[] { 3, "1.2" }, new object[] { row.CommodityId, row.LocalPluginVersion });
             Assert.Equal(2, new AdvertisementDAl().GetAdvertisement("1001").Single().position);
             Assert.Equal(1, DataHelper.Instance.GetDataTable("select * from AdvertisementPage where UserId='1001' and id=8", "MicroTaxU").Rows.Count);
             Assert.Equal("甲", new CustomerServiceBLL().GetCustomerService("1001").Single().Name);

@@ -121,7 +121,14 @@ namespace Linker
         public int LoginTax(string taxCode, string machineNo, string companyName, string zoneCode, string oldTaxCode, string diskNo)
         {
             ReturnMessageModel reply = Call("LoginByTax", new JObject { { "taxNo", taxCode }, { "machineNo", machineNo }, { "companyName", companyName }, { "zoneCode", zoneCode }, { "oldTaxCode", oldTaxCode }, { "diskNo", diskNo } });
-            return SignIn(reply);
+            int code = SignIn(reply);
+            if (code == 0 || code == 100)
+            {
+                // the disk's old tax code and region stay with the signed-in user (the pages read them from the user info)
+                user.OldTaxCode = oldTaxCode;
+                user.CountyCode = zoneCode;
+            }
+            return code;
         }
 
         public void Logout()

@@ -8,8 +8,8 @@ using Newtonsoft.Json.Linq;
 namespace DRASATRA.Client.Page.BLL
 {
     /// <summary>
-    /// 用户数据同步（主窗口的 UpdateUserData）：从服务端取本用户的广告、广告页、频道与图标位置、客服、
-    /// 应用商店分类和短消息，交给各 BLL 写入本地缓存。服务端没有答复的列表不动本地缓存。
+    /// 用户数据同步（主窗口的 UpdateUserData）：从服务端取本用户的广告、广告页、频道与图标位置、桌面类别、
+    /// 应用对象、客服、应用商店分类和短消息，交给各 BLL/DAL 写入本地缓存。服务端没有答复的列表不动本地缓存。
     /// </summary>
     public class UserDataBLL
     {
@@ -19,14 +19,18 @@ namespace DRASATRA.Client.Page.BLL
         private CustomerServiceBLL customerServiceBLL = new CustomerServiceBLL();
         private AppstoreCategoryBLL appstoreCategoryBLL = new AppstoreCategoryBLL();
         private InstantMsgDal instantMsgDal = new InstantMsgDal();
+        private IconPositionDAL iconPositionDAL = new IconPositionDAL();
+        private MyDesktop.DAL.DesktopCategoryDAL desktopCategoryDAL = new MyDesktop.DAL.DesktopCategoryDAL();
 
         /// <summary>
         /// 用户信息串：各页面以 StringUtility.GetSpecifiedValue 按 &lt;键&gt;值&lt;/键&gt; 读取
         /// </summary>
         public string GetUserInfo(User user)
         {
-            return string.Format("<UserId>{0}</UserId><UserName>{1}</UserName><TaxCode>{2}</TaxCode><CompanyName>{3}</CompanyName><CompanyShortName>{4}</CompanyShortName><ServiceId>{5}</ServiceId><IstaxCard>{6}</IstaxCard>",
-                user.id, user.UserName, user.TaxCode, user.CompanyFullName, user.CompanyShortName, user.ServiceId, user.IstaxCard);
+            return string.Format("<UserId>{0}</UserId><UserName>{1}</UserName><TaxCode>{2}</TaxCode><CompanyName>{3}</CompanyName><CompanyShortName>{4}</CompanyShortName><ServiceId>{5}</ServiceId><IstaxCard>{6}</IstaxCard>"
+                + "<OldTaxCode>{7}</OldTaxCode><CountyCode>{8}</CountyCode><Email>{9}</Email><PhoneNumber>{10}</PhoneNumber><RealName>{11}</RealName><UserType>{12}</UserType>",
+                user.id, user.UserName, user.TaxCode, user.CompanyFullName, user.CompanyShortName, user.ServiceId, user.IstaxCard,
+                user.OldTaxCode, user.CountyCode, user.Email, user.PhoneNumber, user.RealName, user.UserType);
         }
 
         /// <summary>
@@ -54,6 +58,23 @@ namespace DRASATRA.Client.Page.BLL
             if (channels != null)
             {
                 result &= channelBLL.UpdateChannel(userId, channels, iconPositions ?? new List<IconPosition>());
+            }
+            // 桌面与应用频道的类别、图标位置和应用对象（图标位置在频道比较之后写入；本地插件版本沿用本地的）
+            List<DesktopIconCategory> categories = linker.GetData<List<DesktopIconCategory>>("GetDesktopIconCategoryByServiceId", new JObject { { "serviceId", user.ServiceId } });
+            if (categories != null)
+            {
+                result &= desktopCategoryDAL.AddDesktopCategory(userId, categories);
+            }
+            if (iconPositions != null)
+            {
+                result &= iconPositionDAL.AddIconPosition(userId, iconPositions);
+            }
+            List<TemplatePlugin.Model.AppObj> appObjs = linker.GetData<List<TemplatePlugin.Model.AppObj>>("GetAppObjByServiceId", new JObject { { "serviceId", user.ServiceId } });
+            if (appObjs != null)
+            {
+                List<TemplatePlugin.Model.AppObj> before = desktopCategoryDAL.GetAppObjList(userId);
+                appObjs.ForEach(o => o.LocalPluginVersion = before.Where(b => b.ObjId == o.ObjId).Select(b => b.LocalPluginVersion).FirstOrDefault());
+                result &= desktopCategoryDAL.AddAppObj(userId, appObjs);
             }
             List<QQServiceModel> contacts = linker.GetData<List<QQServiceModel>>("GetQQListByServiceID", new JObject { { "serviceID", user.ServiceId.ToString() } });
             if (contacts != null)

@@ -6,6 +6,7 @@ using System.Linq;
 using DBHelper;
 using TemplatePlugin.Model;
 using MyDesktop.Model;
+using DRASATRA.Common.Model;
 
 namespace MyDesktop.DAL
 {
@@ -31,6 +32,15 @@ namespace MyDesktop.DAL
                 CategoryID = Convert.ToInt32(row["categoryID"]),
                 Category = row["category"].ToString()
             }).ToList();
+        }
+
+        /// <summary>
+        /// 先删除该用户的桌面类别再插入服务端的（一个事务）
+        /// </summary>
+        public bool AddDesktopCategory(string userId, List<DesktopIconCategory> lstCategory)
+        {
+            return DataHelper.Instance.ReplaceUserRows("DESKTOP_CATEGORY", "userId", userId, new[] { "channelId", "categoryID", "category", "sequence" },
+                lstCategory.Select(o => new object[] { o.ChannelId, o.CategoryID, o.Category, o.Sequence }), "MicroTaxU");
         }
 
         /// <summary>The channel's built-in apps: those of user "0".</summary>

@@ -20,6 +20,16 @@ namespace TemplatePlugin.DAL
                 SqlText.Escape(objLink), SqlText.Escape(userId), SqlText.Escape(objid));
             return DataHelper.Instance.Update(updateSql, "MicroTaxU");
         }
+        /// <summary>
+        /// 先删除该用户的快捷方式对象再插入服务端的（一个事务）
+        /// </summary>
+        public bool AddAppObj(string userId, List<AppObj> lstAppObj)
+        {
+            return DataHelper.Instance.ReplaceUserRows("APP_OBJ", "userId", userId, new[] { "objId", "title", "summary", "type", "objLink", "iconName", "parameters",
+                "DLLFileName", "LabelIndex", "isMax", "DownloadAddress", "Authority", "level", "CommodityId", "fk_material", "PluginVersion", "LocalPluginVersion", "ClientMinVersion" },
+                lstAppObj.Select(o => new object[] { o.ObjId, o.Title, o.Summary, o.Type, o.ObjLink, o.IconName, o.Parameters,
+                    o.DLLFileName, o.LabelIndex, o.IsMax, o.DownloadAddress, o.Authority, o.Level, o.CommodityId, o.fk_material, o.PluginVersion, o.LocalPluginVersion, o.ClientMinVersion }), "MicroTaxU");
+        }
         public List<AppObj> GetAppObjList(string userid)
         {
             // isBuy comes from the joined Commodity. When no commodity matches it is NULL, so

@@ -171,8 +171,9 @@ namespace TemplatePlugin.Model
         }
         /// <summary>
         /// UpdateAppObjCommodityId rewrites this per objId. GetAppObjList joins on it to read
-        /// IsBuy.
+        /// IsBuy. The service's app object names it FK_Commodity.
         /// </summary>
+        [Newtonsoft.Json.JsonProperty("FK_Commodity")]
         public int CommodityId
         {
             get { return commodityId; }

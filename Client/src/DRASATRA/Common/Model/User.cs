@@ -14,5 +14,12 @@ namespace DRASATRA.Common.Model
         public string ServiceCompany { get; set; }
         public int ServiceId { get; set; }
         public int IstaxCard { get; set; }
+        public string Email { get; set; }
+        public string PhoneNumber { get; set; }
+        public string RealName { get; set; }
+        public string UserType { get; set; }
+        // 金税盘登录时盘上的旧税号和地区（Linker.LoginTax 填入）
+        public string OldTaxCode { get; set; }
+        public string CountyCode { get; set; }
     }
 }
