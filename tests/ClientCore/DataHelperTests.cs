@@ -27,9 +27,9 @@ namespace Tests.ClientCore
         [Fact]
         public void A_new_file_gets_its_tables_and_keeps_what_is_written()
         {
-            Assert.True(DataHelper.Instance.Update("INSERT INTO System_Parameters (id, Name, Value) VALUES (100, 'AppDownloadAddress', 'ftp://127.0.0.1/apps')", "MicroTaxS"));
+            Assert.True(DataHelper.Instance.Update("UPDATE System_Parameters SET Value='ftp://127.0.0.1/apps' WHERE Name='AppDownloadAddress'", "MicroTaxS"));
 
-            DataTable dt = DataHelper.Instance.GetDataTable("select * from System_Parameters where id=100", "MicroTaxS");
+            DataTable dt = DataHelper.Instance.GetDataTable("select * from System_Parameters where Name='AppDownloadAddress'", "MicroTaxS");
             Assert.Equal("ftp://127.0.0.1/apps", dt.Rows[0]["Value"]);
             Assert.True(File.Exists(Path.Combine(folder, "MicroTaxS.db")));
             Assert.False(DataHelper.Instance.Update("update NoSuchTable set a=1", "MicroTaxS"));

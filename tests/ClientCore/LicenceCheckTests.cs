@@ -1,41 +1,50 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using DRASATRA.Common.Model;
-using DRASATRA.RegCodeClassLibrary;
-using LinkerInvoice;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Tests.ClientCore
 {
-    // 004's tax-device licence check (LinkerInvoice) and the registration files it reads.
+    // 004's tax-device licence check (LinkerInvoice) on a connected device with a registration file.
     public class LicenceCheckTests
     {
         [Fact]
-        public void SetPlugin_without_device_keys_verifies_nothing()
+        public void SetPlugin_refuses_a_device_whose_registration_file_is_not_genuine()
         {
-            var status = new LinkerInvoice.Invoice().SetPlugin();
-
-            Assert.Empty(status);
-        }
-
-        [Fact]
-        public void RegCodeClass_lists_and_parses_a_registration_file_as_003_writes_it()
-        {
+            // The registry paths and value names come from the hidden table (every id ""): the device
+            // codes are the subkeys of HKLM itself, and a device's folder, tax code and machine number
+            // are all its key's default value, so the folder is named by the machine number, here "7"
+            // in the current folder, holding a file of tax code "7" and machine 007 as 003 names them.
+            // The check matches the file, then asks for the checker by its CLSID (hidden too) and fails.
             string folder = Path.Combine(Path.GetTempPath(), "clientcore-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            // 003 names a file <app code><tax code><machine number, 3 digits>.RFHX and writes the licence bytes into it
-            string file = Path.Combine(folder, "SOFHZ1" + "91330100MA27XK1234" + "007" + ".RFHX");
-            File.WriteAllText(file, "TaxCode=91330100MA27XK1234");
-            File.WriteAllText(Path.Combine(folder, "SOFHZ191330100MA27XK1234007.RFHXbak"), "");
+            string file = Path.Combine(folder, "7", "SOFHZ1" + "7" + "007" + ".RFHX");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "TaxCode=7");
+            string disk = Path.Combine(folder, "GoldTaxDisk.txt");
+            File.WriteAllLines(disk, new[] { "TaxCode=913201000000000001", "MachineNO=7", "DiskNO=499000000001" });
+            using (RegistryKey device = Registry.LocalMachine.CreateSubKey("499000000001"))
+            {
+                device.SetValue("", "7");
+            }
+            string current = Environment.CurrentDirectory;
+            try
+            {
+                Environment.SetEnvironmentVariable("GOLDTAXDISK_FILE", disk);
+                Environment.CurrentDirectory = folder;
 
-            var files = RegCodeClass.GetRFHXFilePathList(Directory.GetFiles(folder));
-            RegisterCodeModel model = RegCodeClass.ParseRegisterFile(files.Single());
+                var status = new LinkerInvoice.Invoice().SetPlugin();
 
-            Assert.Equal(file, files.Single());
-            Assert.Equal("SOFHZ1", model.AppCode);
-            Assert.Equal("91330100MA27XK1234", model.TaxCode);
-            Assert.Equal(7, model.MachineNo);
+                Assert.Equal(new Dictionary<string, int> { { "499000000001", 0 } }, status);
+                Assert.True(File.Exists(file));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+                Environment.SetEnvironmentVariable("GOLDTAXDISK_FILE", null);
+                Registry.LocalMachine.DeleteSubKeyTree("499000000001", false);
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

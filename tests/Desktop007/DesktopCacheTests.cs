@@ -10,8 +10,8 @@ using Xunit;
 
 namespace Tests.Desktop007
 {
-    // The desktop channel's reads of the per-user cache (tabs, icons per tab, ad pages) and the
-    // address update of an app without one, through 007's BLLs on a temporary MicroTaxU.
+    // The desktop channel's reads of the per-user cache (tabs, icons per tab, ad pages), through
+    // 007's BLLs on a temporary MicroTaxU.
     [Collection("DataHelper")]
     public class DesktopCacheTests : IDisposable
     {

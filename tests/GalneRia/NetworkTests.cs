@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
@@ -60,6 +63,44 @@ namespace GalneRiaTests
                 Assert.Equal("POST application/json;charset=UTF-8 {\"taxCode\":\"91\"}", response);
                 post.Wait();
             }
+        }
+
+        [Fact]
+        public void HttpManagePostsFilesAsMultipartFormData()
+        {
+            string prefix = "http://127.0.0.1:" + FreePort() + "/";
+            string dir = Path.Combine(Path.GetTempPath(), "galneria-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(Path.Combine(dir, "a.xml"), new byte[] { 60, 0, 13, 10, 255 });
+            File.WriteAllText(Path.Combine(dir, "b.txt"), "发票");
+            using (HttpListener listener = new HttpListener())
+            using (HttpManage http = new HttpManage { PostMode = PostMode.MultiForm })
+            {
+                listener.Prefixes.Add(prefix);
+                listener.Start();
+                // the server reads the body as multipart/form-data, by the boundary its content type names
+                Task<MultipartMemoryStreamProvider> received = Task.Run(() =>
+                {
+                    HttpListenerContext ctx = listener.GetContext();
+                    StreamContent body = new StreamContent(ctx.Request.InputStream);
+                    body.Headers.ContentType = MediaTypeHeaderValue.Parse(ctx.Request.ContentType);
+                    MultipartMemoryStreamProvider parts = body.ReadAsMultipartAsync().Result;
+                    ctx.Response.Close();
+                    return parts;
+                });
+                Assert.True(http.AddPostFile("invoice", Path.Combine(dir, "a.xml")), http.LastError);
+                Assert.True(http.AddPostFile("note", Path.Combine(dir, "b.txt")), http.LastError);
+                string response;
+                Assert.True(http.SendWebRequest(prefix + "upload", out response), http.LastError);
+
+                var files = received.Result.Contents.Select(c => new[] { c.Headers.ContentDisposition.Name, c.Headers.ContentDisposition.FileName, Convert.ToBase64String(c.ReadAsByteArrayAsync().Result) });
+                Assert.Equal(new[]
+                {
+                    new[] { "\"invoice\"", "\"a.xml\"", Convert.ToBase64String(new byte[] { 60, 0, 13, 10, 255 }) },
+                    new[] { "\"note\"", "\"b.txt\"", Convert.ToBase64String(Encoding.UTF8.GetBytes("发票")) },
+                }, files);
+            }
+            Directory.Delete(dir, true);
         }
 
         /// <summary>

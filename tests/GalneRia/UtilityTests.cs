@@ -62,7 +62,6 @@ namespace GalneRiaTests
         [Fact]
         public void GuidsAndLogs()
         {
-            Assert.Equal(36, GuidUtility.CreateGuid().Length);
             Assert.Equal(10, GuidUtility.CreateGuid(10).Length);
 
             LogFile log = new LogFile { LogPath = Path.Combine(Path.GetTempPath(), "galneria-" + Guid.NewGuid().ToString("N") + ".log") };

@@ -39,8 +39,19 @@ namespace Tests.InvoiceUITests
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            // EInvWebServiceClient takes its endpoint from the tests' App.config: the stand-in's port.
-            ((ClientSection)ConfigurationManager.GetSection("system.serviceModel/client")).Endpoints[0].Address = new Uri("http://127.0.0.1:" + port + "/EInvWebService");
+            // EInvWebServiceClient takes its endpoint from the tests' App.config: the stand-in's port,
+            // saved to the file and read again, as .NET Framework's sections are read-only; Mono reads
+            // no section again, but lets its own be written.
+            Uri address = new Uri("http://127.0.0.1:" + port + "/EInvWebService");
+            Configuration config = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile }, ConfigurationUserLevel.None);
+            ((ClientSection)config.GetSection("system.serviceModel/client")).Endpoints[0].Address = address;
+            config.Save();
+            ConfigurationManager.RefreshSection("system.serviceModel/client");
+            ChannelEndpointElement endpoint = ((ClientSection)ConfigurationManager.GetSection("system.serviceModel/client")).Endpoints[0];
+            if (!endpoint.IsReadOnly())
+            {
+                endpoint.Address = address;
+            }
             platform = EInvoicePlatformServer.Start(port, new X509Certificate2(dir + "platform.pfx", "pfx-pw", X509KeyStorageFlags.Exportable), new X509Certificate2(dir + "enterprise.cer"), "REG-1", s => { });
         }
 

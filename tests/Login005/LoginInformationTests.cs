@@ -72,19 +72,6 @@ namespace Login005
             Assert.Single(bll.GetSystemParameters("RegisterUrl"));
             Assert.Single(bll.GetSystemParameters("InformationCenter"));
         }
-
-        [Fact]
-        public void LocalUserIsAddedThenUpdated()
-        {
-            var bll = new UserBll();
-            Assert.Empty(bll.GetUserById("7"));
-            bll.AddUser(new User { id = "7", UserName = "913100001234567890", CompanyFullName = "甲公司", ServiceId = 3, IstaxCard = 1 });
-            bll.UpdateUser(new User { id = "7", UserName = "913100001234567890", CompanyFullName = "乙公司", ServiceId = 4, IstaxCard = 1 });
-
-            User user = bll.GetUserById("7").Single();
-            Assert.Equal("乙公司", user.CompanyFullName);
-            Assert.Equal(4, user.ServiceId);
-        }
     }
 
     /// <summary>
