@@ -181,7 +181,14 @@ namespace TicketSelect.Window
             string chezaiSql = AppendCondition(mode.Equals(1) ? ChezaiSumSql : ChezaiDetailSql);
 
             string sql = string.Format(UnionSql, jdcSql.Replace(OrderText, ""), transportSql.Replace(OrderText, ""), chezaiSql.Replace(OrderText, ""));
-            DataTable da = SqliteHelper.query(sql, Co.GetSqliteDB());
+            // 明细查询: the three kinds list different fields, so the Transport and Chezai rows are
+            // loaded into the Jdc table by column name (a field it lacks gets its own heading).
+            DataTable da = SqliteHelper.query(mode.Equals(1) ? sql : jdcSql, Co.GetSqliteDB());
+            if (mode.Equals(0))
+            {
+                da.Load(SqliteHelper.query(transportSql, Co.GetSqliteDB()).CreateDataReader());
+                da.Load(SqliteHelper.query(chezaiSql, Co.GetSqliteDB()).CreateDataReader());
+            }
             OperatorDataTable.FormatDisplayColumns(ref da);
             grid.ItemsSource = da.DefaultView;
             dt = da;
