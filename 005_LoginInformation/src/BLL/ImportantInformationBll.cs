@@ -47,26 +47,8 @@ namespace LoginInformation.BLL
         public bool UpdateNotificaTion(string userId, List<NotificaTion> notices)
         {
             List<int> read = GetNotificaTionLiat(userId).Where(o => o.IsRead != 0).Select(o => o.Id).ToList();
-            Dictionary<string, SQLiteParameter[]> listSql = new Dictionary<string, SQLiteParameter[]>();
-            listSql.Add("delete from NOTIFICATION where UserId=@UserId", new[] { new SQLiteParameter("@UserId", userId) });
-            for (int i = 0; i < notices.Count; i++)
-            {
-                NotificaTion n = notices[i];
-                listSql.Add(string.Format("insert into NOTIFICATION (Id, UserId, Title, IsRead, SendTime, size, richFileName) values (@Id, @UserId, @Title, @IsRead, @SendTime, @size, @richFileName) /*{0}*/", i),
-                    new[] { new SQLiteParameter("@Id", n.Id), new SQLiteParameter("@UserId", userId), new SQLiteParameter("@Title", n.Title),
-                            new SQLiteParameter("@IsRead", read.Contains(n.Id) ? 1 : n.IsRead), new SQLiteParameter("@SendTime", n.SendTime),
-                            new SQLiteParameter("@size", n.size), new SQLiteParameter("@richFileName", n.richFileName) });
-            }
-            try
-            {
-                DBHelper.DataHelper.Instance.ExecuteSqlTran(listSql, "MicroTaxU");
-                return true;
-            }
-            catch (System.Exception ex)
-            {
-                LogHelper.ErrorLog(null, ex);
-                return false;
-            }
+            return DBHelper.DataHelper.Instance.ReplaceUserRows("NOTIFICATION", "UserId", userId, new[] { "Id", "Title", "IsRead", "SendTime", "size", "richFileName" },
+                notices.Select(n => new object[] { n.Id, n.Title, read.Contains(n.Id) ? 1 : n.IsRead, n.SendTime, n.size, n.richFileName }), "MicroTaxU");
         }
 
         public List<Channel> GetChannel(string userId, string channelId)
