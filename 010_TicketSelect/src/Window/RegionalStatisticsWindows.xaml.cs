@@ -180,12 +180,17 @@ namespace TicketSelect.Window
             string transportSql = AppendCondition(mode.Equals(1) ? TransportSumSql : TransportDetailSql);
             string chezaiSql = AppendCondition(mode.Equals(1) ? ChezaiSumSql : ChezaiDetailSql);
 
-            string sql = string.Format(UnionSql, jdcSql.Replace(OrderText, ""), transportSql.Replace(OrderText, ""), chezaiSql.Replace(OrderText, ""));
-            // 明细查询: the three kinds list different fields, so the Transport and Chezai rows are
-            // loaded into the Jdc table by column name (a field it lacks gets its own heading).
-            DataTable da = SqliteHelper.query(mode.Equals(1) ? sql : jdcSql, Co.GetSqliteDB());
-            if (mode.Equals(0))
+            DataTable da;
+            if (mode.Equals(1))
             {
+                string sql = string.Format(UnionSql, jdcSql.Replace(OrderText, ""), transportSql.Replace(OrderText, ""), chezaiSql.Replace(OrderText, ""));
+                da = SqliteHelper.query(sql, Co.GetSqliteDB());
+            }
+            else
+            {
+                // 明细查询: the three kinds list different fields, so the Transport and Chezai rows are
+                // loaded into the Jdc table by column name (a field it lacks gets its own heading).
+                da = SqliteHelper.query(jdcSql, Co.GetSqliteDB());
                 da.Load(SqliteHelper.query(transportSql, Co.GetSqliteDB()).CreateDataReader());
                 da.Load(SqliteHelper.query(chezaiSql, Co.GetSqliteDB()).CreateDataReader());
             }
