@@ -97,15 +97,16 @@ namespace DBHelper
         }
 
         /// <summary>
-        /// 执行一条语句, 成功返回true
+        /// 执行一条语句(可带参数), 成功返回true
         /// </summary>
-        public bool Update(string sql, string db)
+        public bool Update(string sql, string db, params SQLiteParameter[] parameters)
         {
             try
             {
                 using (SQLiteConnection conn = Open(db))
                 using (SQLiteCommand cmd = new SQLiteCommand(sql, conn))
                 {
+                    cmd.Parameters.AddRange(parameters);
                     cmd.ExecuteNonQuery();
                     return true;
                 }

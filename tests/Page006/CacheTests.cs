@@ -121,8 +121,8 @@ namespace Tests.Page006
         [Fact]
         public void Channels_get_icons_and_the_new_hint_when_the_server_has_more_icons()
         {
-            DataHelper.Instance.ExecuteSqlTran(new Dictionary<string, SQLiteParameter[]> { { "UPDATE System_Parameters SET Value=@address WHERE Name='AppDownloadAddress'",
-                new[] { new SQLiteParameter("@address", server.Address) } } }, "MicroTaxS");
+            DataHelper.Instance.Update("UPDATE System_Parameters SET Value=@address WHERE Name='AppDownloadAddress'", "MicroTaxS",
+                new SQLiteParameter("@address", server.Address));
             string icon = Guid.NewGuid().ToString("N") + ".png";
             server.Files["/Resource/Pictures/channelicon/" + icon] = new byte[] { 9 };
             DataHelper.Instance.Update("INSERT INTO ICON_POSITION (userID, channelId, categoryID, objID, sequence, LabelIndex) VALUES ('u1', 5, 1, 100, 1, 0)", "MicroTaxU");

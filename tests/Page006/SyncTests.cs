@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
@@ -69,8 +68,8 @@ namespace Tests.Page006
         public void After_a_login_the_users_lists_reach_the_cache()
         {
             // the seeded download address, on the port this stand-in was given
-            DataHelper.Instance.ExecuteSqlTran(new Dictionary<string, SQLiteParameter[]> { { "UPDATE System_Parameters SET Value=replace(Value, ':8733/', @port) WHERE Name='AppDownloadAddress'",
-                new[] { new SQLiteParameter("@port", ":" + port + "/") } } }, "MicroTaxS");
+            DataHelper.Instance.Update("UPDATE System_Parameters SET Value=replace(Value, ':8733/', @port) WHERE Name='AppDownloadAddress'", "MicroTaxS",
+                new SQLiteParameter("@port", ":" + port + "/"));
             // what the client holds already: a message read here, a plug-in installed here
             DataHelper.Instance.Update("INSERT INTO INSTANT_MSG (id, UserId, content, isRead) VALUES (1, '1001', '已读过', 1)", "MicroTaxU");
             DataHelper.Instance.Update("INSERT INTO APP_OBJ (userId, objId, LocalPluginVersion) VALUES ('1001', 100, '1.2')", "MicroTaxU");

@@ -28,7 +28,7 @@ namespace LoginInformation.BLL
         /// </summary>
         public bool UpdateNotificaTionIsRead(string userId)
         {
-            return UpdateIsRead("update NOTIFICATION set IsRead=1 where UserId=@UserId",
+            return DBHelper.DataHelper.Instance.Update("update NOTIFICATION set IsRead=1 where UserId=@UserId", "MicroTaxU",
                 new SQLiteParameter("@UserId", userId));
         }
 
@@ -37,7 +37,7 @@ namespace LoginInformation.BLL
         /// </summary>
         public bool UpdateNotificaTionIsRead(string userId, int id)
         {
-            return UpdateIsRead("update NOTIFICATION set IsRead=1 where UserId=@UserId and Id=@Id",
+            return DBHelper.DataHelper.Instance.Update("update NOTIFICATION set IsRead=1 where UserId=@UserId and Id=@Id", "MicroTaxU",
                 new SQLiteParameter("@UserId", userId), new SQLiteParameter("@Id", id));
         }
 
@@ -54,20 +54,6 @@ namespace LoginInformation.BLL
         public List<Channel> GetChannel(string userId, string channelId)
         {
             return channelDal.GetChannel(userId, channelId);
-        }
-
-        private static bool UpdateIsRead(string sql, params SQLiteParameter[] ps)
-        {
-            try
-            {
-                DBHelper.DataHelper.Instance.ExecuteSqlTran(new Dictionary<string, SQLiteParameter[]> { { sql, ps } }, "MicroTaxU");
-                return true;
-            }
-            catch (System.Exception ex)
-            {
-                LogHelper.ErrorLog(null, ex);
-                return false;
-            }
         }
     }
 }

@@ -39,16 +39,7 @@ namespace LoginInformation.BLL
                 new SQLiteParameter("@CompanyShortName", user.CompanyShortName), new SQLiteParameter("@CompanyFullName", user.CompanyFullName),
                 new SQLiteParameter("@ServiceCompany", user.ServiceCompany), new SQLiteParameter("@ServiceId", user.ServiceId),
                 new SQLiteParameter("@IstaxCard", user.IstaxCard) };
-            try
-            {
-                DBHelper.DataHelper.Instance.ExecuteSqlTran(new Dictionary<string, SQLiteParameter[]> { { sql, ps } }, "MicroTaxU");
-                return true;
-            }
-            catch (System.Exception ex)
-            {
-                LogHelper.ErrorLog(null, ex);
-                return false;
-            }
+            return DBHelper.DataHelper.Instance.Update(sql, "MicroTaxU", ps);
         }
     }
 }
