@@ -736,6 +736,7 @@ namespace InvoiceUI.BLL
             p.Start();
             p.StandardInput.AutoFlush = true;
             p.StandardInput.WriteLine(CMDLine);
+            p.StandardInput.Close();
             p.StandardOutput.ReadToEnd();
             p.WaitForExit();
             p.Close();
@@ -777,6 +778,7 @@ namespace InvoiceUI.BLL
             p.Start();
             p.StandardInput.AutoFlush = true;
             p.StandardInput.WriteLine(CMDLine);
+            p.StandardInput.Close();
             p.StandardOutput.ReadToEnd();
             p.WaitForExit();
             p.Close();
@@ -1111,6 +1113,7 @@ namespace InvoiceUI.BLL
                     p.Start();
                     p.StandardInput.AutoFlush = true;
                     p.StandardInput.WriteLine(CMDLine);
+                    p.StandardInput.Close();
                     p.StandardOutput.ReadToEnd();
                     p.WaitForExit();
                     p.Close();
