@@ -177,7 +177,7 @@ namespace InvoiceUI.BLL
         {
             StringBuilder sb = new StringBuilder();
             //①头部
-            sb.Append("<?xml version=\"1.0\" encoding=\"GBK\"?>");
+            sb.Append("<?xml version=\"1.0\" encoding=\"UTF-8\"?>");
             sb.Append("<EnterpriseData xmlns=\"http://www.chinatax.gov.cn/eis/model/enterpriseData\"" +
                                       " xmlns:head=\"http://www.chinatax.gov.cn/dataspec/\"" +
                                       " xmlns:ns1=\"http://www.w3.org/2000/09/xmldsig#\"" +
