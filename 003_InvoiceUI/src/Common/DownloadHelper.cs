@@ -89,6 +89,7 @@ namespace InvoiceUI.Common
              //发送请求并获取相应回应数据
              Stream responseStream = null;
              FileStream fs = null;
+             bool done = false;
              // An existing local file counts as already downloaded and returns true. It is not
              // fetched again, so an older copy is kept.
              if (File.Exists(localFile)){
@@ -105,10 +106,12 @@ namespace InvoiceUI.Common
                  {
                      //创建一个http请求
                      request = (HttpWebRequest)WebRequest.Create(remoteFile);
-                     responseStream = request.GetResponse().GetResponseStream();
                      // CreateNew throws if the file appeared after the check above; the catch
                      // below turns that into false.
                      fs = new FileStream(localFile, FileMode.CreateNew);
+                     //设置开始读取位置
+                     request.AddRange((int)fs.Length);//设置Range值，断点下载
+                     responseStream = request.GetResponse().GetResponseStream();
                      //读取文件
                      byte[] buffer = new byte[512];
                      long fileSize = 0;
@@ -116,8 +119,6 @@ namespace InvoiceUI.Common
                      int tryNum = 0;
                      
                      int size = 0;
-                     //设置开始读取位置
-                     request.AddRange((int)fs.Length);//设置Range值，断点下载
                      //断点续传所需代码
                      fileSize = request.GetResponse().ContentLength;
                      //获取Http流响应大小
@@ -143,6 +144,7 @@ namespace InvoiceUI.Common
                          //未正常下载完成
                          return false;
                      }
+                     done = true;
                  }
                  catch (System.Exception e)
                  {
@@ -155,6 +157,10 @@ namespace InvoiceUI.Common
                          responseStream.Close();
                      if (fs != null)
                          fs.Close();
+                     if (fs != null && !done)
+                     {
+                         try { File.Delete(localFile); } catch { }
+                     }
                  }
                  return true;
              }
