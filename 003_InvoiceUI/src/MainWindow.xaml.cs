@@ -117,12 +117,11 @@ namespace InvoiceUI
                 return;
             }
 
-            lock (functionLock)
+            // The window setup runs on the dispatcher thread and takes functionLock there.
+            // Click handlers and timer ticks that take the same lock wait until setup is done.
+            Dispatcher.Invoke(DispatcherPriority.Background, new Action(() =>
             {
-                // The window setup runs on the dispatcher thread while the calling thread keeps
-                // functionLock until Invoke returns. Click handlers and timer ticks that take the
-                // same lock wait until setup is done.
-                Dispatcher.Invoke(DispatcherPriority.Background, new Action(() =>
+                lock (functionLock)
                 {
                     // 重置计时器
                     if (tmrExit == null)
@@ -263,15 +262,14 @@ namespace InvoiceUI
                         CancelButton.Visibility = Visibility.Visible;
                         CancelButton.Content = "取消(Esc)";
                     }
-                }));
-            }
+                }
+            }));
         }
 
         /// <summary>
         /// Close is queued through a worker back onto the dispatcher rather than called directly.
-        /// Window_Closing takes functionLock, and InitializeWindow may hold that lock on another
-        /// thread while it waits on this dispatcher, so a direct call from inside that work would
-        /// block both threads.
+        /// Window_Closing takes functionLock, so queuing lets the close run after the setup work
+        /// that holds that lock has finished.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CloseWindow()
