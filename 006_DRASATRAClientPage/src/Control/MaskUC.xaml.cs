@@ -97,6 +97,7 @@ namespace DRASATRA.Client.Page.Control
 
         private void Grid_MouseEnter(object sender, MouseEventArgs e)
         {
+            if (maskSources == null || maskSources.Count == 0) { return; }
             // On the first mouse enter, index 0 checks the flag of the top image.
             if (maskSources.Values.ToList()[index] == 1)//最后一张蒙版，显示关闭按钮
             {
