@@ -671,7 +671,7 @@ namespace MyDesktop
 					this.Cursor = Cursors.Wait;
 					for (int i = 0; i < 600; i++)
 					{
-						System.Threading.Thread.Sleep(200);
+						WaitWithDispatcher(200);
 						path = buttonInfoBLL.GetAppPathFromRegistry(btn);
 						if (File.Exists(path))
 						{
@@ -714,7 +714,7 @@ namespace MyDesktop
 					ShellExecute(IntPtr.Zero, "open", strPath, "", "", ShowCommands.SW_SHOWMINNOACTIVE);
 					for (int i = 0; i < 600; i++)
 					{
-						System.Threading.Thread.Sleep(200);
+						WaitWithDispatcher(200);
 						IntPtr hd1 = FindWindow(null, "客户服务管理平台");
 						bool bl = IsWindow(hd1);
 						if (bl)
@@ -736,6 +736,24 @@ namespace MyDesktop
 		}
 		[DllImport("User32.dll")]
 		private static extern bool IsWindow(IntPtr hWnd);
+
+		/// <summary>
+		/// 等待指定时间，期间继续处理界面消息
+		/// </summary>
+		/// <param name="milliseconds">毫秒</param>
+		private static void WaitWithDispatcher(int milliseconds)
+		{
+			DispatcherFrame frame = new DispatcherFrame();
+			DispatcherTimer waitTimer = new DispatcherTimer(DispatcherPriority.Background);
+			waitTimer.Interval = TimeSpan.FromMilliseconds(milliseconds);
+			waitTimer.Tick += (s, args) =>
+			{
+				waitTimer.Stop();
+				frame.Continue = false;
+			};
+			waitTimer.Start();
+			Dispatcher.PushFrame(frame);
+		}
 
 		/// <summary>
 		/// 通过桌面快捷方式获得目标路径
