@@ -63,7 +63,7 @@ namespace GalneRia.Common
                 FileName = fileName,
                 Arguments = args,
                 WorkingDirectory = workingDir,
-                Verb = "runas"
+                Verb = asAdmin ? "runas" : string.Empty
             });
             if (waitForExit)
             {
