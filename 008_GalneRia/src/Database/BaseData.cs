@@ -696,10 +696,12 @@ namespace GalneRia.Database
                     if (lDataLen > 0)
                     {
                         lLen = lDataLen;
-                        // This assigns only the local copy of the array reference. The caller's
-                        // buffer is not filled, and only lLen reaches the caller.
-                        imageContent = new byte[lDataLen];
-                        dataReader.GetBytes(iIndex, 0, imageContent, 0, imageContent.Length);
+                        // The data is copied into the caller's buffer, up to its length. lLen
+                        // reports the full length of the field.
+                        if (imageContent != null)
+                        {
+                            dataReader.GetBytes(iIndex, 0, imageContent, 0, (int)Math.Min(lDataLen, imageContent.Length));
+                        }
                     }
                 }
                 dataReader.Close();
