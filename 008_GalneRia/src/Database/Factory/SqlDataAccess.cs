@@ -532,15 +532,17 @@ namespace GalneRia.Database.Factory
             try
             {
                 LoadCommand(command, commandType, commandText, commandParameters);
-                SqlDataReader reader = command.ExecuteReader();
-                DataTable dt = new DataTable();
-                // The invariant culture keeps sorting and filtering in the new table independent
-                // of the machine's regional settings.
-                dt.Locale = System.Globalization.CultureInfo.InvariantCulture;
-                // Load reads every remaining row from the reader into the table. A failure after
-                // the reader opens is caught below and returns null.
-                dt.Load(reader);
-                return dt;
+                using (SqlDataReader reader = command.ExecuteReader())
+                {
+                    DataTable dt = new DataTable();
+                    // The invariant culture keeps sorting and filtering in the new table independent
+                    // of the machine's regional settings.
+                    dt.Locale = System.Globalization.CultureInfo.InvariantCulture;
+                    // Load reads every remaining row from the reader into the table. A failure after
+                    // the reader opens is caught below and returns null.
+                    dt.Load(reader);
+                    return dt;
+                }
             }
             catch (SqlException ex)
             {
