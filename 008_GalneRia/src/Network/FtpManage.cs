@@ -334,7 +334,7 @@ namespace GalneRia.Network
                 m_lastError =string.Format(CultureInfo.CurrentCulture, StringResources.GetString(7334) ,subdir,ex.Message);
                 // On failure Path keeps its previous value while the connection may already be at
                 // the root or part way down the tree.
-                return;
+                throw;
             }
             //内部变量赋值
             m_path = path;
