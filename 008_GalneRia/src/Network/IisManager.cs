@@ -35,7 +35,7 @@ namespace GalneRia.Network
                 {
                     //网站是否存在
                     if (site.Properties["ServerBindings"].Value == null)
-                        break;
+                        continue;
                     //从ServerBingings获取端口号
                     string serverBinding = site.Properties["ServerBindings"][0].ToString();
                     // A binding reads like "IP:port:host", so index 1 is the port; ":80:" splits
