@@ -33,18 +33,18 @@ namespace Tests.TicketSelect
         }
 
         [Fact]
-        public void ParentFollowsItsChildrenAndAMixIsFalse()
+        public void ParentFollowsItsChildrenAndAMixIsIndeterminate()
         {
             var province = Province(out var city1, out var city2);
 
             city1.IsChecked = true;
-            Assert.False(province.IsChecked);
+            Assert.Null(province.IsChecked);
 
             city2.IsChecked = true;
             Assert.True(province.IsChecked);
 
             city1.IsChecked = false;
-            Assert.False(province.IsChecked);
+            Assert.Null(province.IsChecked);
             Assert.True(city2.IsChecked);
         }
 

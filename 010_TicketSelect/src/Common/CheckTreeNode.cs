@@ -98,13 +98,13 @@ namespace TicketSelect.Common
 
         /// <summary>
         /// Recomputes this node from its children. All equal gives that value; any mismatch gives
-        /// false, not null. For example, children true, true give true; children true, false give
-        /// false. The loop breaks at the first mismatch.
+        /// null. For example, children true, true give true; children true, false give null. The
+        /// loop breaks at the first mismatch.
         /// </summary>
         private void VerifyCheckState()
         {
-            // Stays null only when there are no children; the method is reached only from a child,
-            // so at least one exists there.
+            // Null when there are no children or on a mismatch; the method is reached only from a
+            // child, so at least one exists there.
             bool? state = null;
             for (int i = 0; i < children.Count; i++)
             {
@@ -115,7 +115,7 @@ namespace TicketSelect.Common
                 }
                 else if (state != current)
                 {
-                    state = false;
+                    state = null;
                     break;
                 }
             }
