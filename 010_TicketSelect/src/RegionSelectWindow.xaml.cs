@@ -129,8 +129,8 @@ namespace TicketSelect
             foreach (TreeViewItem province in root.children)
             {
                 bool? isChecked = province.IsChecked;
-                // .Value throws if a province is in the indeterminate (null) state.
-                if (isChecked.Value)
+                // A province in the indeterminate (null) state falls through to its cities.
+                if (isChecked == true)
                 {
                     // Each entry is written as code:name. A checked province stands in for all
                     // its cities.
