@@ -42,12 +42,17 @@ namespace TicketSelect
         {
             // The connection string holds only the file path; the password is applied through
             // SetPassword before Open so an encrypted file can be read.
-            SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile);
-            cnn.SetPassword(Password);
-            cnn.Open();
-            SQLiteCommand cmd = new SQLiteCommand(sql, cnn);
-            int RowsAffected = cmd.ExecuteNonQuery();
-            cnn.Close();
+            int RowsAffected;
+            using (SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile))
+            {
+                cnn.SetPassword(Password);
+                cnn.Open();
+                using (SQLiteCommand cmd = new SQLiteCommand(sql, cnn))
+                {
+                    RowsAffected = cmd.ExecuteNonQuery();
+                }
+                cnn.Close();
+            }
             // True only when at least one row changed; a statement that matches nothing returns
             // false rather than throwing.
             if (RowsAffected > 0)
@@ -65,12 +70,17 @@ namespace TicketSelect
         /// </summary>
         public static bool delete(string sql, string dbFile)
         {
-            SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile);
-            cnn.SetPassword(Password);
-            cnn.Open();
-            SQLiteCommand cmd = new SQLiteCommand(sql, cnn);
-            int RowsAffected = cmd.ExecuteNonQuery();
-            cnn.Close();
+            int RowsAffected;
+            using (SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile))
+            {
+                cnn.SetPassword(Password);
+                cnn.Open();
+                using (SQLiteCommand cmd = new SQLiteCommand(sql, cnn))
+                {
+                    RowsAffected = cmd.ExecuteNonQuery();
+                }
+                cnn.Close();
+            }
             if (RowsAffected > 0)
             {
                 return true;
@@ -85,12 +95,17 @@ namespace TicketSelect
         /// </summary>
         public static bool update(string sql, string dbFile)
         {
-            SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile);
-            cnn.SetPassword(Password);
-            cnn.Open();
-            SQLiteCommand cmd = new SQLiteCommand(sql, cnn);
-            int RowsAffected = cmd.ExecuteNonQuery();
-            cnn.Close();
+            int RowsAffected;
+            using (SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile))
+            {
+                cnn.SetPassword(Password);
+                cnn.Open();
+                using (SQLiteCommand cmd = new SQLiteCommand(sql, cnn))
+                {
+                    RowsAffected = cmd.ExecuteNonQuery();
+                }
+                cnn.Close();
+            }
             if (RowsAffected > 0)
             {
                 return true;
@@ -106,14 +121,18 @@ namespace TicketSelect
         /// </summary>
         public static DataTable query(string sql, string dbFile)
         {
-            SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile);
-            cnn.SetPassword(Password);
-            cnn.Open();
-            SQLiteCommand cmd = new SQLiteCommand(sql, cnn);//查询命令   
-            SQLiteDataAdapter dataAdapter = new SQLiteDataAdapter(cmd);
             DataSet dataSet = new DataSet();
-            dataAdapter.Fill(dataSet);
-            cnn.Close();
+            using (SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile))
+            {
+                cnn.SetPassword(Password);
+                cnn.Open();
+                using (SQLiteCommand cmd = new SQLiteCommand(sql, cnn))//查询命令   
+                using (SQLiteDataAdapter dataAdapter = new SQLiteDataAdapter(cmd))
+                {
+                    dataAdapter.Fill(dataSet);
+                }
+                cnn.Close();
+            }
             // Only the first result set is returned; any further tables filled from a
             // multi-statement query are dropped.
             return dataSet.Tables[0];
