@@ -91,9 +91,9 @@ namespace TicketSelect.Window
 
         private void selectExport_Click(object sender, RoutedEventArgs e)
         {
-            // Compares nullable dates, so if either picker has no date the comparison is false and
-            // the check is passed over.
-            if (StartDate.SelectedDate > EndDate.SelectedDate)
+            // A picker with no date, or a start after the end, stops the query with the range
+            // message.
+            if (!StartDate.SelectedDate.HasValue || !EndDate.SelectedDate.HasValue || StartDate.SelectedDate > EndDate.SelectedDate)
             {
                 MessageBox.Show(getCN.GetLable.establishLable(4428), getCN.GetLable.establishLable(1324), MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
@@ -287,7 +287,7 @@ namespace TicketSelect.Window
         /// </summary>
         private void selectInvalidExport_Click(object sender, RoutedEventArgs e)
         {
-            if (StartDate.SelectedDate > EndDate.SelectedDate)
+            if (!StartDate.SelectedDate.HasValue || !EndDate.SelectedDate.HasValue || StartDate.SelectedDate > EndDate.SelectedDate)
             {
                 MessageBox.Show(getCN.GetLable.establishLable(4428), getCN.GetLable.establishLable(1324), MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
