@@ -42,7 +42,8 @@ namespace TicketSelect.Window
         private void btnQuery_Click(object sender, RoutedEventArgs e)
         {
             // The dates are checked before the code range, so only one message appears per click.
-            if (this.StartDate.SelectedDate.Value > this.EndDate.SelectedDate.Value)
+            if (!this.StartDate.SelectedDate.HasValue || !this.EndDate.SelectedDate.HasValue
+                || this.StartDate.SelectedDate.Value > this.EndDate.SelectedDate.Value)
             {
                 global::System.Windows.MessageBox.Show(StringTable.Get(4428), StringTable.Get(1324), global::System.Windows.MessageBoxButton.OK, global::System.Windows.MessageBoxImage.Exclamation);
                 return;
