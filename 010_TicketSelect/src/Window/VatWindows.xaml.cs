@@ -142,9 +142,9 @@ namespace TicketSelect.Window
 
         private void btnSearch_Click(object sender, RoutedEventArgs e)
         {
-            // SelectedDate.Value throws if either date picker is empty, so both dates are required
-            // before a search can run.
-            if (StartDate.SelectedDate.Value > EndDate.SelectedDate.Value)
+            // Both dates are required before a search can run, so an empty date picker stops the
+            // search with the same message as a start date after the end date.
+            if (!StartDate.SelectedDate.HasValue || !EndDate.SelectedDate.HasValue || StartDate.SelectedDate.Value > EndDate.SelectedDate.Value)
             {
                 System.Windows.MessageBox.Show(UILanguage.GetLanguageByID(4428), UILanguage.GetLanguageByID(1324), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
                 return;
