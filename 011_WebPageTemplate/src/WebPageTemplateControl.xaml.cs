@@ -182,7 +182,7 @@ namespace WebPageTemplate
                       isLogined = (bool)mi.Invoke(_window, null);
                   }
                   string[] splitarry = url.Split(new string[] { "#?", "&&" }, StringSplitOptions.RemoveEmptyEntries);
-                  if (splitarry[1].Contains("returnUrl="))
+                  if (splitarry.Length > 1 && splitarry[1].Contains("returnUrl="))
                   {
                       token = Linker.Linker.Instance.GetToken();
                       if (!string.IsNullOrEmpty(token))
@@ -229,7 +229,7 @@ namespace WebPageTemplate
                     if (!string.IsNullOrEmpty(token))
                     {
                             string[] splitarry = url.Split(new string[] { "#?", "&&" }, StringSplitOptions.RemoveEmptyEntries);
-                            if (splitarry[1].Contains("materialid"))
+                            if (splitarry.Length > 1 && splitarry[1].Contains("materialid"))
                             {
                                 string[] materialarry = splitarry[1].Split('=');
                                 string materialids = materialarry[1];
@@ -257,7 +257,7 @@ namespace WebPageTemplate
                         if (url.Contains("http://microtax.action/OpenUrl"))
                         {
                             string[] splitarry = url.Split(new string[] { "#?", "&&" }, StringSplitOptions.RemoveEmptyEntries);
-                            if (splitarry[1].Contains("openUrl="))
+                            if (splitarry.Length > 1 && splitarry[1].Contains("openUrl="))
                             {
                                 string openUrl = splitarry[1].Replace("openUrl=", "");
                                 Uri openUri;
@@ -273,7 +273,7 @@ namespace WebPageTemplate
                                 {
                                     return;
                                 }
-                                if (splitarry[2].Contains("returnUrl="))
+                                if (splitarry.Length > 2 && splitarry[2].Contains("returnUrl="))
                                 {
                                     string returnUrl = splitarry[2].Replace("returnUrl=", "");
                                     Uri src = new Uri(returnUrl, UriKind.RelativeOrAbsolute);
@@ -286,7 +286,7 @@ namespace WebPageTemplate
                             if (url.Contains("http://microtax.action/OpenQQ"))
                             {
                                 string[] splitarry = url.Split(new string[] { "#?", "&&" }, StringSplitOptions.RemoveEmptyEntries);
-                                if (splitarry[1].Contains("qq="))
+                                if (splitarry.Length > 1 && splitarry[1].Contains("qq="))
                                 {
                                     string qq = splitarry[1].Replace("qq=", "");
                                     MethodInfo mi = _window.GetType().GetMethod("ShowQQDialog");
