@@ -58,7 +58,7 @@ namespace TemplatePlugin.BLL
                         weChat = contact.WeChat
                     });
                 }
-                this.AddBuyContactInformation(userId, lstContact);
+                ret = this.AddBuyContactInformation(userId, lstContact);
             }
             return ret;
         }
