@@ -38,7 +38,7 @@ namespace TemplatePlugin.Common
                             object value = dr[tempName];
                             // SQLite hands back integers as Int64, and int properties would reject
                             // them. Values outside the int range throw OverflowException here.
-                            if (value.GetType() == typeof(Int64))
+                            if (value.GetType() == typeof(Int64) && pi.PropertyType != typeof(Int64) && pi.PropertyType != typeof(Int64?))
                             {
                                 value = Convert.ToInt32(value);
                             }
