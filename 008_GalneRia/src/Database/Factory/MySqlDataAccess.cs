@@ -378,14 +378,15 @@ namespace GalneRia.Database.Factory
 			try
 			{
 				PrepareCommand(command, commandType, commandText, commandParameters);
-				// The reader is not closed here, and DataTable.Load consumes it to the end.
-				MySqlDataReader mySqlDataReader = command.ExecuteReader();
-				DataTable dataTable = new DataTable();
-				// An invariant locale keeps sorting and string comparison in the table independent
-				// of the current thread's culture.
-				dataTable.Locale = CultureInfo.InvariantCulture;
-				dataTable.Load(mySqlDataReader);
-				return dataTable;
+				using (MySqlDataReader mySqlDataReader = command.ExecuteReader())
+				{
+					DataTable dataTable = new DataTable();
+					// An invariant locale keeps sorting and string comparison in the table independent
+					// of the current thread's culture.
+					dataTable.Locale = CultureInfo.InvariantCulture;
+					dataTable.Load(mySqlDataReader);
+					return dataTable;
+				}
 			}
 			catch (MySqlException ex)
 			{

@@ -330,13 +330,14 @@ namespace GalneRia.Database.Factory {
             OdbcCommand cmd = new OdbcCommand();
             try {
                 PrepareCommand(cmd, commandType, commandText, commandParameters);
-                OdbcDataReader dbReader = cmd.ExecuteReader();
-                DataTable dataTable = new DataTable();
-                // The table's locale is set to the current culture, so its sorting and string
-                // comparisons follow that culture.
-                dataTable.Locale = CultureInfo.CurrentCulture;
-                dataTable.Load(dbReader);
-                return dataTable;
+                using (OdbcDataReader dbReader = cmd.ExecuteReader()) {
+                    DataTable dataTable = new DataTable();
+                    // The table's locale is set to the current culture, so its sorting and string
+                    // comparisons follow that culture.
+                    dataTable.Locale = CultureInfo.CurrentCulture;
+                    dataTable.Load(dbReader);
+                    return dataTable;
+                }
             }
             catch (OdbcException ex) {
                 StringBuilder msg = new StringBuilder();

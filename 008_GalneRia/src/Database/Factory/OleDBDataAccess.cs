@@ -478,15 +478,17 @@ namespace GalneRia.Database.Factory
             try
             {
                 PrepareCommand(cmd, commandType, commandText, commandParameters);
-                OleDbDataReader dr = cmd.ExecuteReader();
-                var dt = new DataTable();
-                // The locale is set explicitly so that sorting and comparison in the new table
-                // follow the current culture.
-                dt.Locale = CultureInfo.CurrentCulture;
-                // Load reads the reader through to the end and fills the table schema from the
-                // result set.
-                dt.Load(dr);
-                return dt;
+                using (OleDbDataReader dr = cmd.ExecuteReader())
+                {
+                    var dt = new DataTable();
+                    // The locale is set explicitly so that sorting and comparison in the new table
+                    // follow the current culture.
+                    dt.Locale = CultureInfo.CurrentCulture;
+                    // Load reads the reader through to the end and fills the table schema from the
+                    // result set.
+                    dt.Load(dr);
+                    return dt;
+                }
             }
             catch (OleDbException oleDbEx)
             {

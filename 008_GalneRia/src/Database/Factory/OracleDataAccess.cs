@@ -542,14 +542,15 @@ namespace GalneRia.Database.Factory
             try
             {
                 ExecuteDataPrepare(cmd, commandType, commandText, commandParameters);
-                // The reader is not closed after Load; Load reads it to the end.
-                OracleDataReader dataReader = cmd.ExecuteReader();
-                DataTable dt = new DataTable();
-                // The locale is set explicitly so that sorting and string comparisons in the table
-                // follow the current culture.
-                dt.Locale = CultureInfo.CurrentCulture;
-                dt.Load(dataReader);
-                return dt;
+                using (OracleDataReader dataReader = cmd.ExecuteReader())
+                {
+                    DataTable dt = new DataTable();
+                    // The locale is set explicitly so that sorting and string comparisons in the table
+                    // follow the current culture.
+                    dt.Locale = CultureInfo.CurrentCulture;
+                    dt.Load(dataReader);
+                    return dt;
+                }
             }
             catch (OracleException oe)
             {

@@ -517,14 +517,15 @@ namespace GalneRia.Database.Factory
             try
             {
                 PrepareCommand(cmd, commandType, commandText, commandParameters);
-                // The reader is read to the end by DataTable.Load below and is not disposed here.
-                SQLiteDataReader dr = cmd.ExecuteReader();
-                DataTable dataTable = new DataTable();
-                // InvariantCulture keeps sorting, filtering and string comparison in the table
-                // independent of the machine's regional settings.
-                dataTable.Locale = CultureInfo.InvariantCulture;
-                dataTable.Load(dr);
-                return dataTable;
+                using (SQLiteDataReader dr = cmd.ExecuteReader())
+                {
+                    DataTable dataTable = new DataTable();
+                    // InvariantCulture keeps sorting, filtering and string comparison in the table
+                    // independent of the machine's regional settings.
+                    dataTable.Locale = CultureInfo.InvariantCulture;
+                    dataTable.Load(dr);
+                    return dataTable;
+                }
             }
             catch (SQLiteException ex)
             {
