@@ -25,9 +25,9 @@ namespace GalneRia.Common
                     if (dt.Columns.Contains(text) && propertyInfo.CanWrite)
                     {
                         object obj = dataRow[text];
-                        // long is narrowed to int; values outside the int range throw
-                        // OverflowException.
-                        if (obj.GetType() == typeof(long))
+                        // long is narrowed to int unless the property is long; values outside the int
+                        // range throw OverflowException.
+                        if (obj.GetType() == typeof(long) && propertyInfo.PropertyType != typeof(long) && propertyInfo.PropertyType != typeof(long?))
                         {
                             obj = Convert.ToInt32(obj);
                         }
