@@ -105,7 +105,7 @@ namespace TicketSelect
         /// <param name="tabItem">Tab页选中项的Index</param>
         void SelectSQL(int tabItem)
         {
-            if (StartDate.SelectedDate > EndDate.SelectedDate)
+            if (!StartDate.SelectedDate.HasValue || !EndDate.SelectedDate.HasValue || StartDate.SelectedDate > EndDate.SelectedDate)
             {
                 System.Windows.MessageBox.Show("开始时间不能大于结束时间", "提示", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
@@ -338,7 +338,7 @@ namespace TicketSelect
         /// <param name="tabItem">Tab页选中项的Index</param>
         void SelectSQL1(int tabItem)
         {
-            if (StartDate1.SelectedDate > EndDate1.SelectedDate)
+            if (!StartDate1.SelectedDate.HasValue || !EndDate1.SelectedDate.HasValue || StartDate1.SelectedDate > EndDate1.SelectedDate)
             {
                 System.Windows.MessageBox.Show("开始时间不能大于结束时间", "提示", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
@@ -486,7 +486,7 @@ namespace TicketSelect
         /// <param name="tabItem">Tab页选中项的Index</param>
         void SelectSQL2(int tabItem)
         {
-            if (StartDate2.SelectedDate > EndDate2.SelectedDate)
+            if (!StartDate2.SelectedDate.HasValue || !EndDate2.SelectedDate.HasValue || StartDate2.SelectedDate > EndDate2.SelectedDate)
             {
                 System.Windows.MessageBox.Show("开始时间不能大于结束时间", "提示", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
@@ -633,7 +633,7 @@ namespace TicketSelect
         /// <param name="tabItem">Tab页选中项的Index</param>
         void SelectSQL3(int tabItem)
         {
-            if (StartDate3.SelectedDate > EndDate3.SelectedDate)
+            if (!StartDate3.SelectedDate.HasValue || !EndDate3.SelectedDate.HasValue || StartDate3.SelectedDate > EndDate3.SelectedDate)
             {
                 System.Windows.MessageBox.Show("开始时间不能大于结束时间", "提示", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;

@@ -426,9 +426,9 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void btnJXXQuery_Click(object sender, RoutedEventArgs e)
         {
-            // SelectedDate.Value throws if either picker has no date; the constructor fills all
-            // eight pickers, so this holds only until a user clears one.
-            if (this.StartDate.SelectedDate.Value > this.EndDate.SelectedDate.Value)
+            // A picker with no date stops the query with the same message as a start date after
+            // the end date.
+            if (!this.StartDate.SelectedDate.HasValue || !this.EndDate.SelectedDate.HasValue || this.StartDate.SelectedDate.Value > this.EndDate.SelectedDate.Value)
             {
                 MessageBox.Show("开始时间不能大于结束时间", "提示信息", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -534,7 +534,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void btnZZSQuery_Click(object sender, RoutedEventArgs e)
         {
-            if (this.StartDate1.SelectedDate.Value > this.EndDate1.SelectedDate.Value)
+            if (!this.StartDate1.SelectedDate.HasValue || !this.EndDate1.SelectedDate.HasValue || this.StartDate1.SelectedDate.Value > this.EndDate1.SelectedDate.Value)
             {
                 MessageBox.Show("开始时间不能大于结束时间", "提示信息", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -735,7 +735,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void btnZZHYQuery_Click(object sender, RoutedEventArgs e)
         {
-            if (this.StartDate2.SelectedDate.Value > this.EndDate2.SelectedDate.Value)
+            if (!this.StartDate2.SelectedDate.HasValue || !this.EndDate2.SelectedDate.HasValue || this.StartDate2.SelectedDate.Value > this.EndDate2.SelectedDate.Value)
             {
                 MessageBox.Show("开始时间不能大于结束时间", "提示信息", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -940,7 +940,7 @@ namespace TicketSelect.Window
         /// <param name="e"></param>
         private void btnHGZHXQueryQuery_Click(object sender, RoutedEventArgs e)
         {
-            if (this.StartDate3.SelectedDate.Value > this.EndDate3.SelectedDate.Value)
+            if (!this.StartDate3.SelectedDate.HasValue || !this.EndDate3.SelectedDate.HasValue || this.StartDate3.SelectedDate.Value > this.EndDate3.SelectedDate.Value)
             {
                 MessageBox.Show("开始时间不能大于结束时间", "提示信息", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;

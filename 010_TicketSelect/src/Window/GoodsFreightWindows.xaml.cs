@@ -83,9 +83,9 @@ namespace TicketSelect.Window
 
         private void SelectButton_Click(object sender, RoutedEventArgs e)
         {
-            // SelectedDate is read with .Value, so both pickers must hold a date; the constructor
-            // sets their Text so a fresh screen has one.
-            if (this.StartDate.SelectedDate.Value > this.EndDate.SelectedDate.Value)
+            // A picker with no date stops the query with the same message as a start date after
+            // the end date.
+            if (!this.StartDate.SelectedDate.HasValue || !this.EndDate.SelectedDate.HasValue || this.StartDate.SelectedDate.Value > this.EndDate.SelectedDate.Value)
             {
                 System.Windows.MessageBox.Show("开票日期起始日期不能大于截止日期", "提示", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;

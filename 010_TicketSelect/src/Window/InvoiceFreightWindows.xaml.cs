@@ -128,9 +128,9 @@ namespace TicketSelect.Window
 
         private void SearchInfo_Click(object sender, RoutedEventArgs e)
         {
-            // When either date is empty the comparison is false and the check passes, but
-            // SelectedDate.Value below then throws.
-            if (StartDate.SelectedDate > EndDate.SelectedDate)
+            // A picker with no date stops the search with the same message, as SelectedDate.Value
+            // is read below.
+            if (!StartDate.SelectedDate.HasValue || !EndDate.SelectedDate.HasValue || StartDate.SelectedDate > EndDate.SelectedDate)
             {
                 MessageBox.Show("开始日期不能大于结束日期", "提示", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;

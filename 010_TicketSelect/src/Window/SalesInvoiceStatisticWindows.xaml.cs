@@ -124,9 +124,9 @@ namespace TicketSelect.Window
 
         private void btnQuery1_Click(object sender, RoutedEventArgs e)
         {
-            // Compares the picked dates. Empty pickers are not rejected here, but the SQL build
-            // below reads SelectedDate.Value and needs both dates set.
-            if (StartDate1.SelectedDate > EndDate1.SelectedDate)
+            // Compares the picked dates. A picker with no date stops the query with the same
+            // message, as the SQL build below reads SelectedDate.Value.
+            if (!StartDate1.SelectedDate.HasValue || !EndDate1.SelectedDate.HasValue || StartDate1.SelectedDate > EndDate1.SelectedDate)
             {
                 System.Windows.MessageBox.Show("起始日期不能大于结束日期。", "提示！", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -346,7 +346,7 @@ namespace TicketSelect.Window
         /// </summary>
         private void btnQuery2_Click(object sender, RoutedEventArgs e)
         {
-            if (StartDate2.SelectedDate > EndDate2.SelectedDate)
+            if (!StartDate2.SelectedDate.HasValue || !EndDate2.SelectedDate.HasValue || StartDate2.SelectedDate > EndDate2.SelectedDate)
             {
                 System.Windows.MessageBox.Show("起始日期不能大于结束日期。", "提示！", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -553,7 +553,7 @@ namespace TicketSelect.Window
         /// </summary>
         private void btnQuery3_Click(object sender, RoutedEventArgs e)
         {
-            if (StartDate3.SelectedDate > EndDate3.SelectedDate)
+            if (!StartDate3.SelectedDate.HasValue || !EndDate3.SelectedDate.HasValue || StartDate3.SelectedDate > EndDate3.SelectedDate)
             {
                 System.Windows.MessageBox.Show("起始日期不能大于结束日期。", "提示！", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
