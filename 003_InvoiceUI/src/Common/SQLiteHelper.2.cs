@@ -18,16 +18,18 @@ namespace InvoiceUI.Common
 		{
 			try
 			{
-				SQLiteConnection sQLiteConnection = new SQLiteConnection("Data Source=" + dbPath);
-				// The password is set before Open so that the encrypted file can be read.
-				sQLiteConnection.SetPassword(password);
-				sQLiteConnection.Open();
-				SQLiteCommand selectCommand = new SQLiteCommand(sql, sQLiteConnection);
-				SQLiteDataAdapter sQLiteDataAdapter = new SQLiteDataAdapter(selectCommand);
-				DataSet dataSet = new DataSet();
-				sQLiteDataAdapter.Fill(dataSet);
-				sQLiteConnection.Close();
-				return dataSet.Tables[0];
+				using (SQLiteConnection sQLiteConnection = new SQLiteConnection("Data Source=" + dbPath))
+				{
+					// The password is set before Open so that the encrypted file can be read.
+					sQLiteConnection.SetPassword(password);
+					sQLiteConnection.Open();
+					SQLiteCommand selectCommand = new SQLiteCommand(sql, sQLiteConnection);
+					SQLiteDataAdapter sQLiteDataAdapter = new SQLiteDataAdapter(selectCommand);
+					DataSet dataSet = new DataSet();
+					sQLiteDataAdapter.Fill(dataSet);
+					sQLiteConnection.Close();
+					return dataSet.Tables[0];
+				}
 			}
 			catch (SQLiteException)
 			{
@@ -42,11 +44,13 @@ namespace InvoiceUI.Common
 		{
 			try
 			{
-				SQLiteConnection sQLiteConnection = new SQLiteConnection("Data Source=" + dbPath);
-				sQLiteConnection.SetPassword(password);
-				sQLiteConnection.Open();
-				new SQLiteCommand(sql, sQLiteConnection).ExecuteNonQuery();
-				sQLiteConnection.Close();
+				using (SQLiteConnection sQLiteConnection = new SQLiteConnection("Data Source=" + dbPath))
+				{
+					sQLiteConnection.SetPassword(password);
+					sQLiteConnection.Open();
+					new SQLiteCommand(sql, sQLiteConnection).ExecuteNonQuery();
+					sQLiteConnection.Close();
+				}
 			}
 			catch (SQLiteException ex)
 			{
