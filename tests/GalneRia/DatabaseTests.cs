@@ -57,6 +57,16 @@ namespace GalneRiaTests
             DataTable table = data.GetDataTable(CommandType.Text, "SELECT * FROM item WHERE Id = @id", Params("@", 7, "x"));
             Assert.Equal("seven", Reflection<Item>.ConverToModel(table)[0].Name);
 
+            // A blob is read into the caller's buffer.
+            Assert.Equal(0, data.ExecuteSqlNoQuery("CREATE TABLE doc (Body BLOB)"));
+            QueryParameterArray body = new QueryParameterArray();
+            body.Add("@body", new byte[] { 1, 2, 3 });
+            Assert.Equal(1, data.ExecuteSqlNoQuery(CommandType.Text, "INSERT INTO doc VALUES (@body)", body));
+            byte[] buffer = new byte[3];
+            long length = 0;
+            Assert.Equal(0, data.RetrieveImageData("SELECT Body FROM doc", buffer, ref length));
+            Assert.Equal(new byte[] { 1, 2, 3 }, buffer);
+
             // A failing statement is logged and reported as -1.
             Assert.Equal(-1, data.ExecuteSqlNoQuery("INSERT INTO missing VALUES (1)"));
             data.Dispose();

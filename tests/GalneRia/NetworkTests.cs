@@ -190,6 +190,13 @@ namespace GalneRiaTests
                 Assert.False(ftp.Upload(local, false));
                 ftp.Disconnect();
             }
+            // A folder that cannot be made is reported, not left for an upload to the wrong place.
+            using (FtpManage reader = new FtpManage())
+            {
+                Assert.True(reader.Connect("127.0.0.1:2121", "anonymous", "guest"), reader.LastError);
+                Assert.ThrowsAny<Exception>(() => reader.ChangDir(dir + "/new"));
+                Assert.NotEqual(dir + "/new", reader.Path);
+            }
         }
     }
 }
