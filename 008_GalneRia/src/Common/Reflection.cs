@@ -13,18 +13,17 @@ namespace GalneRia.Common
         public static IList<T> ConverToModel(DataTable dt)
         {
             IList<T> list = new List<T>();
-            string text = "";
+            string columnName = "";
             foreach (DataRow dataRow in dt.Rows)
             {
-                T val = (default(T) == null) ? Activator.CreateInstance<T>() : default(T);
-                T val2 = val;
-                System.Reflection.PropertyInfo[] properties = ((object)val2).GetType().GetProperties();
+                T model = new T();
+                System.Reflection.PropertyInfo[] properties = model.GetType().GetProperties();
                 foreach (System.Reflection.PropertyInfo propertyInfo in properties)
                 {
-                    text = propertyInfo.Name;
-                    if (dt.Columns.Contains(text) && propertyInfo.CanWrite)
+                    columnName = propertyInfo.Name;
+                    if (dt.Columns.Contains(columnName) && propertyInfo.CanWrite)
                     {
-                        object obj = dataRow[text];
+                        object obj = dataRow[columnName];
                         // long is narrowed to int unless the property is long; values outside the int
                         // range throw OverflowException.
                         if (obj.GetType() == typeof(long) && propertyInfo.PropertyType != typeof(long) && propertyInfo.PropertyType != typeof(long?))
@@ -48,7 +47,7 @@ namespace GalneRia.Common
                         {
                             try
                             {
-                                propertyInfo.SetValue((object)val2, obj, null);
+                                propertyInfo.SetValue(model, obj, null);
                             }
                             catch (Exception)
                             {
@@ -57,7 +56,7 @@ namespace GalneRia.Common
                         }
                     }
                 }
-                list.Add(val2);
+                list.Add(model);
             }
             return list;
         }
