@@ -114,9 +114,9 @@ namespace GalneRia.Database.Factory
 				LogUtility.Error(lastError, typeof(MySqlDataAccess).FullName);
 				return -1;
 			}
-			catch (ServerException ex2)
+			catch (ServerException ex)
 			{
-				lastError = string.Format(CultureInfo.CurrentCulture, "SDK--MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1} <br/>语句：{2}]", ex2.Source, ex2.Message, commandText);
+				lastError = string.Format(CultureInfo.CurrentCulture, "SDK--MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1} <br/>语句：{2}]", ex.Source, ex.Message, commandText);
 				LogUtility.Error(lastError, typeof(MySqlDataAccess).FullName);
 				return -1;
 			}
@@ -146,9 +146,9 @@ namespace GalneRia.Database.Factory
 				LogUtility.Error(lastError, typeof(MySqlDataAccess).FullName);
 				return null;
 			}
-			catch (ServerException ex2)
+			catch (ServerException ex)
 			{
-				lastError = string.Format(CultureInfo.CurrentCulture, "SDK--MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1} <br/>语句：{2}]", ex2.Source, ex2.Message, commandText);
+				lastError = string.Format(CultureInfo.CurrentCulture, "SDK--MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1} <br/>语句：{2}]", ex.Source, ex.Message, commandText);
 				LogUtility.Error(lastError, typeof(MySqlDataAccess).FullName);
 				return null;
 			}
@@ -180,9 +180,9 @@ namespace GalneRia.Database.Factory
 				LogUtility.Error(lastError, typeof(MySqlDataAccess).FullName);
 				return null;
 			}
-			catch (ServerException ex2)
+			catch (ServerException ex)
 			{
-				lastError = string.Format(CultureInfo.CurrentCulture, "SDK--MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1} <br/>语句：{2}]", ex2.Source, ex2.Message, commandText);
+				lastError = string.Format(CultureInfo.CurrentCulture, "SDK--MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1} <br/>语句：{2}]", ex.Source, ex.Message, commandText);
 				LogUtility.Error(lastError, typeof(MySqlDataAccess).FullName);
 				return null;
 			}
@@ -327,11 +327,11 @@ namespace GalneRia.Database.Factory
 				LogUtility.Error(stringBuilder.ToString(), typeof(MySqlDataAccess).FullName);
 				return -1;
 			}
-			catch (ServerException ex2)
+			catch (ServerException ex)
 			{
-				System.Text.StringBuilder stringBuilder2 = new System.Text.StringBuilder();
-				stringBuilder2.AppendFormat("SDK--MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1}]", ex2.Source, ex2.Message);
-				LogUtility.Error(stringBuilder2.ToString(), typeof(MySqlDataAccess).FullName);
+				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
+				stringBuilder.AppendFormat("SDK--MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1}]", ex.Source, ex.Message);
+				LogUtility.Error(stringBuilder.ToString(), typeof(MySqlDataAccess).FullName);
 				return -1;
 			}
 			finally
@@ -359,11 +359,11 @@ namespace GalneRia.Database.Factory
 				LogUtility.Error(stringBuilder.ToString(), typeof(MySqlDataAccess).FullName);
 				return null;
 			}
-			catch (ServerException ex2)
+			catch (ServerException ex)
 			{
-				System.Text.StringBuilder stringBuilder2 = new System.Text.StringBuilder();
-				stringBuilder2.AppendFormat("MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1}]", ex2.Source, ex2.Message);
-				LogUtility.Error(stringBuilder2.ToString(), typeof(MySqlDataAccess).FullName);
+				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
+				stringBuilder.AppendFormat("MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1}]", ex.Source, ex.Message);
+				LogUtility.Error(stringBuilder.ToString(), typeof(MySqlDataAccess).FullName);
 				return null;
 			}
 			finally
@@ -395,11 +395,11 @@ namespace GalneRia.Database.Factory
 				LogUtility.Error(stringBuilder.ToString(), typeof(MySqlDataAccess).FullName);
 				return null;
 			}
-			catch (ServerException ex2)
+			catch (ServerException ex)
 			{
-				System.Text.StringBuilder stringBuilder2 = new System.Text.StringBuilder();
-				stringBuilder2.AppendFormat("MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1}]", ex2.Source, ex2.Message);
-				LogUtility.Error(stringBuilder2.ToString(), typeof(MySqlDataAccess).FullName);
+				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
+				stringBuilder.AppendFormat("MySql数据库操作失败！ <br/>信息为：[错误源：{0} <br/>错误信息：{1}]", ex.Source, ex.Message);
+				LogUtility.Error(stringBuilder.ToString(), typeof(MySqlDataAccess).FullName);
 				return null;
 			}
 			finally
