@@ -87,8 +87,7 @@ namespace InvoiceUI.Model
 				string numbers = GenerateNumber();
 				byte[] mD5Bytes = GetMD5Bytes(numbers + platformRegCode);
 				string text = Convert.ToBase64String(mD5Bytes);
-				string text2 = numbers + text;
-				return text2;
+				return numbers + text;
 			}
 		}
 
