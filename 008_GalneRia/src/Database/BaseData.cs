@@ -431,7 +431,7 @@ namespace GalneRia.Database
         {
             // Stays R_FAIL when an exception is caught. Otherwise the data layer's own return code
             // is passed through.
-            int iResult = Convert.ToInt32(ErrorCode.R_FAIL);
+            int iResult = ErrorCode.R_FAIL;
             try
             {
                 this.m_iDataManage.Open();
@@ -487,7 +487,7 @@ namespace GalneRia.Database
 
                 if (iDataReader == null)
                 {
-                    return Convert.ToInt32(ErrorCode.R_NOTEXIST);
+                    return ErrorCode.R_NOTEXIST;
                 }
 
                 int iIndex = 0;
@@ -517,14 +517,14 @@ namespace GalneRia.Database
                 _stringError = string.Format(CultureInfo.CurrentCulture,
                     "更新用户信息错误: {0}.{1}", e.Source, e.Message);
 
-                return Convert.ToInt32(ErrorCode.R_EXCEPTION);
+                return ErrorCode.R_EXCEPTION;
             }
             finally
             {
                 this.m_iDataManage.Close();
             }
 
-            return Convert.ToInt32(ErrorCode.R_OK);
+            return ErrorCode.R_OK;
         }
 
         /// <summary>
@@ -560,7 +560,7 @@ namespace GalneRia.Database
                     _stringError = string.Format(CultureInfo.CurrentCulture,
                         "数据库更新失败:{0}", m_iDataManage.LastError);
 
-                    return Convert.ToInt32(ErrorCode.R_FAIL);
+                    return ErrorCode.R_FAIL;
                 }
             }
             catch (ServerException e)
@@ -568,14 +568,14 @@ namespace GalneRia.Database
                 _stringError = string.Format(CultureInfo.CurrentCulture,
                     "更新用户信息错误: {0}.{1}", e.Source, e.Message);
 
-                return Convert.ToInt32(ErrorCode.R_EXCEPTION);
+                return ErrorCode.R_EXCEPTION;
             }
             finally
             {
                 this.m_iDataManage.Close();
             }
 
-            return Convert.ToInt32(ErrorCode.R_OK);
+            return ErrorCode.R_OK;
         }
 
         public int RetrieveImageData(string sql, ref string imageContent)
@@ -592,7 +592,7 @@ namespace GalneRia.Database
 
                 if (dataReader == null)
                 {
-                    return Convert.ToInt32(ErrorCode.R_NOTEXIST);
+                    return ErrorCode.R_NOTEXIST;
                 }
 
 
@@ -620,14 +620,14 @@ namespace GalneRia.Database
                 _stringError = string.Format(CultureInfo.CurrentCulture,
                     "数据库查询出错: {0}.{1}", e.Source, e.Message);
 
-                return Convert.ToInt32(ErrorCode.R_EXCEPTION);
+                return ErrorCode.R_EXCEPTION;
             }
             finally
             {
                 m_iDataManage.Close();
             }
 
-            return Convert.ToInt32(ErrorCode.R_OK);
+            return ErrorCode.R_OK;
         }
 
         public int RetrieveImageData(string sql, Encoding coding, ref string imageContent)
@@ -666,14 +666,14 @@ namespace GalneRia.Database
                 this._stringError = string.Format(CultureInfo.CurrentCulture,
                     "数据库查询出错: {0}.{1}", e.Source, e.Message);
 
-                return Convert.ToInt32(ErrorCode.R_EXCEPTION);
+                return ErrorCode.R_EXCEPTION;
             }
             finally
             {
                 this.m_iDataManage.Close();
             }
 
-            return Convert.ToInt32(ErrorCode.R_OK);
+            return ErrorCode.R_OK;
         }
 
         public int RetrieveImageData(string sql, byte[] imageContent, ref long lLen)
@@ -686,7 +686,7 @@ namespace GalneRia.Database
 
                 if (dataReader == null)
                 {
-                    return Convert.ToInt32(ErrorCode.R_NOTEXIST);
+                    return ErrorCode.R_NOTEXIST;
                 }
 
                 int iIndex = 0;
@@ -711,14 +711,14 @@ namespace GalneRia.Database
                 _stringError = string.Format(CultureInfo.CurrentCulture,
                     "数据库查询出错: {0}.{1}", e.Source, e.Message);
 
-                return Convert.ToInt32(ErrorCode.R_EXCEPTION);
+                return ErrorCode.R_EXCEPTION;
             }
             finally
             {
                 m_iDataManage.Close();
             }
 
-            return Convert.ToInt32(ErrorCode.R_OK);
+            return ErrorCode.R_OK;
         }
 
         public int AddImageData(string paramName, string sql, string imageContent)
@@ -763,19 +763,19 @@ namespace GalneRia.Database
                 int iRecord = m_iDataManage.ExecuteNonQuery(stringSql, arrParam);
                 if (iRecord == -1)
                 {
-                    return Convert.ToInt32(ErrorCode.R_FAIL);
+                    return ErrorCode.R_FAIL;
                 }
             }
             catch (ServerException)
             {
-                return Convert.ToInt32(ErrorCode.R_EXCEPTION);
+                return ErrorCode.R_EXCEPTION;
             }
             finally
             {
                 m_iDataManage.Close();
             }
 
-            return Convert.ToInt32(ErrorCode.R_OK);
+            return ErrorCode.R_OK;
         }
 
         public void GetEncoding(Byte[] buffer, ref Encoding suggestedEncoding)
