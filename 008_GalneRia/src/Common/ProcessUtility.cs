@@ -34,12 +34,9 @@ namespace GalneRia.Common
                 throw new ArgumentNullException("name");
             }
             Process[] processesByName = Process.GetProcessesByName(name);
-            Process[] array = processesByName;
-            Process process;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < processesByName.Length; i++)
             {
-                process = array[i];
-                process.Kill();
+                processesByName[i].Kill();
             }
         }
 
