@@ -13,7 +13,7 @@ namespace TicketSelect.Window
         public About(BaseForm.MainWindow _main, int nPluginType)
         {
             // Checked before InitializeComponent so no controls are built for an invalid owner.
-            if ((object)_main == null)
+            if (_main == null)
             {
                 throw new ArgumentNullException("_main");
             }
