@@ -36,23 +36,30 @@ namespace TicketSelect
         }
 
         /// <summary>
-        /// 增加功能
+        /// Runs one statement on its own connection, which is released even when the statement
+        /// throws, and returns the number of rows it changed.
         /// </summary>
-        public static bool add(string sql, string dbFile)
+        private static int Execute(string sql, string dbFile)
         {
             // The connection string holds only the file path; the password is applied through
             // SetPassword before Open so an encrypted file can be read.
-            int RowsAffected;
             using (SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile))
             {
                 cnn.SetPassword(Password);
                 cnn.Open();
                 using (SQLiteCommand cmd = new SQLiteCommand(sql, cnn))
                 {
-                    RowsAffected = cmd.ExecuteNonQuery();
+                    return cmd.ExecuteNonQuery();
                 }
-                cnn.Close();
             }
+        }
+
+        /// <summary>
+        /// 增加功能
+        /// </summary>
+        public static bool add(string sql, string dbFile)
+        {
+            int RowsAffected = Execute(sql, dbFile);
             // True only when at least one row changed; a statement that matches nothing returns
             // false rather than throwing.
             if (RowsAffected > 0)
@@ -70,17 +77,7 @@ namespace TicketSelect
         /// </summary>
         public static bool delete(string sql, string dbFile)
         {
-            int RowsAffected;
-            using (SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile))
-            {
-                cnn.SetPassword(Password);
-                cnn.Open();
-                using (SQLiteCommand cmd = new SQLiteCommand(sql, cnn))
-                {
-                    RowsAffected = cmd.ExecuteNonQuery();
-                }
-                cnn.Close();
-            }
+            int RowsAffected = Execute(sql, dbFile);
             if (RowsAffected > 0)
             {
                 return true;
@@ -95,17 +92,7 @@ namespace TicketSelect
         /// </summary>
         public static bool update(string sql, string dbFile)
         {
-            int RowsAffected;
-            using (SQLiteConnection cnn = new SQLiteConnection("Data Source=" + dbFile))
-            {
-                cnn.SetPassword(Password);
-                cnn.Open();
-                using (SQLiteCommand cmd = new SQLiteCommand(sql, cnn))
-                {
-                    RowsAffected = cmd.ExecuteNonQuery();
-                }
-                cnn.Close();
-            }
+            int RowsAffected = Execute(sql, dbFile);
             if (RowsAffected > 0)
             {
                 return true;
