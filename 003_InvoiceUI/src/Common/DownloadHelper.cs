@@ -156,10 +156,13 @@ namespace InvoiceUI.Common
                      if (responseStream != null)
                          responseStream.Close();
                      if (fs != null)
-                         fs.Close();
-                     if (fs != null && !done)
                      {
-                         try { File.Delete(localFile); } catch { }
+                         fs.Close();
+                         // A download that did not finish leaves no partial file behind.
+                         if (!done)
+                         {
+                             try { File.Delete(localFile); } catch { }
+                         }
                      }
                  }
                  return true;
