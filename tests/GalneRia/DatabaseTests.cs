@@ -57,11 +57,9 @@ namespace GalneRiaTests
             DataTable table = data.GetDataTable(CommandType.Text, "SELECT * FROM item WHERE Id = @id", Params("@", 7, "x"));
             Assert.Equal("seven", Reflection<Item>.ConverToModel(table)[0].Name);
 
-            // A blob is read into the caller's buffer.
+            // A blob is written as bytes and read into the caller's buffer.
             Assert.Equal(0, data.ExecuteSqlNoQuery("CREATE TABLE doc (Body BLOB)"));
-            QueryParameterArray body = new QueryParameterArray();
-            body.Add("@body", new byte[] { 1, 2, 3 });
-            Assert.Equal(1, data.ExecuteSqlNoQuery(CommandType.Text, "INSERT INTO doc VALUES (@body)", body));
+            Assert.Equal(0, data.AddImageData("@body", "INSERT INTO doc VALUES (@body)", new byte[] { 1, 2, 3 }, 3));
             byte[] buffer = new byte[3];
             long length = 0;
             Assert.Equal(0, data.RetrieveImageData("SELECT Body FROM doc", buffer, ref length));
@@ -113,8 +111,17 @@ namespace GalneRiaTests
             ServerConfiguration.SetPath(config);
             string connect = SecurityUtility.GetPassword(ServerConfiguration.GetItem(ConstVar.Connect));
             DBProviderTypes type = DataAccessFactory.GetDBProviderType(ServerConfiguration.GetItem(ConstVar.ProviderType));
+            IDataAccess access = DataAccessFactory.CreateDataAccess(connect, type);
 
-            Transactions(DataAccessFactory.CreateDataAccess(connect, type), "?",
+            // A Binary parameter, as AddImageData sends it, is written as bytes.
+            access.Open();
+            access.ExecuteNonQuery(CommandType.Text, "DROP TABLE IF EXISTS doc; CREATE TABLE doc (Body BLOB)", null);
+            QueryParameterArray body = new QueryParameterArray();
+            body.Add(new QueryParameter("?body", new byte[] { 1, 2, 3 }, DBDataType.Binary, ParameterDirection.Input, 3));
+            Assert.Equal(1, access.ExecuteNonQuery("INSERT INTO doc VALUES (?body)", body));
+            Assert.Equal(new byte[] { 1, 2, 3 }, access.ExecuteScalar(CommandType.Text, "SELECT Body FROM doc", null));
+
+            Transactions(access, "?",
                 "DROP TABLE IF EXISTS item; CREATE TABLE item (Id INT, Name VARCHAR(20)) ENGINE=InnoDB");
         }
     }

@@ -252,11 +252,11 @@ namespace GalneRia.Database.Factory
 					switch (item.DataType)
 					{
 					case DBDataType.Binary:
-						// AddWithValue receives the SqlDbType value here, and the next line
-						// replaces it with the real value. Only Binary parameters also get their
-						// size, nullability, precision, scale and source settings copied.
-						mySqlParameter = cmd.Parameters.AddWithValue(cmdParamArray.GetItem(i).Name, GetDBType(DBDataType.Binary));
-						mySqlParameter.Value = cmdParamArray.GetItem(i).Value;
+						// AddWithValue takes the parameter's type from its first value, so it
+						// receives the caller's bytes and binds them as a blob. Only Binary
+						// parameters also get their size, nullability, precision, scale and
+						// source settings copied.
+						mySqlParameter = cmd.Parameters.AddWithValue(cmdParamArray.GetItem(i).Name, cmdParamArray.GetItem(i).Value);
 						mySqlParameter.Direction = cmdParamArray.GetItem(i).ParameterDirect;
 						mySqlParameter.Size = cmdParamArray.GetItem(i).DataLength;
 						mySqlParameter.IsNullable = cmdParamArray.GetItem(i).IsNullable;

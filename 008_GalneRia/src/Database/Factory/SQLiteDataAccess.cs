@@ -343,12 +343,11 @@ namespace GalneRia.Database.Factory
                     switch (queryParameter.DataType)
                     {
                         case DBDataType.Binary:
-                            // AddWithValue receives the enum SqlDbType.Image as its value, but the
-                            // next line replaces it with the caller's real value. Only Binary
+                            // AddWithValue takes the parameter's type from its first value, so it
+                            // receives the caller's bytes and binds them as a blob. Only Binary
                             // parameters also get Size, IsNullable, SourceColumn and
                             // SourceVersion.
-                            parameter = cmd.Parameters.AddWithValue(commandParameters.GetItem(iLoop).Name, SqlDbType.Image);
-                            parameter.Value = commandParameters.GetItem(iLoop).Value;
+                            parameter = cmd.Parameters.AddWithValue(commandParameters.GetItem(iLoop).Name, commandParameters.GetItem(iLoop).Value);
                             parameter.Direction = commandParameters.GetItem(iLoop).ParameterDirect;
                             parameter.Size = commandParameters.GetItem(iLoop).DataLength;
                             parameter.IsNullable = commandParameters.GetItem(iLoop).IsNullable;
