@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System.IO;
 using GalneRia.Common;
 using Xunit;
@@ -17,6 +18,20 @@ namespace GalneRiaTests
             Assert.Equal("", ServerConfiguration.GetItem("Missing"));
             Assert.Equal(new[] { "abc", "de" }, ServerConfiguration.GetItemCollection("Hosts"));
             Assert.Empty(ServerConfiguration.GetItemCollection("Missing"));
+            File.Delete(config);
+        }
+
+        [Fact]
+        public void CollectionOfRepeatedElementsIsReplacedAndReadBackWhole()
+        {
+            string config = TestConfig.Write("<Host>abc</Host><Host>de</Host><Empty></Empty>");
+            ServerConfiguration.SetPath(config);
+
+            Assert.Equal(new[] { "abc", "de" }, ServerConfiguration.GetItemCollection("Host"));
+            Assert.True(ServerConfiguration.SetItem("Host", new Collection<string> { "x", "y", "z" }));
+            Assert.True(ServerConfiguration.SetItem("Empty", new Collection<string> { "e" }));
+            Assert.Equal(new[] { "x", "y", "z" }, ServerConfiguration.GetItemCollection("Host"));
+            Assert.Equal(new[] { "e" }, ServerConfiguration.GetItemCollection("Empty"));
             File.Delete(config);
         }
 

@@ -8,13 +8,24 @@ namespace GalneRiaTests
     /// <summary>
     /// Section handler that keeps the section's raw XML. ServerConfiguration reads sections through
     /// SectionInformation.GetRawXml, which Mono leaves null for DefaultSection (.NET fills it).
+    /// It writes back the raw XML that SetRawXml set; Mono saves a section only once one of its
+    /// properties was set, so reading sets "read".
     /// </summary>
     public class RawXmlSection : ConfigurationSection
     {
+        [ConfigurationProperty("read")]
+        public bool Read { get { return (bool)this["read"]; } }
+
         protected override void DeserializeSection(XmlReader reader)
         {
             reader.MoveToContent();
             SectionInformation.SetRawXml(reader.ReadOuterXml());
+            this["read"] = true;
+        }
+
+        protected override string SerializeSection(ConfigurationElement parentElement, string name, ConfigurationSaveMode saveMode)
+        {
+            return SectionInformation.GetRawXml();
         }
     }
 

@@ -218,21 +218,20 @@ namespace GalneRia.Common
                     string setRawXml = string.Empty;
 
                     //获取当前标签名
-                    nameBegin = getRawXml.IndexOf(name, StringComparison.CurrentCulture) + name.Length + 1;
-                    // nameBegin is just past the '>' of the first opening tag. nameEnd is two
-                    // before the next occurrence of name, which is the "<" of "</". For
-                    // "<S><a>x</a></S>" with name "a": begin = 4 + 1 + 1 = 6, end = 9 - 2 = 7,
-                    // body = "x".
-                    nameEnd = getRawXml.IndexOf(name, nameBegin + 1, StringComparison.CurrentCulture) - 2;
+                    nameBegin = getRawXml.IndexOf(name, StringComparison.CurrentCulture) - 1;
+                    // nameBegin is the '<' of the first opening tag and nameEnd is just past the
+                    // '>' of the last closing tag, so the body spans every element of that name.
+                    // For "<S><a>x</a><a>y</a></S>" with name "a": body = "<a>x</a><a>y</a>".
+                    nameEnd = getRawXml.LastIndexOf("</" + name + ">", StringComparison.CurrentCulture) + name.Length + 3;
                     nameBody = getRawXml.Substring(nameBegin, nameEnd - nameBegin);
 
                     for (int i = 0; i < value.Count; i++)
                     {
                         setRawXml += "<" + name + ">" + value[i] + "</" + name + ">";
                     }
-                    // Every occurrence of nameBody in the section text is swapped for the rebuilt
-                    // elements. An empty collection swaps it for nothing.
-                    getRawXml = getRawXml.Replace(nameBody, setRawXml);
+                    // The old elements are swapped for the rebuilt ones. An empty collection swaps
+                    // them for nothing.
+                    getRawXml = getRawXml.Remove(nameBegin, nameEnd - nameBegin).Insert(nameBegin, setRawXml);
 
                     sectionGroupSection.SectionInformation.SetRawXml(getRawXml);
                     rootWebConfig.Save();
@@ -400,9 +399,9 @@ namespace GalneRia.Common
                 //确保无多标签，以免后续计算标签内容出错
                 if (!nameBody.Contains("<"))
                 {
-                    // Text with no '<' is one plain value, so it is returned alone.
-                    valueOfName.Add(nameBody);
-                    return valueOfName;
+                    // Text with no '<' is a plain value. The loop below reads the span from its
+                    // '>' to the '<' of the last element of that name, one value per element.
+                    nameBody = xmlValue.Substring(nameBegin - 1, xmlValue.LastIndexOf("</" + name + ">", StringComparison.CurrentCulture) - nameBegin + 2);
                 }
 
                 nameBegin = -1;

@@ -506,9 +506,9 @@ namespace GalneRia.Common
 
         public static string GetUrlParamerValue(string strUrl, string paraName)
         {
-            // The name is inserted into the pattern unescaped, and the lookbehind also matches
-            // names that end with it, so "id" matches inside "userid=5".
-            string matchA = string.Format(CultureInfo.CurrentCulture, "(?<={0}=)([^&]*)", paraName);
+            // The name is escaped, and the lookbehind takes it only at the start, after "?" or
+            // after "&", so "id" does not match inside "userid=5".
+            string matchA = string.Format(CultureInfo.CurrentCulture, "(?<=(?:^|[?&]){0}=)([^&]*)", Regex.Escape(paraName));
             Regex reg = new Regex(matchA, RegexOptions.IgnoreCase);
             Match mc = reg.Match(strUrl);
             // Returns an empty string when the parameter is absent, same as when its value is
@@ -526,7 +526,7 @@ namespace GalneRia.Common
         public static string SetUrlParamerValue(string strUrl, string paraName, string value)
         {
             // 组织动态的正则表达式
-            string matchA = string.Format(CultureInfo.CurrentCulture, "(?<={0}=)([^&]*)", paraName);
+            string matchA = string.Format(CultureInfo.CurrentCulture, "(?<=(?:^|[?&]){0}=)([^&]*)", Regex.Escape(paraName));
             // Unlike the getter this match is case-sensitive, so a differently cased parameter is
             // appended again.
             Regex reg = new Regex(matchA);
@@ -574,8 +574,8 @@ namespace GalneRia.Common
             string str = parameter;
             string urlEncode = string.Empty;
             int index = str.IndexOf("http://", StringComparison.CurrentCulture);
-            // Searching from index+2 skips the "//" and finds the slash that ends the host.
-            index = str.IndexOf('/', index + 2);
+            // Searching from index+7 skips "http://" and finds the slash that ends the host.
+            index = str.IndexOf('/', index + 7);
             urlEncode = str.Substring(0, index);
             str = str.Substring(index + 1, str.Length - index - 1);
             string[] parameters = str.Split('/');

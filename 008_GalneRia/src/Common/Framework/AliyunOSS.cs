@@ -179,6 +179,7 @@ namespace GalneRia.Common.Framework
             Stream fs;
             GetObject(key, out fs);
             // 创建文件输出流
+            using (fs)
             using (FileStream fileStream = File.Open(downloadFile, FileMode.Create))
             {
                 // The whole object is copied into the file; FileMode.Create truncates any existing
