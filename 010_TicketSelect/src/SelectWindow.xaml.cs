@@ -180,13 +180,15 @@ namespace TicketSelect
             }
             // The search condition goes before the order by clause.
             s = _sqlStr.Insert(_sqlStr.LastIndexOf("order by"), s + " ");
-            Dt_1 = SqliteHelper.query(s, SqliteHelper.getCurrentConn());
-            // A null table signals a failed query; the previous grid contents stay in place.
-            if (Dt_1 == null)
+            DataTable found = SqliteHelper.query(s, SqliteHelper.getCurrentConn());
+            // A null table signals a failed query; the previous grid contents and their table
+            // stay in place.
+            if (found == null)
             {
                 MessageBox.Show("查询过程中出现错误，请检查输入数据是否有效。");
                 return;
             }
+            Dt_1 = found;
             // Drops values already in the chosen list, compared as strings, so a value never
             // appears on both sides.
             for (int i = Dt_1.Rows.Count - 1; i >= 0; i--)

@@ -12,6 +12,10 @@ namespace IWshRuntimeLibrary
     [ComImport]
     public interface IWshShortcut
     {
+        // FullName, Arguments, Description, Hotkey, IconLocation and RelativePath take the ten
+        // slots before TargetPath's.
+        void _VtblGap1_10();
+
         /// <summary>
         /// Marshalled as a BSTR in both directions through dispatch id 1005.
         /// </summary>

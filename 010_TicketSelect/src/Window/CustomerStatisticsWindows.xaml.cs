@@ -399,15 +399,15 @@ namespace TicketSelect.Window
             switch (len)
             {
                 // Single-digit row numbers get two leading zeros, so row 5 shows as "005". Two-
-                // and three-digit numbers get a leading and a trailing zero, so row 12 shows as
-                // "0120" and row 123 as "01230". Numbers of four or more digits are shown as they
-                // are.
+                // and three-digit numbers get a leading zero and a trailing space, so row 12 shows
+                // as "012 " and row 123 as "0123 ". Numbers of four or more digits are shown as
+                // they are.
                 case 1:
                     n.Row.Header = "00" + start + "";
                     break;
                 case 2:
                 case 3:
-                    n.Row.Header = "0" + start + "0";
+                    n.Row.Header = "0" + start + " ";
                     break;
 
                 default:
@@ -1090,9 +1090,9 @@ namespace TicketSelect.Window
 
         private void TextBox_MiscInfo_PreviewKeyDown(object e, KeyEventArgs n)
         {
-            // Only the main-row and number-pad digit keys get through; every other key is marked
-            // handled. The string comparison matches no Key name, so it never admits a key.
-            if (n.Key >= Key.D0 && n.Key <= Key.D9 || n.Key >= Key.NumPad0 && n.Key <= Key.NumPad9 || n.Key.ToString() == "AllowedKeyName")
+            // Only the main-row and number-pad digit keys and Backspace get through; every other
+            // key is marked handled.
+            if (n.Key >= Key.D0 && n.Key <= Key.D9 || n.Key >= Key.NumPad0 && n.Key <= Key.NumPad9 || n.Key.ToString() == "Back")
                 n.Handled = false;
             else
                 n.Handled = true;

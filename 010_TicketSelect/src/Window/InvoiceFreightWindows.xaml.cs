@@ -158,7 +158,8 @@ namespace TicketSelect.Window
                 // The range filter applies only when both boxes are filled, and FPHM is compared
                 // as text, so both ends must be padded to eight digits to order correctly; for
                 // example "00000123" sorts below "00001000", while "123" would sort above "1000".
-                Sql += string.Format(" AND ( FPHM >= '{0}' AND FPHM <= '{1}' ) ", InvoiceDBHelper.EscapeSql(StartInvoiceCode.Text), InvoiceDBHelper.EscapeSql(EndInvoiceCode.Text));
+                // In the non-flat module FPHM is in both joined tables, so it is taken from A.
+                Sql += string.Format(" AND ( {2}FPHM >= '{0}' AND {2}FPHM <= '{1}' ) ", InvoiceDBHelper.EscapeSql(StartInvoiceCode.Text), InvoiceDBHelper.EscapeSql(EndInvoiceCode.Text), Common.IsFlatMoudle() ? "" : "A.");
             }
 
             //传入发票状态
@@ -343,8 +344,10 @@ namespace TicketSelect.Window
                 return;
             }
             // Eight-digit padding keeps the text comparison on FPHM in step with numeric order; an
-            // empty start box becomes "00000000" so the lower bound takes in every number.
-            tb.Text = tb.Text.PadLeft(8, '0');
+            // empty start box becomes "00000000" so the lower bound takes in every number, and an
+            // empty end box stays empty, so there is no upper bound.
+            if (tb.Text.Length > 0)
+                tb.Text = tb.Text.PadLeft(8, '0');
         }
         //编辑框中内容选中
         private void InvoiceCode_GotFocus(object sender, RoutedEventArgs e)
@@ -357,20 +360,20 @@ namespace TicketSelect.Window
         private void huoyun_LoadingRow(object sender, DataGridRowEventArgs e)
         {
             // GetIndex is zero-based, so one is added; numbers of up to three digits are shown
-            // with a zero on each side, so row 5 shows "050" and row 123 shows "01230", while 1000
-            // and above appear unchanged.
+            // with a leading zero and a trailing space, so row 5 shows "05 " and row 123 shows
+            // "0123 ", while 1000 and above appear unchanged.
             int rowIndex = e.Row.GetIndex() + 1;
             string str = rowIndex.ToString();
             switch (str.Length)
             {
                 case 1:
-                    e.Row.Header = "0" + str + "0";
+                    e.Row.Header = "0" + str + " ";
                     break;
                 case 2:
-                    e.Row.Header = "0" + str + "0";
+                    e.Row.Header = "0" + str + " ";
                     break;
                 case 3:
-                    e.Row.Header = "0" + str + "0";
+                    e.Row.Header = "0" + str + " ";
                     break;
                 default:
                     e.Row.Header = str;

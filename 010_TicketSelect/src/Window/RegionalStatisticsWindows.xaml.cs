@@ -786,7 +786,7 @@ namespace TicketSelect.Window
             {
                 tb.Text = "00000000";
             }
-            else
+            else if (tb.Text.Length > 0)
             {
                 tb.Text = tb.Text.PadLeft(8, '0');
             }
@@ -808,11 +808,11 @@ namespace TicketSelect.Window
             switch (str.Length)
             {
                 case 1:
-                    e.Row.Header = "0" + str + "00";
+                    e.Row.Header = "0" + str + "  ";
                     break;
                 case 2:
                 case 3:
-                    e.Row.Header = "0" + str + "0";
+                    e.Row.Header = "0" + str + " ";
                     break;
                 default:
                     e.Row.Header = str;
