@@ -44,8 +44,6 @@ namespace GalneRiaTests
             Assert.Equal("5", StringUtility.GetUrlParamerValue("a=1&id=5", "id"));
             Assert.Equal("5", StringUtility.GetUrlParamerValue("userid=7&id=5", "id"));
             Assert.Equal("userid=7&id=9", StringUtility.SetUrlParamerValue("userid=7&id=5", "id", "9"));
-            Assert.Equal("5", StringUtility.GetUrlParamerValue("userid=7&id=5", "id"));
-            Assert.Equal("userid=7&id=9", StringUtility.SetUrlParamerValue("userid=7&id=5", "id", "9"));
             Assert.Equal("91110108", StringUtility.GetSpecifiedValue("<User><TaxCode>91110108</TaxCode></User>", "TaxCode"));
             Assert.Equal("", StringUtility.GetSpecifiedValue("<User></User>", "TaxCode"));
             Assert.Equal("O''Brien ", SqlUtility.SqlParse("O'Brien --"));
