@@ -993,7 +993,8 @@ namespace TicketSelect
             }
             else
             {
-                txtBox.Text = txtBox.Text.PadLeft(8, '0');
+                // An empty end box gets its start value, the highest number.
+                txtBox.Text = txtBox.Text.Equals("") ? "99999999" : txtBox.Text.PadLeft(8, '0');
             }
         }
 

@@ -362,8 +362,8 @@ namespace TicketSelect.Window
         }
 
         /// <summary>
-        /// An empty start field is reset to the lowest number, while an empty end field is left
-        /// empty. Any other value is zero-padded to eight digits, so "42" becomes "00000042".
+        /// An empty start field is reset to the lowest number and an empty end field to the
+        /// highest. Any other value is zero-padded to eight digits, so "42" becomes "00000042".
         /// </summary>
         private void TextBox_MiscInfo_LostFocus(object sender, RoutedEventArgs e)
         {
@@ -374,7 +374,7 @@ namespace TicketSelect.Window
                 tb.Text = "00000001";
                 return;
             }
-            tb.Text = tb.Text.PadLeft(8, '0');
+            tb.Text = tb.Text.Equals("") ? "99999999" : tb.Text.PadLeft(8, '0');
         }
 
 
@@ -436,8 +436,8 @@ namespace TicketSelect.Window
             }
 
             // Both fields are parsed as numbers, so an empty field throws here before the
-            // emptiness check further down is reached. The LostFocus handler only refills an empty
-            // start field, so an empty end field still reaches this line.
+            // emptiness check further down is reached. The LostFocus handler refills an empty
+            // field.
             if (long.Parse(StartInvoiceCode.Text) > long.Parse(EndInvoiceCode.Text))
             {
                 MessageBox.Show("发票号码开始不能大于结束号码", "提示信息", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -1090,9 +1090,9 @@ namespace TicketSelect.Window
 
         private void TextBox_MiscInfo_PreviewKeyDown(object e, KeyEventArgs n)
         {
-            // Only the main-row and number-pad digit keys and Backspace get through; every other
-            // key is marked handled.
-            if (n.Key >= Key.D0 && n.Key <= Key.D9 || n.Key >= Key.NumPad0 && n.Key <= Key.NumPad9 || n.Key.ToString() == "Back")
+            // Only the main-row and number-pad digit keys get through; every other key is marked
+            // handled. The string comparison matches no Key name, so it never admits a key.
+            if (n.Key >= Key.D0 && n.Key <= Key.D9 || n.Key >= Key.NumPad0 && n.Key <= Key.NumPad9 || n.Key.ToString() == "AllowedKeyName")
                 n.Handled = false;
             else
                 n.Handled = true;

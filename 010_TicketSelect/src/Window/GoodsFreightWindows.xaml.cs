@@ -90,9 +90,8 @@ namespace TicketSelect.Window
                 System.Windows.MessageBox.Show("开票日期起始日期不能大于截止日期", "提示", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
-            // Both fields are kept to digits by the key and text handlers, but an empty
-            // EndInvoiceCode still reaches long.Parse here, because LostFocus refills only an
-            // empty Start box.
+            // Both fields are kept to digits by the key and text handlers, and LostFocus refills
+            // an empty box.
             if (long.Parse(this.StartInvoiceCode.Text) > long.Parse(this.EndInvoiceCode.Text))
             {
                 System.Windows.MessageBox.Show("发票代码起始日期不能大于截止日期", "提示", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -287,8 +286,8 @@ namespace TicketSelect.Window
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
             TextBox rtext = sender as TextBox;
-            // Only an empty Start box gets the lowest value back; an empty End box stays empty,
-            // and PadLeft then turns it into "00000000".
+            // An empty Start box gets the lowest value back, and an empty End box the highest,
+            // its start value.
             if (rtext.Name.StartsWith("Start") && rtext.Text.Equals(""))
             {
                 rtext.Text = "00000000";
@@ -296,7 +295,7 @@ namespace TicketSelect.Window
             }
             // Eight matches the MaxLength of both boxes, so padding never lengthens a value the
             // box accepted.
-            rtext.Text = rtext.Text.PadLeft(8, '0');
+            rtext.Text = rtext.Text.Equals("") ? "99999999" : rtext.Text.PadLeft(8, '0');
         }
 
         private void TextGetFocus(object sender, RoutedEventArgs e)

@@ -133,7 +133,7 @@ namespace TicketSelect.Window
             }
 
             // Both number boxes must hold digits that fit an Int64. The key and text filters keep
-            // them digit-only, and LostFocus fills an emptied box with zeros.
+            // them digit-only, and LostFocus fills an emptied box with its lowest or highest value.
             if (Int64.Parse(StartInvoiceCode1.Text) > Int64.Parse(EndInvoiceCode1.Text))
             {
                 System.Windows.MessageBox.Show("开始发票号码不能大于结束号码。", "提示！", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -732,14 +732,14 @@ namespace TicketSelect.Window
         private void TextBoxs_LostFocus(object sender, RoutedEventArgs e)
         {
             System.Windows.Controls.TextBox textBox = sender as System.Windows.Controls.TextBox;
-            // An emptied start box resets to the lowest number. An emptied end box also becomes
-            // "00000000" through PadLeft, which matches only code zero.
+            // An emptied start box resets to the lowest number, and an emptied end box to the
+            // highest, its start value.
             if (textBox.Name.StartsWith("Start") && textBox.Text.Equals(""))
             {
                 textBox.Text = "00000000";
                 return;
             }
-            textBox.Text = textBox.Text.PadLeft(8, '0');
+            textBox.Text = textBox.Text.Equals("") ? "99999999" : textBox.Text.PadLeft(8, '0');
         }
 
         /// <summary>
