@@ -231,7 +231,7 @@ namespace GalneRia.Common
                     }
                     // The old elements are swapped for the rebuilt ones. An empty collection swaps
                     // them for nothing.
-                    getRawXml = getRawXml.Remove(nameBegin, nameEnd - nameBegin).Insert(nameBegin, setRawXml);
+                    getRawXml = getRawXml.Remove(nameBegin, nameBody.Length).Insert(nameBegin, setRawXml);
 
                     sectionGroupSection.SectionInformation.SetRawXml(getRawXml);
                     rootWebConfig.Save();
