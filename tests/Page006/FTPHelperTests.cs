@@ -24,6 +24,8 @@ namespace Tests.Page006
             Assert.Equal("1", ftp.UploadFile(name, local));
             Assert.Contains(name, ftp.DirectoryListSimple(""));
             Assert.Equal(18L, FTPHelper.GetFtpFileSize(Host + "/" + name));
+            Assert.Equal("18", ftp.GetFileSize(name));
+            Assert.True(Math.Abs((DateTime.Parse(ftp.GetFileCreatedDateTime(name)) - DateTime.Now).TotalHours) < 24);
 
             string back = Path.GetTempFileName();
             Assert.Equal("1", ftp.DownloadFile("ftp://enterprise:enterprise@127.0.0.1:2121/" + name, back));
@@ -37,6 +39,8 @@ namespace Tests.Page006
             FTPHelper ftp = new FTPHelper(Host, "enterprise", "enterprise");
             Assert.NotEqual("1", ftp.DownloadFile("ftp://enterprise:enterprise@127.0.0.1:2121/p006_missing.txt", Path.GetTempFileName()));
             Assert.NotEqual("1", ftp.UploadFile("p006_up.txt", "/nonexistent/p006.txt"));
+            Assert.Null(ftp.DirectoryListSimple("p006_no_such_dir/"));
+            Assert.Null(ftp.DirectoryListDetailed("p006_no_such_dir/"));
         }
     }
 }

@@ -207,8 +207,8 @@ namespace DRASATRA.Client.Page.Common
         }
 
         /// <summary>
-        /// Returns the raw response body, or the exception text on failure. The timestamp itself
-        /// comes in the response's LastModified, so this string may be empty.
+        /// Returns the file's timestamp, which comes in the response's LastModified, as
+        /// "yyyy-MM-dd HH:mm:ss", or the exception text on failure.
         /// </summary>
         public string GetFileCreatedDateTime(string fileName)
         {
@@ -224,10 +224,10 @@ namespace DRASATRA.Client.Page.Common
                 ftpResponse = (FtpWebResponse)ftpRequest.GetResponse();
                 ftpStream = ftpResponse.GetResponseStream();
                 StreamReader ftpReader = new StreamReader(ftpStream);
-                string fileInfo = null;
+                string fileInfo = ftpResponse.LastModified.ToString("yyyy-MM-dd HH:mm:ss");
                 try
                 {
-                    fileInfo = ftpReader.ReadToEnd();
+                    ftpReader.ReadToEnd();
                 }
                 catch (Exception ex)
                 {
@@ -237,8 +237,8 @@ namespace DRASATRA.Client.Page.Common
                 ftpStream.Close();
                 ftpResponse.Close();
                 ftpRequest = null;
-                // This overwrites any read error text with fileInfo, which stays null if ReadToEnd
-                // threw.
+                // The timestamp is in the response, so an error reading the (empty) body does not
+                // lose it.
                 result = fileInfo;
             }
             catch (Exception ex)
@@ -249,8 +249,8 @@ namespace DRASATRA.Client.Page.Common
         }
 
         /// <summary>
-        /// The size comes in the response's ContentLength, not the body, so the returned string may
-        /// be empty or null; callers must not parse it as the size.
+        /// Returns the size in bytes, which comes in the response's ContentLength, not the body,
+        /// or the exception text on failure.
         /// </summary>
         public string GetFileSize(string fileName)
         {
@@ -266,12 +266,12 @@ namespace DRASATRA.Client.Page.Common
                 ftpResponse = (FtpWebResponse)ftpRequest.GetResponse();
                 ftpStream = ftpResponse.GetResponseStream();
                 StreamReader ftpReader = new StreamReader(ftpStream);
-                string fileInfo = null;
+                string fileInfo = ftpResponse.ContentLength.ToString();
                 try
                 {
                     while (ftpReader.Peek() != -1)
                     {
-                        fileInfo = ftpReader.ReadToEnd();
+                        ftpReader.ReadToEnd();
                     }
                 }
                 catch (Exception ex)
@@ -305,6 +305,7 @@ namespace DRASATRA.Client.Page.Common
                 ftpStream = ftpResponse.GetResponseStream();
                 StreamReader ftpReader = new StreamReader(ftpStream);
                 string directoryRaw = null;
+                bool readFailed = false;
                 try
                 {
                     while (ftpReader.Peek() != -1)
@@ -317,11 +318,17 @@ namespace DRASATRA.Client.Page.Common
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex.ToString());
+                    readFailed = true;
                 }
                 ftpReader.Close();
                 ftpStream.Close();
                 ftpResponse.Close();
                 ftpRequest = null;
+                // A listing cut off by an error is not returned as if it were whole.
+                if (readFailed)
+                {
+                    return null;
+                }
                 try
                 {
                     // If the listing is empty, directoryRaw stays null, Split throws, and the
@@ -336,7 +343,9 @@ namespace DRASATRA.Client.Page.Common
             }
             catch (Exception ex)
             {
+                // A failed request or login gives null, not the empty listing { "" }.
                 Console.WriteLine(ex.ToString());
+                return null;
             }
             string[] downloadFiles = { "" };
             return downloadFiles;
@@ -360,6 +369,7 @@ namespace DRASATRA.Client.Page.Common
                 ftpStream = ftpResponse.GetResponseStream();
                 StreamReader ftpReader = new StreamReader(ftpStream);
                 string directoryRaw = null;
+                bool readFailed = false;
                 try
                 {
                     while (ftpReader.Peek() != -1)
@@ -370,11 +380,17 @@ namespace DRASATRA.Client.Page.Common
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex.ToString());
+                    readFailed = true;
                 }
                 ftpReader.Close();
                 ftpStream.Close();
                 ftpResponse.Close();
                 ftpRequest = null;
+                // A listing cut off by an error is not returned as if it were whole.
+                if (readFailed)
+                {
+                    return null;
+                }
                 try
                 {
                     string[] directoryList = directoryRaw.Split("|".ToCharArray());
@@ -387,7 +403,9 @@ namespace DRASATRA.Client.Page.Common
             }
             catch (Exception ex)
             {
+                // A failed request or login gives null, not the empty listing { "" }.
                 Console.WriteLine(ex.ToString());
+                return null;
             }
             string[] downloadFiles = { "" };
             return downloadFiles;
