@@ -5,7 +5,9 @@ using System.Collections.ObjectModel;
 using System.Configuration;
 using System.Globalization;
 using System.IO;
+using System.Net;
 using System.Runtime.ConstrainedExecution;
+using System.Security;
 using System.Text;
 using System.Web.Configuration;
 using System.Xml;
@@ -128,8 +130,8 @@ namespace GalneRia.Common
                     return true;
                 }
 
-                // Here value is concatenated as-is, without escaping.
-                string addTag = "<" + name + ">" + value + "</" + name + ">";
+                // The value is escaped, so characters such as < and & keep the section well formed.
+                string addTag = "<" + name + ">" + SecurityElement.Escape(value) + "</" + name + ">";
                 // LastIndexOf finds the section name inside the closing tag, and minus 2 steps
                 // back over "</". For "<S></S>", LastIndexOf("S") is 5 and 5 - 2 = 3, where "</S>"
                 // starts, so the new element becomes the last child.
@@ -207,8 +209,9 @@ namespace GalneRia.Common
                 }
 
                 string getRawXml = sectionGroupSection.SectionInformation.GetRawXml(); //<name>value</name>
-                // name is matched as plain text anywhere in the section, not only as a tag.
-                if (getRawXml.Contains(name))
+                // Only an opening tag written exactly as <name> counts as existing, as in the
+                // single-value overload.
+                if (getRawXml.Contains("<" + name + ">"))
                 {
                     #region xml文件中是否有name标签
                     int nameBegin = -1; //当前标签名开始位置
@@ -218,7 +221,7 @@ namespace GalneRia.Common
                     string setRawXml = string.Empty;
 
                     //获取当前标签名
-                    nameBegin = getRawXml.IndexOf(name, StringComparison.CurrentCulture) - 1;
+                    nameBegin = getRawXml.IndexOf("<" + name + ">", StringComparison.CurrentCulture);
                     // nameBegin is the '<' of the first opening tag and nameEnd is just past the
                     // '>' of the last closing tag, so the body spans every element of that name.
                     // For "<S><a>x</a><a>y</a></S>" with name "a": body = "<a>x</a><a>y</a>".
@@ -227,7 +230,7 @@ namespace GalneRia.Common
 
                     for (int i = 0; i < value.Count; i++)
                     {
-                        setRawXml += "<" + name + ">" + value[i] + "</" + name + ">";
+                        setRawXml += "<" + name + ">" + SecurityElement.Escape(value[i]) + "</" + name + ">";
                     }
                     // The old elements are swapped for the rebuilt ones. An empty collection swaps
                     // them for nothing.
@@ -245,7 +248,7 @@ namespace GalneRia.Common
                 // An empty collection inserts nothing but still saves.
                 for (int i = 0; i < value.Count; i++)
                 {
-                    addTag += "<" + name + ">" + value[i] + "</" + name + ">";
+                    addTag += "<" + name + ">" + SecurityElement.Escape(value[i]) + "</" + name + ">";
                 }
                 // Same insert position as the single-value overload: just before the closing
                 // section tag.
@@ -385,15 +388,15 @@ namespace GalneRia.Common
                 // A missing section gives a null here. The resulting NullReferenceException is
                 // caught below, logged, and an empty collection is returned.
                 string xmlValue = sectionGroupSection.SectionInformation.GetRawXml();
-                if (!xmlValue.Contains(name))
+                if (!xmlValue.Contains("<" + name + ">"))
                 {
                     valueOfName.Clear();
                     return valueOfName;
                 }
 
                 //获取当前标签名
-                nameBegin = xmlValue.IndexOf(name, StringComparison.CurrentCulture) + name.Length + 1;
-                nameEnd = xmlValue.IndexOf(name, nameBegin + 1, StringComparison.CurrentCulture) - 2;
+                nameBegin = xmlValue.IndexOf("<" + name + ">", StringComparison.CurrentCulture) + name.Length + 2;
+                nameEnd = xmlValue.IndexOf("</" + name + ">", nameBegin, StringComparison.CurrentCulture);
                 string nameBody = xmlValue.Substring(nameBegin, nameEnd - nameBegin);
 
                 //确保无多标签，以免后续计算标签内容出错
@@ -423,7 +426,7 @@ namespace GalneRia.Common
                     nameEnd = nameBody.IndexOf('<', nameBegin);
 
                     //获取标签名的值
-                    valueOfName.Add(nameBody.Substring(nameBegin, nameEnd - nameBegin));
+                    valueOfName.Add(WebUtility.HtmlDecode(nameBody.Substring(nameBegin, nameEnd - nameBegin)));
 
                     // IndexOf returns -1 when no '>' is left, which ends the loop through the
                     // nameBegin > 0 test.
