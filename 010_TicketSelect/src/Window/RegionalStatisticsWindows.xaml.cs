@@ -161,7 +161,7 @@ namespace TicketSelect.Window
         private void RefreshStatistics(int mode)
         {
             DateTime? startTime = StartDate.SelectedDate;
-            if (startTime > EndDate.SelectedDate)
+            if (!startTime.HasValue || !EndDate.SelectedDate.HasValue || startTime > EndDate.SelectedDate)
             {
                 MessageBox.Show("开始日期大于结束日期", "提示:", MessageBoxButton.OK,
                     MessageBoxImage.Warning);
@@ -190,9 +190,10 @@ namespace TicketSelect.Window
             {
                 // 明细查询: the three kinds list different fields, so the Transport and Chezai rows are
                 // loaded into the Jdc table by column name (a field it lacks gets its own heading).
-                da = SqliteHelper.query(jdcSql, Co.GetSqliteDB());
-                da.Load(SqliteHelper.query(transportSql, Co.GetSqliteDB()).CreateDataReader());
-                da.Load(SqliteHelper.query(chezaiSql, Co.GetSqliteDB()).CreateDataReader());
+                // AppendCondition groups by save time for the sums; a detail query keeps every row.
+                da = SqliteHelper.query(jdcSql.Replace(OrderSuffix, OrderText), Co.GetSqliteDB());
+                da.Load(SqliteHelper.query(transportSql.Replace(OrderSuffix, OrderText), Co.GetSqliteDB()).CreateDataReader());
+                da.Load(SqliteHelper.query(chezaiSql.Replace(OrderSuffix, OrderText), Co.GetSqliteDB()).CreateDataReader());
             }
             OperatorDataTable.FormatDisplayColumns(ref da);
             grid.ItemsSource = da.DefaultView;
@@ -253,7 +254,7 @@ namespace TicketSelect.Window
         private void RefreshStatistics1(int mode)
         {
             DateTime? startTime = StartDate1.SelectedDate;
-            if (startTime > EndDate1.SelectedDate)
+            if (!startTime.HasValue || !EndDate1.SelectedDate.HasValue || startTime > EndDate1.SelectedDate)
             {
                 MessageBox.Show("开始日期大于结束日期", "提示:", MessageBoxButton.OK,
                     MessageBoxImage.Warning);
@@ -364,7 +365,8 @@ namespace TicketSelect.Window
             {
                 sql += string.Format(" and remark like '%{0}%'", InvoiceDBHelper.EscapeSql(RemarkText.Text.Trim()));
             }
-            sql += OrderSuffix;
+            // Only the sums are grouped by save time; a detail query keeps every row.
+            sql += mode.Equals(1) ? OrderSuffix : OrderText;
 
             DataTable da = SqliteHelper.query(sql, Co.GetSqliteDB());
             OperatorDataTable.FormatDisplayColumns(ref da);
@@ -391,7 +393,7 @@ namespace TicketSelect.Window
         private void RefreshStatistics2(int mode)
         {
             DateTime? startTime = StartDate2.SelectedDate;
-            if (startTime > EndDate2.SelectedDate)
+            if (!startTime.HasValue || !EndDate2.SelectedDate.HasValue || startTime > EndDate2.SelectedDate)
             {
                 MessageBox.Show("开始日期大于结束日期", "提示:", MessageBoxButton.OK,
                     MessageBoxImage.Warning);
@@ -501,7 +503,8 @@ namespace TicketSelect.Window
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
             }
-            sql += OrderSuffix;
+            // Only the sums are grouped by save time; a detail query keeps every row.
+            sql += mode.Equals(1) ? OrderSuffix : OrderText;
 
             DataTable da = SqliteHelper.query(sql, Co.GetSqliteDB());
             OperatorDataTable.FormatDisplayColumns(ref da);
@@ -529,7 +532,7 @@ namespace TicketSelect.Window
         private void RefreshStatistics3(int mode)
         {
             DateTime? startTime = StartDate3.SelectedDate;
-            if (startTime > EndDate3.SelectedDate)
+            if (!startTime.HasValue || !EndDate3.SelectedDate.HasValue || startTime > EndDate3.SelectedDate)
             {
                 MessageBox.Show("开始日期大于结束日期", "提示:", MessageBoxButton.OK,
                      MessageBoxImage.Warning);
@@ -640,7 +643,8 @@ namespace TicketSelect.Window
                 sql = sql.Substring(0, sql.Length - 4);
                 sql += " ) ";
             }
-            sql += OrderSuffix;
+            // Only the sums are grouped by save time; a detail query keeps every row.
+            sql += mode.Equals(1) ? OrderSuffix : OrderText;
 
             DataTable da = SqliteHelper.query(sql, Co.GetSqliteDB());
             OperatorDataTable.FormatDisplayColumns(ref da);
