@@ -28,10 +28,10 @@ namespace GalneRiaTests
             ServerConfiguration.SetPath(config);
 
             Assert.Equal(new[] { "abc", "de" }, ServerConfiguration.GetItemCollection("Host"));
-            Assert.True(ServerConfiguration.SetItem("Host", new Collection<string> { "x", "y&z" }));
+            Assert.True(ServerConfiguration.SetItem("Host", new Collection<string> { "x", "y&z", "w" }));
             Assert.True(ServerConfiguration.SetItem("Empty", new Collection<string> { "e" }));
             Assert.True(ServerConfiguration.SetItem("Url", "http://127.0.0.1/?a=1&b=<2>"));
-            Assert.Equal(new[] { "x", "y&z" }, ServerConfiguration.GetItemCollection("Host"));
+            Assert.Equal(new[] { "x", "y&z", "w" }, ServerConfiguration.GetItemCollection("Host"));
             Assert.Equal(new[] { "e" }, ServerConfiguration.GetItemCollection("Empty"));
             Assert.Equal("h", ServerConfiguration.GetItem("Hostname"));
             Assert.Equal("http://127.0.0.1/?a=1&b=<2>", ServerConfiguration.GetItem("Url"));
