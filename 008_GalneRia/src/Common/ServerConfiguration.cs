@@ -209,9 +209,10 @@ namespace GalneRia.Common
                 }
 
                 string getRawXml = sectionGroupSection.SectionInformation.GetRawXml(); //<name>value</name>
+                string tag = "<" + name + ">";
                 // Only an opening tag written exactly as <name> counts as existing, as in the
                 // single-value overload.
-                if (getRawXml.Contains("<" + name + ">"))
+                if (getRawXml.Contains(tag))
                 {
                     #region xml文件中是否有name标签
                     int nameBegin = -1; //当前标签名开始位置
@@ -221,7 +222,7 @@ namespace GalneRia.Common
                     string setRawXml = string.Empty;
 
                     //获取当前标签名
-                    nameBegin = getRawXml.IndexOf("<" + name + ">", StringComparison.CurrentCulture);
+                    nameBegin = getRawXml.IndexOf(tag, StringComparison.CurrentCulture);
                     // nameBegin is the '<' of the first opening tag and nameEnd is just past the
                     // '>' of the last closing tag, so the body spans every element of that name.
                     // For "<S><a>x</a><a>y</a></S>" with name "a": body = "<a>x</a><a>y</a>".
